@@ -1,0 +1,11 @@
+namespace Entity
+{
+    public class AdminSearchModel
+    {
+        public int PageNumber { get; set; }
+        public int PageSize { get; set; }
+        public string SearchedFilterText { get; set; }
+        public string SortColumn { get; set; }
+        public string SortDirection { get; set; }
+    }
+}

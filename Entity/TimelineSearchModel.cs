@@ -1,0 +1,12 @@
+namespace Entity
+{
+    public class TimelineSearchModel
+    {
+        public int PageNumber { get; set; }
+        public int PageSize { get; set; }
+        public string SearchedFilterText { get; set; }
+        public string SortColumn { get; set; }
+        public string SortDirection { get; set; }
+        public int profileID { get; set; }
+    }
+}
