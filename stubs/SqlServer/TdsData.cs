@@ -1,0 +1,449 @@
+// Stand-in for SQL Server: TDS 7.4 encoding for the network side. TdsReader decodes RPC calls
+// and their typed parameters (table-valued ones included); TdsWriter and TdsSink encode tokens and
+// result sets. Not SQL Server; see README.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.Numerics;
+using System.Text;
+
+namespace SqlServerStandIn
+{
+    sealed class TdsReader
+    {
+        readonly byte[] _b;
+        int _p;
+
+        public TdsReader(byte[] buffer) { _b = buffer; }
+
+        public int Position => _p;
+        bool End => _p >= _b.Length;
+
+        public byte U8() => _b[_p++];
+        public ushort U16() { var v = BitConverter.ToUInt16(_b, _p); _p += 2; return v; }
+        uint U32() { var v = BitConverter.ToUInt32(_b, _p); _p += 4; return v; }
+        ulong U64() { var v = BitConverter.ToUInt64(_b, _p); _p += 8; return v; }
+        byte[] Bytes(int n)
+        {
+            if (n < 0 || _p + n > _b.Length) throw new FormatException("TDS message ends too early.");
+            var v = new byte[n];
+            Buffer.BlockCopy(_b, _p, v, 0, n);
+            _p += n;
+            return v;
+        }
+        public string Utf16(int chars) => Encoding.Unicode.GetString(Bytes(chars * 2));
+        string BVarChar() => Utf16(U8());
+
+        public void SkipAllHeaders()
+        {
+            uint total = BitConverter.ToUInt32(_b, _p);
+            _p += (int)total;
+        }
+
+        public sealed class RpcCall
+        {
+            public string Name;
+            public int ProcId;
+            public List<Parameter> Parameters = new List<Parameter>();
+        }
+
+        public List<RpcCall> ReadRpcCalls()
+        {
+            SkipAllHeaders();
+            var calls = new List<RpcCall>();
+            while (!End)
+            {
+                var call = new RpcCall();
+                ushort nameLength = U16();
+                if (nameLength == 0xFFFF) call.ProcId = U16();
+                else call.Name = Utf16(nameLength);
+                U16(); // option flags
+                while (!End)
+                {
+                    byte next = _b[_p];
+                    if (next == 0xFF || next == 0xFE || next == 0x80) { _p++; break; }
+                    string name = BVarChar();
+                    byte status = U8();
+                    object value;
+                    if (_b[_p] == 0xF3)
+                    {
+                        _p++;
+                        value = ReadTableValue();
+                    }
+                    else
+                    {
+                        var type = ReadTypeInfo();
+                        value = ReadValue(type);
+                        if ((status & 0x02) != 0) value = null; // DEFAULT: the procedure's own default
+                    }
+                    call.Parameters.Add(new Parameter { Name = name, Value = value });
+                }
+                calls.Add(call);
+            }
+            return calls;
+        }
+
+        sealed class TypeInfo
+        {
+            public byte Id;
+            public int Length;      // fixed length, or the declared maximum
+            public byte Scale;
+            public bool Plp, Fixed, Default;
+        }
+
+        TypeInfo ReadTypeInfo()
+        {
+            var t = new TypeInfo { Id = U8() };
+            switch (t.Id)
+            {
+                case 0x1F: t.Fixed = true; break;
+                case 0x30: case 0x32: t.Fixed = true; t.Length = 1; break;
+                case 0x34: t.Fixed = true; t.Length = 2; break;
+                case 0x38: case 0x3A: case 0x3B: case 0x7A: t.Fixed = true; t.Length = 4; break;
+                case 0x3C: case 0x3D: case 0x3E: case 0x7F: t.Fixed = true; t.Length = 8; break;
+                case 0x24: case 0x26: case 0x68: case 0x6D: case 0x6E: case 0x6F: t.Length = U8(); break;
+                case 0x6A: case 0x6C: t.Length = U8(); U8(); t.Scale = U8(); break;
+                case 0x28: break;
+                case 0x29: case 0x2A: case 0x2B: t.Scale = U8(); break;
+                case 0xA5: case 0xAD: t.Length = U16(); t.Plp = t.Length == 0xFFFF; break;
+                case 0xA7: case 0xAF: case 0xE7: case 0xEF: t.Length = U16(); t.Plp = t.Length == 0xFFFF; Bytes(5); break;
+                case 0xF1:
+                    if (U8() != 0) { BVarChar(); BVarChar(); Utf16(U16()); }
+                    t.Plp = true;
+                    break;
+                default: throw new NotSupportedException("The SQL Server stand-in cannot read parameters of TDS type 0x" + t.Id.ToString("X2") + ".");
+            }
+            return t;
+        }
+
+        object ReadValue(TypeInfo t)
+        {
+            byte[] data;
+            if (t.Plp)
+            {
+                ulong total = U64();
+                if (total == ulong.MaxValue) return DBNull.Value;
+                var all = new List<byte>();
+                for (uint n = U32(); n != 0; n = U32()) all.AddRange(Bytes((int)n));
+                data = all.ToArray();
+            }
+            else if (t.Fixed) data = Bytes(t.Length);
+            else if (t.Id >= 0xA0)
+            {
+                ushort n = U16();
+                if (n == 0xFFFF) return DBNull.Value;
+                data = Bytes(n);
+            }
+            else
+            {
+                byte n = U8();
+                if (n == 0) return DBNull.Value;
+                data = Bytes(n);
+            }
+            return Decode(t, data);
+        }
+
+        static readonly DateTime Base1900 = new DateTime(1900, 1, 1);
+
+        static object Decode(TypeInfo t, byte[] d)
+        {
+            switch (t.Id)
+            {
+                case 0x1F: return DBNull.Value;
+                case 0x30: case 0x34: case 0x38: case 0x7F: case 0x26:
+                    if (d.Length == 8) return BitConverter.ToInt64(d, 0);
+                    return d.Length == 1 ? d[0] : d.Length == 2 ? BitConverter.ToInt16(d, 0) : BitConverter.ToInt32(d, 0);
+                case 0x32: case 0x68: return d[0] != 0;
+                case 0x3B: case 0x3E: case 0x6D: return d.Length == 4 ? BitConverter.ToSingle(d, 0) : BitConverter.ToDouble(d, 0);
+                case 0x3C: case 0x7A: case 0x6E:
+                    long money = d.Length == 4 ? BitConverter.ToInt32(d, 0) : ((long)BitConverter.ToInt32(d, 0) << 32) | BitConverter.ToUInt32(d, 4);
+                    return money / 10000m;
+                case 0x3A: case 0x3D: case 0x6F:
+                    if (d.Length == 4) return Base1900.AddDays(BitConverter.ToUInt16(d, 0)).AddMinutes(BitConverter.ToUInt16(d, 2));
+                    return Base1900.AddDays(BitConverter.ToInt32(d, 0)).AddTicks((long)Math.Round(BitConverter.ToUInt32(d, 4) * (TimeSpan.TicksPerSecond / 300.0)));
+                case 0x6A: case 0x6C:
+                    var digits = new byte[16];
+                    Buffer.BlockCopy(d, 1, digits, 0, Math.Min(16, d.Length - 1));
+                    if (BitConverter.ToUInt32(digits, 12) == 0 && t.Scale <= 28)
+                        return new decimal(BitConverter.ToInt32(digits, 0), BitConverter.ToInt32(digits, 4), BitConverter.ToInt32(digits, 8), d[0] == 0, t.Scale);
+                    var big = new BigInteger(digits, isUnsigned: true);
+                    return (decimal)((double)big / Math.Pow(10, t.Scale) * (d[0] == 0 ? -1 : 1));
+                case 0x28: return DateOf(d, 0);
+                case 0x29: return TimeOf(d, 0, d.Length, t.Scale);
+                case 0x2A: return DateOf(d, d.Length - 3) + TimeOf(d, 0, d.Length - 3, t.Scale);
+                case 0x2B:
+                    var utc = DateOf(d, d.Length - 5) + TimeOf(d, 0, d.Length - 5, t.Scale);
+                    return utc.AddMinutes(BitConverter.ToInt16(d, d.Length - 2));
+                case 0x24: return new Guid(d).ToString();
+                case 0xA7: case 0xAF: return Encoding.Latin1.GetString(d);
+                case 0xE7: case 0xEF: case 0xF1: return Encoding.Unicode.GetString(d);
+                default: return d;
+            }
+        }
+
+        static DateTime DateOf(byte[] d, int at) => DateTime.MinValue.AddDays(d[at] | (d[at + 1] << 8) | (d[at + 2] << 16));
+
+        static TimeSpan TimeOf(byte[] d, int at, int length, int scale)
+        {
+            long units = 0;
+            for (int i = length - 1; i >= 0; i--) units = (units << 8) | d[at + i];
+            for (int i = scale; i < 7; i++) units *= 10;
+            return new TimeSpan(units);
+        }
+
+        /// <summary>
+        /// A table-valued parameter: type name, column metadata, optional ordering tokens, rows.
+        /// A table sent as DEFAULT (the client does so for a table without rows) is an empty table.
+        /// </summary>
+        DataTable ReadTableValue()
+        {
+            BVarChar();
+            string schema = BVarChar(), name = BVarChar();
+            var table = new DataTable(schema.Length > 0 ? schema + "." + name : name);
+            var columns = new List<TypeInfo>();
+            ushort count = U16();
+            if (count != 0xFFFF)
+            {
+                for (int i = 0; i < count; i++)
+                {
+                    U32();
+                    ushort flags = U16();
+                    var t = ReadTypeInfo();
+                    t.Default = (flags & 0x0200) != 0;
+                    string column = BVarChar();
+                    table.Columns.Add(column.Length > 0 ? column : "Column" + (i + 1), ClrType(t));
+                    columns.Add(t);
+                }
+            }
+            for (byte token = U8(); token != 0; token = U8())
+            {
+                if (token == 0x10) Bytes(U16() * 3);
+                else if (token == 0x11) Bytes(U16() * 2);
+                else throw new FormatException("Unknown table-valued parameter token " + token + ".");
+            }
+            while (U8() == 0x01)
+            {
+                var row = new object[columns.Count];
+                for (int i = 0; i < row.Length; i++)
+                {
+                    object v = columns[i].Default ? DBNull.Value : ReadValue(columns[i]);
+                    row[i] = v is DBNull ? v : Convert.ChangeType(v, table.Columns[i].DataType, CultureInfo.InvariantCulture);
+                }
+                table.Rows.Add(row);
+            }
+            return table;
+        }
+
+        static Type ClrType(TypeInfo t)
+        {
+            switch (t.Id)
+            {
+                case 0x30: case 0x34: case 0x38: return typeof(int);
+                case 0x7F: return typeof(long);
+                case 0x26: return t.Length == 8 ? typeof(long) : typeof(int);
+                case 0x32: case 0x68: return typeof(bool);
+                case 0x3B: case 0x3E: case 0x6D: return typeof(double);
+                case 0x3C: case 0x7A: case 0x6E: case 0x6A: case 0x6C: return typeof(decimal);
+                case 0x3A: case 0x3D: case 0x6F: case 0x28: case 0x2A: case 0x2B: return typeof(DateTime);
+                case 0x29: return typeof(TimeSpan);
+                case 0xA5: case 0xAD: return typeof(byte[]);
+                default: return typeof(string);
+            }
+        }
+    }
+
+    sealed class TdsWriter
+    {
+        public const byte DoneToken = 0xFD, DoneProcToken = 0xFE, DoneInProcToken = 0xFF;
+        public const ushort DoneMore = 0x01, DoneError = 0x02, DoneCount = 0x10, DoneAttn = 0x20;
+        /// <summary>Latin1_General_CI_AS.</summary>
+        public static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
+
+        byte[] _buf = new byte[1024];
+        int _len;
+
+        public int Length { get => _len; set => _len = value; }
+        public byte[] ToArray() => _buf.AsSpan(0, _len).ToArray();
+
+        void Room(int n)
+        {
+            if (_len + n > _buf.Length) Array.Resize(ref _buf, Math.Max(_buf.Length * 2, _len + n));
+        }
+
+        public void U8(byte v) { Room(1); _buf[_len++] = v; }
+        public void U16(ushort v) { Room(2); BitConverter.TryWriteBytes(_buf.AsSpan(_len), v); _len += 2; }
+        public void U16BE(ushort v) { U8((byte)(v >> 8)); U8((byte)v); }
+        public void I32(int v) { Room(4); BitConverter.TryWriteBytes(_buf.AsSpan(_len), v); _len += 4; }
+        public void I64(long v) { Room(8); BitConverter.TryWriteBytes(_buf.AsSpan(_len), v); _len += 8; }
+        public void Bytes(ReadOnlySpan<byte> v) { Room(v.Length); v.CopyTo(_buf.AsSpan(_len)); _len += v.Length; }
+        public void Text(string s) => Bytes(Encoding.Unicode.GetBytes(s));
+        public void BVarChar(string s) { U8((byte)s.Length); Text(s); }
+
+        public void EnvChange(byte type, string now, string before)
+        {
+            U8(0xE3);
+            U16((ushort)(3 + 2 * (now.Length + before.Length)));
+            U8(type);
+            BVarChar(now);
+            BVarChar(before);
+        }
+
+        public void Done(byte token, ushort status, ushort command, long count)
+        {
+            U8(token);
+            U16(status);
+            U16(command);
+            I64(count);
+        }
+
+        public void Error(Exception e, string proc) =>
+            Error(e is SqlError s ? s.Number : 50000, string.IsNullOrEmpty(e.Message) ? e.GetType().Name : e.Message, proc, 1);
+
+        public void Error(int number, string message, string proc, int line)
+        {
+            if (message.Length > 4000) message = message.Substring(0, 4000);
+            if (proc.Length > 128) proc = proc.Substring(0, 128);
+            const string server = "127.0.0.1";
+            U8(0xAA);
+            U16((ushort)(4 + 1 + 1 + 2 + 2 * message.Length + 1 + 2 * server.Length + 1 + 2 * proc.Length + 4));
+            I32(number);
+            U8(1);
+            U8(16);
+            U16((ushort)message.Length);
+            Text(message);
+            BVarChar(server);
+            BVarChar(proc);
+            I32(line);
+        }
+    }
+
+    /// <summary>Writes what the engine produces as COLMETADATA, ROW and DONE tokens.</summary>
+    sealed class TdsSink : IResultSink
+    {
+        const ushort SelectCommand = 0xC1, InsertCommand = 0xC3;
+        readonly TdsWriter _w;
+        readonly byte _done;
+
+        public TdsSink(TdsWriter writer, bool inProcedure)
+        {
+            _w = writer;
+            _done = inProcedure ? TdsWriter.DoneInProcToken : TdsWriter.DoneToken;
+        }
+
+        public void RowCount(int count) => _w.Done(_done, TdsWriter.DoneMore | TdsWriter.DoneCount, InsertCommand, count);
+
+        public void Rows(ResultSet resultSet)
+        {
+            var columns = resultSet.Columns;
+            if (columns.Count == 0) return;
+            var rows = new List<object[]>(resultSet.Rows.Count);
+            var isMax = new bool[columns.Count];
+            foreach (var source in resultSet.Rows)
+            {
+                var row = new object[columns.Count];
+                for (int i = 0; i < row.Length; i++)
+                {
+                    row[i] = Coerce(i < source.Length ? source[i] : null, columns[i].Type);
+                    if (row[i] is string s && s.Length > 4000) isMax[i] = true;
+                }
+                rows.Add(row);
+            }
+
+            _w.U8(0x81);
+            _w.U16((ushort)columns.Count);
+            for (int i = 0; i < columns.Count; i++)
+            {
+                _w.I32(0);
+                _w.U16(0x0009); // nullable, updatability unknown
+                switch (columns[i].Type)
+                {
+                    case SqlType.Int: _w.U8(0x26); _w.U8(4); break;
+                    case SqlType.BigInt: _w.U8(0x26); _w.U8(8); break;
+                    case SqlType.Bit: _w.U8(0x68); _w.U8(1); break;
+                    case SqlType.Decimal: _w.U8(0x6A); _w.U8(17); _w.U8(38); _w.U8(columns[i].Scale); break;
+                    case SqlType.Float: _w.U8(0x6D); _w.U8(8); break;
+                    case SqlType.DateTime: _w.U8(0x6F); _w.U8(8); break;
+                    default: _w.U8(0xE7); _w.U16(isMax[i] ? (ushort)0xFFFF : (ushort)8000); _w.Bytes(TdsWriter.Collation); break;
+                }
+                _w.BVarChar(columns[i].Name ?? "");
+            }
+
+            foreach (var row in rows)
+            {
+                _w.U8(0xD1);
+                for (int i = 0; i < row.Length; i++) WriteValue(row[i], columns[i], isMax[i]);
+            }
+            _w.Done(_done, TdsWriter.DoneMore | TdsWriter.DoneCount, SelectCommand, rows.Count);
+        }
+
+        static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+
+        /// <summary>The cell as the column's .NET type, or null for NULL.</summary>
+        static object Coerce(object v, SqlType type)
+        {
+            if (v == null || v is DBNull) return null;
+            switch (type)
+            {
+                case SqlType.Int: return v is int ? v : Convert.ToInt32(v, Inv);
+                case SqlType.BigInt: return v is long ? v : Convert.ToInt64(v, Inv);
+                case SqlType.Bit:
+                    if (v is string s) return s == "1" || s.Equals("true", StringComparison.OrdinalIgnoreCase);
+                    return v is bool ? v : Convert.ToDecimal(v, Inv) != 0;
+                case SqlType.Decimal: return v is decimal ? v : Convert.ToDecimal(v, Inv);
+                case SqlType.Float: return v is double ? v : Convert.ToDouble(v, Inv);
+                case SqlType.DateTime: return v is DateTime ? v : DateTime.Parse(Convert.ToString(v, Inv), Inv);
+                default:
+                    if (v is DateTime d) return d.ToString("yyyy-MM-dd HH:mm:ss.fff", Inv);
+                    if (v is bool b) return b ? "1" : "0";
+                    return Convert.ToString(v, Inv);
+            }
+        }
+
+        static readonly DateTime Base1900 = new DateTime(1900, 1, 1);
+
+        void WriteValue(object v, Column column, bool isMax)
+        {
+            switch (column.Type)
+            {
+                case SqlType.NVarChar:
+                    if (isMax)
+                    {
+                        if (v == null) { _w.I64(-1); return; }
+                        var bytes = Encoding.Unicode.GetBytes((string)v);
+                        _w.I64(bytes.Length);
+                        if (bytes.Length > 0) { _w.I32(bytes.Length); _w.Bytes(bytes); }
+                        _w.I32(0);
+                    }
+                    else if (v == null) _w.U16(0xFFFF);
+                    else { _w.U16((ushort)(((string)v).Length * 2)); _w.Text((string)v); }
+                    return;
+            }
+            if (v == null) { _w.U8(0); return; }
+            switch (column.Type)
+            {
+                case SqlType.Int: _w.U8(4); _w.I32((int)v); break;
+                case SqlType.BigInt: _w.U8(8); _w.I64((long)v); break;
+                case SqlType.Bit: _w.U8(1); _w.U8((bool)v ? (byte)1 : (byte)0); break;
+                case SqlType.Float: _w.U8(8); _w.I64(BitConverter.DoubleToInt64Bits((double)v)); break;
+                case SqlType.DateTime:
+                    var d = (DateTime)v;
+                    int days = (d.Date - Base1900).Days;
+                    long ticks = (long)Math.Round(d.TimeOfDay.Ticks * 300.0 / TimeSpan.TicksPerSecond);
+                    if (ticks >= 300L * 86400) { days++; ticks -= 300L * 86400; }
+                    _w.U8(8); _w.I32(days); _w.I32((int)ticks);
+                    break;
+                case SqlType.Decimal:
+                    int scale = column.Scale;
+                    var m = Math.Round((decimal)v, Math.Min(scale, 28), MidpointRounding.AwayFromZero);
+                    int[] bits = decimal.GetBits(m);
+                    var mantissa = new BigInteger((uint)bits[0]) | (new BigInteger((uint)bits[1]) << 32) | (new BigInteger((uint)bits[2]) << 64);
+                    mantissa *= BigInteger.Pow(10, scale - ((bits[3] >> 16) & 0xFF));
+                    var raw = new byte[16];
+                    mantissa.TryWriteBytes(raw, out _, isUnsigned: true);
+                    _w.U8(17); _w.U8(bits[3] < 0 ? (byte)0 : (byte)1); _w.Bytes(raw);
+                    break;
+            }
+        }
+    }
+}
