@@ -263,7 +263,6 @@ namespace SqlServerStandIn
         byte[] _buf = new byte[1024];
         int _len;
 
-        public int Length { get => _len; set => _len = value; }
         public byte[] ToArray() => _buf.AsSpan(0, _len).ToArray();
 
         void Room(int n)
