@@ -1,0 +1,7 @@
+CREATE PROCEDURE [Lookup].[uspGetAllCurrencies]
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT [currencyID], [code], [title] FROM [Lookup].[tblCurrency] ORDER BY [code]
+END
+GO
