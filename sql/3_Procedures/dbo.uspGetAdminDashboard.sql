@@ -23,7 +23,8 @@ BEGIN
     WHERE cat.[isDeleted] = 0
     ORDER BY cat.[name];
 
-    SELECT (SELECT COUNT(1) FROM [Profile].[tblUser] WHERE [isDeleted] = 0 AND ISNULL([isSeller], 0) = 0) AS TotalBuyers,
+    SELECT (SELECT COUNT(1) FROM [Profile].[tblUser] AS usr WHERE usr.[isDeleted] = 0 AND ISNULL(usr.[isSeller], 0) = 0
+               AND NOT EXISTS (SELECT 1 FROM [Profile].[tblUserRole] AS rol WHERE rol.[profileID] = usr.[profileID] AND rol.[roleID] = 1 AND rol.[isDeleted] = 0)) AS TotalBuyers,
            (SELECT COUNT(1) FROM [Profile].[tblSeller] WHERE [isDeleted] = 0) AS TotalSellers,
            (SELECT COUNT(1) FROM [Product].[tblOrder] WHERE [isDeleted] = 0) AS TotalOrders,
            (SELECT COUNT(1) FROM [Product].[tblMeal] WHERE [isDeleted] = 0) AS TotalMeals,
