@@ -2,6 +2,6 @@ CREATE PROCEDURE [Lookup].[uspGetAllCity]
 AS
 BEGIN
     SET NOCOUNT ON;
-    SELECT [cityID], [city] FROM [Lookup].[tblCity] WHERE [isDeleted] = 0 ORDER BY [city]
+    SELECT [cityID], [countryID], [city] FROM [Lookup].[tblCity] WHERE [isDeleted] = 0 ORDER BY [city]
 END
 GO

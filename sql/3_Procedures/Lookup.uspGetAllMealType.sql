@@ -2,6 +2,6 @@ CREATE PROCEDURE [Lookup].[uspGetAllMealType]
 AS
 BEGIN
     SET NOCOUNT ON;
-    SELECT [mealTypeID], [title] FROM [Lookup].[tblMealType] ORDER BY [mealTypeID]
+    SELECT [mealTypeID], [mealType] FROM [Lookup].[tblMealType] WHERE [isDeleted] = 0 ORDER BY [mealTypeID]
 END
 GO

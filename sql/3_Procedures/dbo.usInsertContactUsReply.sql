@@ -1,10 +1,10 @@
 CREATE PROCEDURE [dbo].[usInsertContactUsReply]
-    @pContactUsID nvarchar(max),
+    @pContactUsID nvarchar(4000),
     @pStatusID int,
-    @pEmail nvarchar(max) = NULL,
+    @pEmail nvarchar(4000) = NULL,
     @pUserID int = 0,
     @pProfileID int = 0,
-    @pReply nvarchar(max) = NULL
+    @pReply nvarchar(4000) = NULL
 AS
 BEGIN
     SET NOCOUNT ON;

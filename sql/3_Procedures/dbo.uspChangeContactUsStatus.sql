@@ -1,7 +1,7 @@
 CREATE PROCEDURE [dbo].[uspChangeContactUsStatus]
-    @pContactUsID nvarchar(max),
+    @pContactUsID nvarchar(4000),
     @pStatusID int,
-    @pEmail nvarchar(max) = NULL,
+    @pEmail nvarchar(4000) = NULL,
     @pUserID int = 0,
     @pProfileID int = 0
 AS

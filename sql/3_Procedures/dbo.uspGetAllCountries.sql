@@ -6,6 +6,7 @@ BEGIN
            cty.[isHalal], cty.[isActive], cty.[dateActivated], cty.[modifiedBy], cty.[dateModified]
     FROM [Lookup].[tblCountry] AS cty
     LEFT JOIN [Lookup].[tblDistanceUnit] AS unt ON unt.distanceUnitID = cty.distanceUnitID
+    WHERE cty.[isDeleted] = 0
     ORDER BY cty.[country]
 END
 GO

@@ -7,6 +7,6 @@ BEGIN
            cty.[isHalal], cty.[isActive], cty.[dateActivated], cty.[modifiedBy], cty.[dateModified]
     FROM [Lookup].[tblCountry] AS cty
     LEFT JOIN [Lookup].[tblDistanceUnit] AS unt ON unt.distanceUnitID = cty.distanceUnitID
-    WHERE cty.[countryID] = @pCountryID
+    WHERE cty.[countryID] = @pCountryID AND cty.[isDeleted] = 0
 END
 GO
