@@ -10,7 +10,8 @@ CREATE TABLE [Lookup].[tblCountry]
     [dateActivated] datetime NULL,
     [modifiedBy] int NULL,
     [isActive] bit NOT NULL DEFAULT 0,
-    [isDeleted] bit NOT NULL DEFAULT 0
+    [isDeleted] bit NOT NULL DEFAULT 0,
+    [dateModified] datetime NULL
 )
 GO
 INSERT INTO [Lookup].[tblCountry] ([countryID], [country], [currency], [isHalal], [isActive]) VALUES (1, N'Pakistan', N'PKR', 1, 1);

@@ -13,6 +13,7 @@ CREATE TABLE [dbo].[tblContactUs]
     [isActive] bit NOT NULL DEFAULT 0,
     [isDeleted] bit NOT NULL DEFAULT 0,
     [dateModified] datetime NULL,
-    [dateCreated] datetime NOT NULL DEFAULT GETDATE()
+    [dateCreated] datetime NOT NULL DEFAULT GETDATE(),
+    [modifiedBy] int NULL
 )
 GO

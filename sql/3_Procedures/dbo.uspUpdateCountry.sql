@@ -1,8 +1,8 @@
 CREATE PROCEDURE [dbo].[uspUpdateCountry]
     @pCountryID int,
-    @pCurrency nvarchar(10) = NULL,
-    @pVat nvarchar(50) = NULL,
-    @pCommisionValue nvarchar(50) = NULL,
+    @pCurrency nvarchar(20) = NULL,
+    @pVat nvarchar(20) = NULL,
+    @pCommisionValue nvarchar(20) = NULL,
     @pDistanceUnitID int = NULL,
     @pIsHalal bit = 0,
     @pDateActivated datetime = NULL,
