@@ -1,0 +1,8 @@
+CREATE TYPE [dbo].[udtOrderItems] AS TABLE
+(
+    [mealID] int NULL,
+    [dealID] int NULL,
+    [quantity] int NULL,
+    [comment] nvarchar(1000) NULL
+)
+GO
