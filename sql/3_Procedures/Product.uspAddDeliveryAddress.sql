@@ -13,8 +13,8 @@ BEGIN
     SELECT @count = COUNT(1) FROM [Product].[tblOrder]
     WHERE [orderID] IN (SELECT [orderID] FROM @pOrderAddress) AND [isCheckedOut] = 0 AND [isDeleted] = 0
 
-    INSERT INTO [Product].[tblOrderStatus] ([orderID], [orderStatusTypeID], [ModifiedBy], [isActive], [isDeleted], [dateModified], [dateCreated])
-    SELECT [orderID], [orderLastStatusID], [buyerProfileID], 1, 0, GETDATE(), GETDATE() FROM [Product].[tblOrder]
+    INSERT INTO [Product].[tblOrderStatus] ([orderID], [orderStatusTypeID], [ModifiedBy], [isActive], [isDeleted], [statusDate], [dateModified], [dateCreated])
+    SELECT [orderID], [orderLastStatusID], [buyerProfileID], 1, 0, GETDATE(), GETDATE(), GETDATE() FROM [Product].[tblOrder]
     WHERE [orderID] IN (SELECT [orderID] FROM @pOrderAddress) AND [isCheckedOut] = 0 AND [isDeleted] = 0
 
     UPDATE [Product].[tblOrder]

@@ -28,8 +28,8 @@ BEGIN
         ELSE
             UPDATE [Lookup].[tblOrderNumber] SET [isFree] = 1, [dateModified] = GETDATE() WHERE [OrderNumber] = @orderNumber
 
-        INSERT INTO [Product].[tblOrder] ([OrderNumber], [sellerProfileID], [buyerProfileID], [orderDate], [deliveryAddress], [quantity], [ratingID], [comment], [price], [paymentDone], [orderLastStatusID], [lastStatusDate], [isCheckedOut], [isActive], [isDeleted], [dateModified], [dateCreated])
-        VALUES (@orderNumber, ISNULL(@pSellerID, 0), ISNULL(@pBuyerID, 0), ISNULL(@pOrderDate, GETDATE()), ISNULL(@pDeliveryAddress, N''), ISNULL(@pQuantity, 0), 1, ISNULL(@pComment, N''), ISNULL(@pPrice, N''), 0, 1, GETDATE(), 0, 1, 0, GETDATE(), GETDATE())
+        INSERT INTO [Product].[tblOrder] ([OrderNumber], [sellerProfileID], [buyerProfileID], [orderDate], [deliveryAddress], [quantity], [comment], [price], [paymentDone], [orderLastStatusID], [lastStatusDate], [isCheckedOut], [isActive], [isDeleted], [dateModified], [dateCreated])
+        VALUES (@orderNumber, ISNULL(@pSellerID, 0), ISNULL(@pBuyerID, 0), ISNULL(@pOrderDate, GETDATE()), ISNULL(@pDeliveryAddress, N''), ISNULL(@pQuantity, 0), ISNULL(@pComment, N''), ISNULL(@pPrice, N''), 0, 1, GETDATE(), 0, 1, 0, GETDATE(), GETDATE())
         SET @orderID = SCOPE_IDENTITY()
     END
     ELSE

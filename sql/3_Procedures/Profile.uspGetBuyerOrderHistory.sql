@@ -28,7 +28,7 @@ BEGIN
         AND o.[buyerProfileID] = @pProfileID
         AND (ISNULL(@pSellerID, 0) = 0 OR o.[sellerProfileID] = @pSellerID)
         AND (ISNULL(@pOrderStatusID, 0) = 0 OR o.[orderLastStatusID] = @pOrderStatusID)
-        AND (ISNULL(@pRatingID, 0) = 0 OR ISNULL(o.[ratingID], 1) = @pRatingID)
+        AND (ISNULL(@pRatingID, 0) = 0 OR o.[ratingID] = @pRatingID)
         AND (@pOrderDate IS NULL OR CONVERT(date, o.[orderDate]) = CONVERT(date, @pOrderDate))
         AND (@pSearchText IS NULL OR CONVERT(nvarchar(20), o.[OrderNumber]) LIKE '%' + @pSearchText + '%'
             OR s.[displayTitle] LIKE '%' + @pSearchText + '%' OR su.[firstName] + ' ' + su.[lastName] LIKE '%' + @pSearchText + '%'
