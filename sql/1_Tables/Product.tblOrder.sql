@@ -22,6 +22,7 @@ CREATE TABLE [Product].[tblOrder]
     [isActive] bit NOT NULL DEFAULT 0,
     [isDeleted] bit NOT NULL DEFAULT 0,
     [dateModified] datetime NULL,
-    [dateCreated] datetime NOT NULL DEFAULT GETDATE()
+    [dateCreated] datetime NOT NULL DEFAULT GETDATE(),
+    [isCheckedOut] bit NOT NULL DEFAULT 1
 )
 GO

@@ -7,6 +7,7 @@ CREATE TABLE [Product].[tblOrderStatus]
     [isActive] bit NOT NULL DEFAULT 0,
     [isDeleted] bit NOT NULL DEFAULT 0,
     [dateModified] datetime NULL,
-    [dateCreated] datetime NOT NULL DEFAULT GETDATE()
+    [dateCreated] datetime NOT NULL DEFAULT GETDATE(),
+    [statusDate] datetime NULL
 )
 GO

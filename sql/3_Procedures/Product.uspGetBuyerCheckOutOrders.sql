@@ -5,7 +5,7 @@ CREATE PROCEDURE [Product].[uspGetBuyerCheckOutOrders]
 AS
 BEGIN
     SET NOCOUNT ON;
-    SELECT o.[orderID], o.[OrderNumber] AS orderNumber, o.[sellerProfileID], o.[buyerProfileID], s.[displayTitle], s.[folderID],
+    SELECT o.[orderID], o.[OrderNumber] AS orderNumber, o.[sellerProfileID], o.[buyerProfileID], s.[displayTitle], s.[FolderID] AS folderID,
         u.[firstName] + ' ' + u.[lastName] AS seller, o.[orderDate], o.[deliveryAddress], o.[quantity], o.[comment], o.[price]
     FROM [Product].[tblOrder] o
     LEFT JOIN [Profile].[tblSeller] s ON s.[profileID] = o.[sellerProfileID]

@@ -1,5 +1,5 @@
--- The buyer (@pProfileID) rates their placed order with a rating number of Lookup.tblRating:
--- 1 when stored, 0 when the order is not theirs or the number is unknown.
+-- The buyer (@pProfileID) rates their placed, not yet rated order with a rating number of
+-- Lookup.tblRating, which moves the seller's average and count: 1 when stored, else 0.
 CREATE PROCEDURE [Product].[uspInsertOrderRating]
     @pRating int,
     @pOrderID int,
@@ -8,16 +8,21 @@ AS
 BEGIN
     SET NOCOUNT ON;
     DECLARE @ratingID int
+    DECLARE @sellerID int
     SELECT @ratingID = MIN([ratingID]) FROM [Lookup].[tblRating] WHERE [ratingNumber] = @pRating
+    SELECT @sellerID = [sellerProfileID] FROM [Product].[tblOrder]
+    WHERE [orderID] = @pOrderID AND [buyerProfileID] = @pProfileID AND [isCheckedOut] = 1 AND [isDeleted] = 0 AND [ratingID] IS NULL
 
-    IF @ratingID IS NULL
-        OR NOT EXISTS (SELECT 1 FROM [Product].[tblOrder] WHERE [orderID] = @pOrderID AND [buyerProfileID] = @pProfileID AND [isCheckedOut] = 1 AND [isDeleted] = 0)
+    IF @ratingID IS NULL OR @sellerID IS NULL
     BEGIN
         SELECT 0 AS Result
         RETURN
     END
 
     UPDATE [Product].[tblOrder] SET [ratingID] = @ratingID, [dateModified] = GETDATE() WHERE [orderID] = @pOrderID
+    UPDATE [Profile].[tblSeller]
+    SET [avgRating] = ([avgRating] * [ratedCount] + CAST(@pRating AS decimal(18, 2))) / ([ratedCount] + 1), [ratedCount] = [ratedCount] + 1
+    WHERE [profileID] = @sellerID
     SELECT 1 AS Result
 END
 GO

@@ -4,7 +4,7 @@ CREATE PROCEDURE [Profile].[uspGetBuyerDashboardOrders]
 AS
 BEGIN
     SET NOCOUNT ON;
-    SELECT TOP 10 o.[orderID], o.[OrderNumber] AS orderNumber, o.[sellerProfileID], s.[displayTitle], s.[folderID], o.[orderDate],
+    SELECT TOP 10 o.[orderID], o.[OrderNumber] AS orderNumber, o.[sellerProfileID], s.[displayTitle], s.[FolderID] AS folderID, o.[orderDate],
         o.[deliveryDate], o.[quantity], o.[price], o.[orderLastStatusID], st.[status], o.[lastStatusDate], ISNULL(o.[ratingID], 1) AS ratingID
     FROM [Product].[tblOrder] o
     LEFT JOIN [Profile].[tblSeller] s ON s.[profileID] = o.[sellerProfileID]

@@ -13,7 +13,7 @@ CREATE PROCEDURE [Profile].[uspGetSellerOrderHistory]
 AS
 BEGIN
     SET NOCOUNT ON;
-    SELECT o.[orderID], o.[OrderNumber] AS orderNumber, o.[sellerProfileID], o.[buyerProfileID], s.[displayTitle], s.[folderID],
+    SELECT o.[orderID], o.[OrderNumber] AS orderNumber, o.[sellerProfileID], o.[buyerProfileID], s.[displayTitle], s.[FolderID] AS folderID,
         su.[firstName] + ' ' + su.[lastName] AS seller, bu.[firstName] + ' ' + bu.[lastName] AS buyer, o.[orderDate], o.[deliveryDate],
         o.[deliveryAddress], o.[quantity], ISNULL(o.[ratingID], 1) AS ratingID, ISNULL(r.[ratingNumber], 0) AS rate, o.[comment],
         o.[orderLastStatusID], st.[status], o.[lastStatusDate], o.[price], o.[paymentDone], o.[recieptNumber], o.[isActive],
