@@ -20,8 +20,8 @@ BEGIN
     WHERE [profileID] = @pBuyerID AND [address] = LTRIM(RTRIM(@pAddress)) AND [isDeleted] = 0
     IF @addressID IS NULL
     BEGIN
-        INSERT INTO [Profile].[tblUserAddress] ([addressTypeID], [profileID], [countryID], [cityID], [postalCode], [address], [isActive], [isDeleted], [dateCreated], [dateModified])
-        VALUES (NULL, @pBuyerID, @pCountryID, @pCityID, @pPostCode, LTRIM(RTRIM(@pAddress)), 1, 0, GETDATE(), GETDATE())
+        INSERT INTO [Profile].[tblUserAddress] ([profileID], [countryID], [cityID], [postalCode], [address], [isActive], [isDeleted], [dateCreated], [dateModified])
+        VALUES (@pBuyerID, @pCountryID, @pCityID, @pPostCode, LTRIM(RTRIM(@pAddress)), 1, 0, GETDATE(), GETDATE())
         SET @addressID = SCOPE_IDENTITY()
     END
 
