@@ -14,10 +14,9 @@ BEGIN
         AND o.[isCheckedOut] = 0 AND o.[isDeleted] = 0
     ORDER BY o.[orderID]
 
-    SELECT a.[orderAddOnID], a.[orderID], a.[mealID], a.[optionID], ad.[name], ad.[price]
+    SELECT a.[orderAddOnID], a.[orderID], a.[mealID], a.[optionID]
     FROM [Product].[tblOrderAddOns] a
     INNER JOIN [Product].[tblOrder] o ON o.[orderID] = a.[orderID]
-    LEFT JOIN [Lookup].[tblAddOns] ad ON ad.[optionID] = a.[optionID]
     WHERE o.[buyerProfileID] = @pBuyerID AND CONVERT(date, o.[orderDate]) = CONVERT(date, @pOrderDate)
         AND o.[isCheckedOut] = 0 AND o.[isDeleted] = 0 AND a.[isDeleted] = 0
     ORDER BY a.[orderAddOnID]
