@@ -286,7 +286,7 @@ namespace SqlServerStandIn
         {
             var info = new TableInfo { Schema = "temp", Name = "tvp" };
             foreach (DataColumn c in dt.Columns)
-                info.Cols.Add(new ColInfo { Name = c.ColumnName, Type = ClrType(c.DataType) ?? TypeRef.Parse("nvarchar", null, null) });
+                info.Cols.Add(new ColInfo { Name = c.ColumnName, Type = ClrType(c.DataType) ?? TypeRef.Text });
             return info;
         }
 
@@ -335,8 +335,12 @@ namespace SqlServerStandIn
         bool Run(Stmt s, Scope sc, IResultSink sink)
         {
             try { return RunCore(s, sc, sink); }
-            catch (SqliteException e) { throw Map(e, s.Line); }
-            catch (SqlError e) when (sc.Validate && !e.Message.Contains("(line ")) { throw new SqlError(e.Message + " (line " + s.Line + ")", e.Number); }
+            catch (Exception e) when (e is SqliteException || (e is SqlError && sc.Validate && !e.Message.Contains("(line ")))
+            {
+                var err = e as SqlError ?? Map((SqliteException)e, s.Line);
+                if (sc.Validate && !err.Message.Contains("(line ")) err = new SqlError(err.Message + " (line " + s.Line + ")", err.Number);
+                throw err;
+            }
         }
 
         bool RunCore(Stmt s, Scope sc, IResultSink sink)
@@ -386,7 +390,7 @@ namespace SqlServerStandIn
                     return false;
                 case ReturnStmt _: return !sc.Validate;
                 case ThrowStmt th:
-                    var msg = Scalar(th.Message, sc, TypeRef.Parse("nvarchar", null, null));
+                    var msg = Scalar(th.Message, sc, TypeRef.Text);
                     if (sc.Validate) return false;
                     throw new SqlError(msg as string ?? "", 50000);
                 case NoopStmt _: return false;
@@ -550,7 +554,7 @@ namespace SqlServerStandIn
                 if (t == null)
                 {
                     var vs = raw.Select(x => x[k]).Where(x => !(x is DBNull)).ToList();
-                    if (vs.Count == 0 || vs.Any(x => x is string || x is byte[])) t = TypeRef.Parse("nvarchar", null, null);
+                    if (vs.Count == 0 || vs.Any(x => x is string || x is byte[])) t = TypeRef.Text;
                     else if (vs.Any(x => x is double)) t = TypeRef.Of(SqlType.Float);
                     else t = TypeRef.Of(vs.All(x => (long)x >= int.MinValue && (long)x <= int.MaxValue) ? SqlType.Int : SqlType.BigInt);
                     types[k] = t;
@@ -579,7 +583,7 @@ namespace SqlServerStandIn
                 if (ty == typeof(decimal)) return TypeRef.Parse("decimal", 18, 4);
                 if (ty == typeof(double) || ty == typeof(float)) return TypeRef.Parse("float", null, null);
                 if (ty == typeof(DateTime) || ty == typeof(DateTimeOffset)) return TypeRef.Parse("datetime", null, null);
-                if (ty == typeof(string) || ty == typeof(Guid) || ty == typeof(char) || ty == typeof(TimeSpan)) return TypeRef.Parse("nvarchar", null, null);
+                if (ty == typeof(string) || ty == typeof(Guid) || ty == typeof(char) || ty == typeof(TimeSpan)) return TypeRef.Text;
                 return null;
             }
             if (v is decimal m) return TypeRef.Parse("decimal", 38, (m.Scale));
@@ -678,7 +682,8 @@ namespace SqlServerStandIn
                 case SqlType.Bit: return (long)ToStorage(v, t) != 0;
                 case SqlType.Decimal:
                     decimal m = v is long l ? l : v is double d ? (decimal)d : decimal.Parse(Convert.ToString(v, Inv).Trim(), NumberStyles.Float, Inv);
-                    return Math.Round(m, t.Scale, MidpointRounding.AwayFromZero);
+                    // with exactly the column's digits after the point, as SQL Server sends them
+                    return decimal.Parse(Math.Round(m, t.Scale, MidpointRounding.AwayFromZero).ToString("F" + t.Scale, Inv), Inv);
                 case SqlType.Float: return ToDouble(v, t);
                 case SqlType.DateTime: return v is string s ? ParseDate(s) : throw ConvertError(v, t);
                 default: return v is byte[] b ? Encoding.UTF8.GetString(b) : v is string s2 ? s2 : FormatNumber(v);
@@ -707,13 +712,43 @@ namespace SqlServerStandIn
 
         void RegisterFunctions()
         {
-            db.CreateFunction("tsql_split_json", (object s, object sep) =>
+            db.CreateFunction("tsql_split_json", (object s, object sep, long numbers) =>
             {
                 if (IsNull(s)) return "[]";
                 string sp = IsNull(sep) ? "," : Convert.ToString(sep, Inv);
                 var parts = Convert.ToString(s, Inv).Split(sp);
-                // whole numbers go in as numbers, so that they compare equal to int values
-                return "[" + string.Join(",", parts.Select(p => Regex.IsMatch(p, @"^-?\d{1,18}$") ? long.Parse(p, Inv).ToString(Inv) : System.Text.Json.JsonSerializer.Serialize(p))) + "]";
+                // compared with a number (x IN (SELECT value ...)): whole numbers go in as numbers
+                return "[" + string.Join(",", parts.Select(p => numbers != 0 && Regex.IsMatch(p, @"^-?\d{1,18}$") ? long.Parse(p, Inv).ToString(Inv) : System.Text.Json.JsonSerializer.Serialize(p))) + "]";
+            }, true);
+            db.CreateFunction("tsql_style", (object x, object style, long len) =>
+            {
+                if (IsNull(x)) return null;
+                string str = Convert.ToString(x, Inv);
+                if (x is string && Regex.IsMatch(str, @"^\d{4}-\d\d-\d\d( |$)"))
+                {
+                    var d = ParseDate(str);
+                    switch (Convert.ToInt32(style, Inv))
+                    {
+                        case 1: str = d.ToString("MM/dd/yy", Inv); break;
+                        case 101: str = d.ToString("MM/dd/yyyy", Inv); break;
+                        case 3: str = d.ToString("dd/MM/yy", Inv); break;
+                        case 103: str = d.ToString("dd/MM/yyyy", Inv); break;
+                        case 104: str = d.ToString("dd.MM.yyyy", Inv); break;
+                        case 105: str = d.ToString("dd-MM-yyyy", Inv); break;
+                        case 106: str = d.ToString("dd MMM yyyy", Inv); break;
+                        case 107: str = d.ToString("MMM dd, yyyy", Inv); break;
+                        case 108: case 8: case 24: str = d.ToString("HH:mm:ss", Inv); break;
+                        case 110: str = d.ToString("MM-dd-yyyy", Inv); break;
+                        case 111: str = d.ToString("yyyy/MM/dd", Inv); break;
+                        case 112: str = d.ToString("yyyyMMdd", Inv); break;
+                        case 120: case 20: str = d.ToString("yyyy-MM-dd HH:mm:ss", Inv); break;
+                        case 23: str = d.ToString("yyyy-MM-dd", Inv); break;
+                        case 126: str = d.ToString("yyyy-MM-ddTHH:mm:ss.fff", Inv); break;
+                        case 121: case 21: str = Fmt(d); break;
+                        default: str = d.ToString("MMM d yyyy h:mmtt", Inv); break;
+                    }
+                }
+                return len > 0 && str.Length > len ? str.Substring(0, (int)len) : str;
             }, true);
             db.CreateFunction("tsql_left", (object s, object n) =>
             {

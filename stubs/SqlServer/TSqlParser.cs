@@ -32,6 +32,8 @@ namespace SqlServerStandIn
         public bool IsText => !IsTable && Type == SqlType.NVarChar;
         public bool IsNumeric => !IsTable && Type != SqlType.NVarChar && Type != SqlType.DateTime;
 
+        public static TypeRef Text => new TypeRef { Name = "nvarchar", Type = SqlType.NVarChar };
+
         public static TypeRef Of(SqlType t, byte scale = 0) => new TypeRef { Name = t.ToString().ToLowerInvariant(), Type = t, Scale = scale };
 
         public static TypeRef Parse(string name, int? a, int? b)
@@ -47,7 +49,7 @@ namespace SqlServerStandIn
                 case "float": case "real": t.Type = SqlType.Float; break;
                 case "nvarchar": case "varchar": case "char": case "nchar": case "text": case "ntext":
                 case "uniqueidentifier": case "sysname": case "time":
-                    t.Type = SqlType.NVarChar; t.Length = a ?? (t.Name.EndsWith("char") ? 1 : 0); break;
+                    t.Type = SqlType.NVarChar; t.Length = a ?? 0; break;
                 case "datetime": case "date": case "datetime2": case "smalldatetime": case "datetimeoffset":
                     t.Type = SqlType.DateTime; break;
                 default: t.IsTable = true; break;
@@ -390,16 +392,20 @@ namespace SqlServerStandIn
             string full = name.Text;
             while (Peek()?.Kind == TokKind.Dot) { i++; full += "." + Next().Text; }
             int? a = null, b = null;
+            bool isMax = false;
             if (Peek()?.Kind == TokKind.LParen)
             {
                 i++;
                 var x = Next();
                 if (x.Kind == TokKind.Num) a = int.Parse(x.Text, CultureInfo.InvariantCulture);
-                else if (!x.Is("MAX")) throw Syntax();
+                else if (x.Is("MAX")) isMax = true;
+                else throw Syntax();
                 if (Peek()?.Kind == TokKind.Comma) { i++; b = int.Parse(Next().Text, CultureInfo.InvariantCulture); }
                 if (Next().Kind != TokKind.RParen) throw Syntax();
             }
-            var type = TypeRef.Parse(full.Contains(".") ? full : full, a, b);
+            var type = TypeRef.Parse(full, a, b);
+            // a declared char type without a length holds one character, as in SQL Server
+            if (type.IsText && a == null && !isMax && type.Name.EndsWith("char")) type.Length = 1;
             if (type.IsTable)
             {
                 int dot = full.LastIndexOf('.');

@@ -79,6 +79,7 @@ namespace SqlServerStandIn
         readonly List<TableInfo> stmtTables = new List<TableInfo>();
         public readonly HashSet<string> Used = new HashSet<string>();
         public List<SelectItem> Items;
+        bool splitNumbers;   // STRING_SPLIT values compared with a number: give numbers
 
         public TSqlTranslator(Catalog cat, Func<string, Variable> lookup, List<Tok> toks)
         {
@@ -208,7 +209,7 @@ namespace SqlServerStandIn
             {
                 case long l: return TypeRef.Of(l >= int.MinValue && l <= int.MaxValue ? SqlType.Int : SqlType.BigInt);
                 case double _: return TypeRef.Of(SqlType.Float);
-                case string _: return TypeRef.Parse("nvarchar", null, null);
+                case string _: return TypeRef.Text;
                 default: return null;
             }
         }
@@ -234,7 +235,7 @@ namespace SqlServerStandIn
                 if (t[end].Kind != TokKind.Op || "+-*/%".IndexOf(t[end].Text[0]) < 0 || t[end].Text.Length > 1) return null;
                 k = end + 1;
             }
-            return text ? TypeRef.Parse("nvarchar", null, null) : result;
+            return text ? TypeRef.Text : result;
         }
 
         static TypeRef Wider(TypeRef a, TypeRef b)
@@ -253,7 +254,7 @@ namespace SqlServerStandIn
             switch (x.Kind)
             {
                 case TokKind.Var: return e == s + 1 ? VarType(x.Text) : null;
-                case TokKind.Str: return TypeRef.Parse("nvarchar", null, null);
+                case TokKind.Str: return TypeRef.Text;
                 case TokKind.Num:
                     if (x.Text.Contains('e') || x.Text.Contains('E')) return TypeRef.Of(SqlType.Float);
                     int dot = x.Text.IndexOf('.');
@@ -317,7 +318,7 @@ namespace SqlServerStandIn
                 case "lower": case "upper": case "ltrim": case "rtrim": case "trim": case "substring": case "replace":
                 case "left": case "right": case "concat": case "newid": case "replicate": case "reverse": case "stuff":
                 case "string_agg": case "format": case "str":
-                    return TypeRef.Parse("nvarchar", null, null);
+                    return TypeRef.Text;
                 case "power": case "sqrt": case "rand": return TypeRef.Of(SqlType.Float);
             }
             return null;
@@ -333,6 +334,7 @@ namespace SqlServerStandIn
                 if (k + 4 < t.Count && t[k + 3].Kind == TokKind.Comma && t[k + 4].Kind == TokKind.Num) b = int.Parse(t[k + 4].Text, CultureInfo.InvariantCulture);
             }
             var ty = TypeRef.Parse(t[k].Text, a, b);
+            if (ty.IsText && a == null && !(k + 2 < t.Count && t[k + 1].Kind == TokKind.LParen && t[k + 2].Is("MAX"))) ty.Length = 30;
             return ty.IsTable ? null : ty;
         }
 
@@ -351,7 +353,7 @@ namespace SqlServerStandIn
                 case SqlType.DateTime:
                     return ty.IsDate ? "strftime('%Y-%m-%d 00:00:00.000', " + x + ")" : "strftime('%Y-%m-%d %H:%M:%f', " + x + ")";
                 default:
-                    return ty.Length > 0 ? "substr(CAST(" + x + " AS TEXT), 1, " + ty.Length + ")" : "CAST(" + x + " AS TEXT)";
+                    return ty.Length > 0 ? "CAST(substr(CAST(" + x + " AS TEXT), 1, " + ty.Length + ") AS TEXT)" : "CAST(" + x + " AS TEXT)";
             }
         }
 
@@ -370,6 +372,7 @@ namespace SqlServerStandIn
             int lastStart = -1;      // where in sb the last operand begins
             bool lastTextVar = false;
             string pendingCompare = null;
+            bool inNumeric = false;
 
             void Emit(string x) { if (sb.Length > 0 && sb[sb.Length - 1] != '(' && sb[sb.Length - 1] != '.') sb.Append(' '); sb.Append(x); }
 
@@ -377,6 +380,7 @@ namespace SqlServerStandIn
             {
                 var x = t[k];
                 int k0 = k;
+                if (x.Is("IN")) inNumeric = lastType != null && lastType.IsNumeric;
                 int opStart = sb.Length;
                 bool operand = true;
                 bool textVar = false;
@@ -386,11 +390,14 @@ namespace SqlServerStandIn
                     case TokKind.Semi: operand = false; break;
                     case TokKind.LParen:
                         int m = Match(k);
+                        bool outer = splitNumbers;
+                        if (k > s && t[k - 1].Is("IN")) splitNumbers = inNumeric;
                         Emit("(" + Translate(k + 1, m) + ")");
+                        splitNumbers = outer;
                         pend = m + 1;
                         k = m;
                         break;
-                    case TokKind.Str: Emit(Literal(x.Text)); pend = k + 1; break;
+                    case TokKind.Str: Emit(Literal(x.Text) + " COLLATE NOCASE"); pend = k + 1; break;
                     case TokKind.Num: Emit(x.Text); pend = k + 1; break;
                     case TokKind.Var:
                         pend = k + 1;
@@ -420,6 +427,12 @@ namespace SqlServerStandIn
                             break;
                         }
                         concat = false;
+                        if (x.Text == "~")
+                        {
+                            int be = PrimaryEnd(k + 1, e);
+                            var bt = InferType(k + 1, be);
+                            if (bt != null && bt.Type == SqlType.Bit) { Emit("(1 - " + Translate(k + 1, be) + ")"); k = be - 1; break; }
+                        }
                         if (x.Text == "=" || x.Text == "<" || x.Text == ">" || x.Text == "<=" || x.Text == ">=" || x.Text == "<>" || x.Text == "!=")
                         {
                             // SQL Server turns text into a number when compared with a number
@@ -570,7 +583,7 @@ namespace SqlServerStandIn
                 else if (xe - xs >= 3 && t[xs].Kind == TokKind.Ident && t[xs + 1].IsOp("=") && (t[xs].Quoted || !NotAlias.Contains(t[xs].Text)))
                 { item.Name = t[xs].Text; xs += 2; }
                 else if (xe - xs >= 2 && (t[xe - 1].Kind == TokKind.Ident || t[xe - 1].Kind == TokKind.Str) && !t[xe - 2].IsOp(".")
-                         && t[xe - 2].Kind != TokKind.Dot && (t[xe - 1].Quoted || t[xe - 1].Kind == TokKind.Str || !NotAlias.Contains(t[xe - 1].Text))
+                         && t[xe - 2].Kind != TokKind.Dot && (t[xe - 1].Quoted || t[xe - 1].Kind == TokKind.Str || t[xe - 2].Is("AS") || !NotAlias.Contains(t[xe - 1].Text))
                          && (t[xe - 2].Is("AS") || t[xe - 2].Kind == TokKind.Ident || t[xe - 2].Kind == TokKind.RParen || t[xe - 2].Kind == TokKind.Str
                              || t[xe - 2].Kind == TokKind.Num || t[xe - 2].Kind == TokKind.Var))
                 {
@@ -579,10 +592,15 @@ namespace SqlServerStandIn
                 }
                 else if (xe - xs == 1 && t[xs].IsOp("*") || (xe - xs >= 3 && t[xe - 1].IsOp("*") && t[xe - 2].Kind == TokKind.Dot))
                     item.Star = true;
-                else if (t[xs].Kind == TokKind.Ident)
+                else
                 {
-                    var parts = Chain(xs, out int ce);
-                    if (ce == xe && (t[xs].Quoted || !NotAlias.Contains(t[xs].Text))) item.Name = parts[parts.Count - 1];
+                    int ns = xs, ne = xe;
+                    while (ne - ns > 2 && t[ns].Kind == TokKind.LParen && Match(ns) == ne - 1) { ns++; ne--; }
+                    if (t[ns].Kind == TokKind.Ident)
+                    {
+                        var parts = Chain(ns, out int ce);
+                        if (ce == ne && (t[ns].Quoted || !NotAlias.Contains(t[ns].Text))) item.Name = parts[parts.Count - 1];
+                    }
                 }
                 if (!item.Star) item.Type = InferType(xs, xe);
                 string sql = Translate(xs, xe);
@@ -637,6 +655,8 @@ namespace SqlServerStandIn
                 case "convert":
                 {
                     var ty = TypeAt(args[0].Item1);
+                    if (args.Count > 2 && ty != null && ty.IsText)
+                        return "tsql_style(" + A(1) + ", " + A(2) + ", " + ty.Length + ")";
                     return Convert(ty, A(1));
                 }
                 case "cast":
@@ -651,7 +671,7 @@ namespace SqlServerStandIn
                     if (asAt < 0) throw new SqlError("Incorrect syntax near 'CAST'.", 102);
                     return Convert(TypeAt(asAt + 1), Translate(lp + 1, asAt));
                 }
-                case "string_split": return "json_each(tsql_split_json(" + All() + "))";
+                case "string_split": return "json_each(tsql_split_json(" + All() + ", " + (splitNumbers ? 1 : 0) + "))";
                 case "iif": return "iif(" + All() + ")";
             }
             return null;
