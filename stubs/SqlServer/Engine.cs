@@ -207,7 +207,13 @@ namespace SqlServerStandIn
                 info.Cols.Add(col);
             }
             if (pk != null && info.Identity == null) defs.Add("PRIMARY KEY (" + pk + ")");
-            Exec("CREATE TABLE " + Q(SqliteSchema(ct.Schema)) + "." + Q(ct.Name) + " (" + string.Join(", ", defs) + ")");
+            string table = Q(SqliteSchema(ct.Schema)) + "." + Q(ct.Name);
+            Exec("CREATE TABLE " + table + " (" + string.Join(", ", defs) + ")");
+            // a date column keeps no time of day, as in SQL Server
+            foreach (var c in info.Cols.Where(c => c.Type.IsDate))
+                foreach (var ev in new[] { "INSERT", "UPDATE OF " + Q(c.Name) })
+                    Exec("CREATE TRIGGER " + Q(SqliteSchema(ct.Schema)) + "." + Q("date_" + ct.Name + "_" + c.Name + "_" + ev.Length) + " AFTER " + ev + " ON " + Q(ct.Name)
+                         + " BEGIN UPDATE " + Q(ct.Name) + " SET " + Q(c.Name) + " = strftime('%Y-%m-%d 00:00:00.000', NEW." + Q(c.Name) + ") WHERE rowid = NEW.rowid; END");
             cat.Tables[(ct.Schema + "." + ct.Name).ToLowerInvariant()] = info;
         }
 
@@ -646,6 +652,7 @@ namespace SqlServerStandIn
                 case SqlType.Int: case SqlType.BigInt:
                     if (v is string si)
                     {
+                        if (si.Trim() == "") return 0L;
                         if (long.TryParse(si.Trim(), NumberStyles.AllowLeadingSign, Inv, out var li)) v = li;
                         else throw ConvertError(v, t);
                     }
@@ -663,7 +670,7 @@ namespace SqlServerStandIn
                 case SqlType.Decimal: return Math.Round(ToDouble(v, t), t.Scale, MidpointRounding.AwayFromZero);
                 case SqlType.Float: return ToDouble(v, t);
                 case SqlType.DateTime:
-                    DateTime dt = v is DateTime dd ? dd : v is DateTimeOffset off ? off.DateTime : v is string ds ? ParseDate(ds) : throw ConvertError(v, t);
+                    DateTime dt = v is DateTime dd ? dd : v is DateTimeOffset off ? off.DateTime : v is string ds ? (ds.Trim() == "" ? new DateTime(1900, 1, 1) : ParseDate(ds)) : throw ConvertError(v, t);
                     return Fmt(t.IsDate ? dt.Date : dt);
                 default:
                     string str = v is string s2 ? s2 : v is bool bb ? (bb ? "1" : "0") : v is DateTime d2 ? Fmt(d2) : v is byte[] by ? Encoding.UTF8.GetString(by) : FormatNumber(v);

@@ -324,6 +324,8 @@ namespace SqlServerStandIn
                     var re = Read(false, false, false);
                     if (re.Count < 2 || re[0].Kind != TokKind.LParen) throw Syntax();
                     var rp = SplitTop(re, 1, re.Count - 1);
+                    // severity 10 or less is only a message
+                    if (rp.Count > 1 && re[rp[1].Item1].Kind == TokKind.Num && int.Parse(re[rp[1].Item1].Text, CultureInfo.InvariantCulture) <= 10) return new NoopStmt();
                     return new ThrowStmt { Message = re.GetRange(rp[0].Item1, rp[0].Item2 - rp[0].Item1) };
                 case "CREATE": case "ALTER":
                     if (!topLevel) throw Syntax();
