@@ -818,6 +818,20 @@ namespace SqlServerStandIn
                 }
                 return Fmt(x);
             }, true);
+            db.CreateFunction("tsql_add", (object a, object b) =>
+            {
+                if (IsNull(a) || IsNull(b)) return null;
+                if (a is string sa && b is string sb) return sa + sb;
+                if (a is string || b is string)
+                {
+                    var x = ToStorage(a, TypeRef.Of(SqlType.Float));
+                    var y = ToStorage(b, TypeRef.Of(SqlType.Float));
+                    double r = (double)x + (double)y;
+                    return a is double || b is double || r != Math.Floor(r) ? r : (object)(long)r;
+                }
+                if (a is long la && b is long lb) return la + lb;
+                return Convert.ToDouble(a, Inv) + Convert.ToDouble(b, Inv);
+            }, true);
             db.CreateFunction("isnumeric", (object x) => !IsNull(x) && double.TryParse(Convert.ToString(x, Inv), NumberStyles.Float, Inv, out _) ? 1L : 0L, true);
             db.CreateFunction("ceiling", (double? x) => x.HasValue ? Math.Ceiling(x.Value) : (double?)null, true);
             db.CreateFunction("floor", (double? x) => x.HasValue ? Math.Floor(x.Value) : (double?)null, true);

@@ -222,15 +222,14 @@ namespace SqlServerStandIn
             if (pe >= e) return PrimaryType(s, pe);
             // operators: + - * / % between operands
             TypeRef result = null;
-            bool text = false;
+            bool text = true;
             int k = s;
             while (k < e)
             {
                 int end = PrimaryEnd(k, e);
                 var ty = PrimaryType(k, end);
                 if (ty == null) return null;
-                if (ty.IsText) text = true;
-                result = result == null ? ty : Wider(result, ty);
+                if (!ty.IsText) { text = false; result = result == null || result.IsText ? ty : Wider(result, ty); }
                 if (end >= e) break;
                 if (t[end].Kind != TokKind.Op || "+-*/%".IndexOf(t[end].Text[0]) < 0 || t[end].Text.Length > 1) return null;
                 k = end + 1;
@@ -370,9 +369,10 @@ namespace SqlServerStandIn
             TypeRef lastType = null;
             bool concat = false;
             int lastStart = -1;      // where in sb the last operand begins
+            int lastTok = -1;        // and its first token
             bool lastTextVar = false;
             string pendingCompare = null;
-            bool inNumeric = false;
+            bool inNumeric = false, dateLiteral = false;
 
             void Emit(string x) { if (sb.Length > 0 && sb[sb.Length - 1] != '(' && sb[sb.Length - 1] != '.') sb.Append(' '); sb.Append(x); }
 
@@ -397,7 +397,11 @@ namespace SqlServerStandIn
                         pend = m + 1;
                         k = m;
                         break;
-                    case TokKind.Str: Emit(Literal(x.Text) + " COLLATE NOCASE"); pend = k + 1; break;
+                    case TokKind.Str:
+                        Emit(dateLiteral && DateText(x.Text) is string lit ? lit : Literal(x.Text) + " COLLATE NOCASE");
+                        dateLiteral = false;
+                        pend = k + 1;
+                        break;
                     case TokKind.Num: Emit(x.Text); pend = k + 1; break;
                     case TokKind.Var:
                         pend = k + 1;
@@ -420,8 +424,23 @@ namespace SqlServerStandIn
                         {
                             int re = PrimaryEnd(k + 1, e);
                             var rt = re > k + 1 ? InferType(k + 1, re) : null;
-                            bool isText = concat || (lastType != null && lastType.IsText) || (rt != null && rt.IsText);
-                            if (isText && lastStart >= 0) { Emit("||"); concat = true; break; }
+                            // text + text joins; a number + text adds, as SQL Server converts the text
+                            bool leftText = concat || (lastType != null && lastType.IsText), rightText = rt != null && rt.IsText;
+                            if (leftText && rightText && lastStart >= 0) { Emit("||"); concat = true; break; }
+                            if (leftText && rt == null && re == k + 2 && t[k + 1].Kind == TokKind.Ident && t[k + 1].Is("NULL")) { Emit("||"); concat = true; break; }
+                            // types unknown: decide on the values (text + text joins, else adds)
+                            bool Mul(int at) => at >= s && at < e && t[at].Kind == TokKind.Op && "*/%".Contains(t[at].Text);
+                            if (lastStart >= 0 && (lastType == null || rt == null) && re > k + 1 && lastTok > s - 1
+                                && (lastTok == s || t[lastTok - 1].Kind != TokKind.Op) && !Mul(re) && !Mul(k - 1))
+                            {
+                                string left = sb.ToString(lastStart, sb.Length - lastStart).TrimStart();
+                                sb.Length = lastStart;
+                                Emit("tsql_add(" + left + ", " + Translate(k + 1, re) + ")");
+                                k = re - 1;
+                                lastType = null;
+                                lastTextVar = false;
+                                continue;
+                            }
                             concat = false;
                             Emit("+");
                             break;
@@ -442,6 +461,11 @@ namespace SqlServerStandIn
                             { sb.Insert(lastStart, " CAST("); sb.Append(" AS NUMERIC)"); }
                             else if (lastType != null && lastType.IsNumeric && re == k + 2 && t[k + 1].Kind == TokKind.Var && rt != null && rt.IsText)
                                 pendingCompare = "AS NUMERIC";
+                            // and text into a datetime when compared with one
+                            else if (lastType != null && lastType.Type == SqlType.DateTime && re == k + 2 && t[k + 1].Kind == TokKind.Str)
+                                dateLiteral = true;
+                            else if (rt != null && rt.Type == SqlType.DateTime && lastStart >= 0 && lastTok >= 0 && t[lastTok].Kind == TokKind.Str && DateText(t[lastTok].Text) is string dl)
+                            { sb.Length = lastStart; Emit(dl); }
                         }
                         Emit(x.Text);
                         break;
@@ -459,6 +483,7 @@ namespace SqlServerStandIn
                         pendingCompare = null;
                     }
                     lastStart = opStart;
+                    lastTok = k0;
                     lastType = pend > k0 ? InferType(k0, pend) : null;
                     lastTextVar = textVar;
                 }
@@ -470,6 +495,12 @@ namespace SqlServerStandIn
             }
             if (limit != null) Emit("LIMIT " + limit);
             return sb.ToString();
+        }
+
+        static string DateText(string s)
+        {
+            try { return Literal(Engine.ParseDate(s).ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture)); }
+            catch (SqlError) { return null; }
         }
 
         /// <summary>Translates the word at k (a keyword, name or function call); returns the last token used.</summary>
