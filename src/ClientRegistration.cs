@@ -127,26 +127,22 @@ namespace DAL
 
                 sParams.Add(new SqlParameter("@pLastName", seller.lastName));
 
-                // The null check and the value sent read different properties. A value is sent
-                // only when profile.mobile is non-empty, and the value sent is workPhone.
                 if (string.IsNullOrEmpty(seller.profile.mobile))
 
                     sParams.Add(new SqlParameter("@pMobile", DBNull.Value));
 
                 else
 
-                    sParams.Add(new SqlParameter("@pMobile", seller.workPhone));
+                    sParams.Add(new SqlParameter("@pMobile", seller.profile.mobile));
 
 
-                // The same split applies here: the test reads profile.phoneNumber, and the value
-                // sent is SecondaryPhone.
                 if (string.IsNullOrEmpty(seller.profile.phoneNumber))
 
                     sParams.Add(new SqlParameter("@pPhoneNumber", DBNull.Value));
 
                 else
 
-                    sParams.Add(new SqlParameter("@pPhoneNumber", seller.SecondaryPhone));
+                    sParams.Add(new SqlParameter("@pPhoneNumber", seller.profile.phoneNumber));
 
 
                 // seller.profile and seller.address are dereferenced without a null check. Either
