@@ -24,6 +24,9 @@ CREATE TABLE [Profile].[tblSeller]
     [isActive] bit NOT NULL DEFAULT 0,
     [isDeleted] bit NOT NULL DEFAULT 0,
     [dateModified] datetime NULL,
-    [dateCreated] datetime NOT NULL DEFAULT GETDATE()
+    [dateCreated] datetime NOT NULL DEFAULT GETDATE(),
+    [nationality] nvarchar(100) NULL,
+    [offerDelivery] bit NOT NULL DEFAULT 0,
+    [deliveryRange] nvarchar(50) NULL
 )
 GO

@@ -23,6 +23,7 @@ CREATE TABLE [Profile].[tblUser]
     [isDeleted] bit NOT NULL DEFAULT 0,
     [modifiedBy] int NULL,
     [dateModified] datetime NULL,
-    [dateCreated] datetime NOT NULL DEFAULT GETDATE()
+    [dateCreated] datetime NOT NULL DEFAULT GETDATE(),
+    [folderID] nvarchar(100) NULL
 )
 GO

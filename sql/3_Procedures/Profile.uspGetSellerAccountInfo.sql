@@ -5,6 +5,6 @@ BEGIN
     SET NOCOUNT ON;
     SELECT [profileID], [sellerID], [accountTitle], [accountNumber], [bankName]
     FROM [Profile].[tblSeller]
-    WHERE [profileID] = @pProfileID AND [isdeleted] = 0;
+    WHERE [profileID] = @pProfileID AND [isDeleted] = 0;
 END
 GO

@@ -6,6 +6,6 @@ BEGIN
     SELECT [profileID], [sellerID], [NICNumber], [nationality], [bannarPhoto], [offerDelivery], [displayTitle],
         [deliveryRange], [description], [logo], [PickupAddress] AS [lineAddress]
     FROM [Profile].[tblSeller]
-    WHERE [profileID] = @pProfileID AND [isdeleted] = 0;
+    WHERE [profileID] = @pProfileID AND [isDeleted] = 0;
 END
 GO

@@ -22,7 +22,7 @@ BEGIN
     END
 
     IF NOT EXISTS (SELECT 1 FROM [Profile].[tblSeller] WHERE [profileID] = @pProfileID)
-        INSERT INTO [Profile].[tblSeller] ([profileID], [registrationStatusID], [isActive], [isdeleted], [dateCreated], [dateModified])
+        INSERT INTO [Profile].[tblSeller] ([profileID], [registrationStatusID], [isActive], [isDeleted], [dateCreated], [dateModified])
         VALUES (@pProfileID, 1, 1, 0, GETDATE(), GETDATE());
 
     UPDATE [Profile].[tblSeller]

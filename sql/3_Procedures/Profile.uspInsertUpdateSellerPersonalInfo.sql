@@ -41,7 +41,7 @@ BEGIN
     WHERE [profileID] = @pProfileID;
 
     IF NOT EXISTS (SELECT 1 FROM [Profile].[tblSeller] WHERE [profileID] = @pProfileID)
-        INSERT INTO [Profile].[tblSeller] ([profileID], [registrationStatusID], [isActive], [isdeleted], [dateCreated], [dateModified])
+        INSERT INTO [Profile].[tblSeller] ([profileID], [registrationStatusID], [isActive], [isDeleted], [dateCreated], [dateModified])
         VALUES (@pProfileID, 1, 1, 0, GETDATE(), GETDATE());
 
     UPDATE [Profile].[tblSeller]

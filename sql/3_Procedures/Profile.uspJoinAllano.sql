@@ -24,7 +24,7 @@ BEGIN
     SET @profileID = SCOPE_IDENTITY();
 
     IF @pIsSeller = 1
-        INSERT INTO [Profile].[tblSeller] ([profileID], [folderID], [registrationStatusID], [isActive], [isdeleted], [dateCreated], [dateModified])
+        INSERT INTO [Profile].[tblSeller] ([profileID], [FolderID], [registrationStatusID], [isActive], [isDeleted], [dateCreated], [dateModified])
         VALUES (@profileID, @pFolderID, 1, 1, 0, GETDATE(), GETDATE());
 
     SELECT @profileID AS [profileID];
