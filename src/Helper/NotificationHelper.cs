@@ -38,7 +38,7 @@ namespace DAL.Helper
                     if (dataReader["senderID"] != DBNull.Value) { Notification.senderID = Convert.ToInt32(dataReader["senderID"]); }
                     if (dataReader["receiverID"] != DBNull.Value) { Notification.receiverID = Convert.ToInt32(dataReader["receiverID"]); }
                     if (dataReader["modifiedBy"] != DBNull.Value) { Notification.modifiedBy = Convert.ToInt32(dataReader["modifiedBy"]); }
-                    if (dataReader["notificationTypeID"] != DBNull.Value) { Notification.notificationTypeID = Convert.ToInt32(dataReader["notificationTypeID"]); }
+                    if (dataReader["notificationType"] != DBNull.Value) { Notification.notificationTypeID = Convert.ToInt32(dataReader["notificationType"]); }
                     if (dataReader["groupID"] != DBNull.Value) { Notification.groupID = Convert.ToInt32(dataReader["groupID"]); }
                     if (dataReader["countryID"] != DBNull.Value) { Notification.countryID = Convert.ToInt32(dataReader["countryID"]); }
                     if (dataReader["cityID"] != DBNull.Value) { Notification.cityID = Convert.ToInt32(dataReader["cityID"]); }
