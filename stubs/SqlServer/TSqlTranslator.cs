@@ -351,7 +351,7 @@ namespace SqlServerStandIn
                 case SqlType.DateTime:
                     return ty.IsDate ? "strftime('%Y-%m-%d 00:00:00.000', " + x + ")" : "strftime('%Y-%m-%d %H:%M:%f', " + x + ")";
                 default:
-                    return ty.Length > 0 ? "substr(CAST(" + x + " AS TEXT), 1, " + ty.Length + ")" : "CAST(" + x + " AS TEXT)";
+                    return ty.Length > 0 ? "CAST(substr(CAST(" + x + " AS TEXT), 1, " + ty.Length + ") AS TEXT)" : "CAST(" + x + " AS TEXT)";
             }
         }
 
@@ -651,7 +651,7 @@ namespace SqlServerStandIn
                     if (asAt < 0) throw new SqlError("Incorrect syntax near 'CAST'.", 102);
                     return Convert(TypeAt(asAt + 1), Translate(lp + 1, asAt));
                 }
-                case "string_split": return "json_each(tsql_split_json(" + All() + "))";
+                case "string_split": return "(SELECT +value AS value FROM json_each(tsql_split_json(" + All() + ")))";
                 case "iif": return "iif(" + All() + ")";
             }
             return null;
