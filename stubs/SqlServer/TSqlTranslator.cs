@@ -579,10 +579,16 @@ namespace SqlServerStandIn
                 }
                 else if (xe - xs == 1 && t[xs].IsOp("*") || (xe - xs >= 3 && t[xe - 1].IsOp("*") && t[xe - 2].Kind == TokKind.Dot))
                     item.Star = true;
-                else if (t[xs].Kind == TokKind.Ident)
+                else
                 {
-                    var parts = Chain(xs, out int ce);
-                    if (ce == xe && (t[xs].Quoted || !NotAlias.Contains(t[xs].Text))) item.Name = parts[parts.Count - 1];
+                    // (a.b) is named b, as a plain a.b
+                    int ns = xs, ne = xe;
+                    while (ne - ns > 2 && t[ns].Kind == TokKind.LParen && Match(ns) == ne - 1) { ns++; ne--; }
+                    if (t[ns].Kind == TokKind.Ident)
+                    {
+                        var parts = Chain(ns, out int ce);
+                        if (ce == ne && (t[ns].Quoted || !NotAlias.Contains(t[ns].Text))) item.Name = parts[parts.Count - 1];
+                    }
                 }
                 if (!item.Star) item.Type = InferType(xs, xe);
                 string sql = Translate(xs, xe);
