@@ -1,0 +1,9 @@
+CREATE TYPE [dbo].[udtUserAddress] AS TABLE
+(
+    [addressTypeID] int NULL,
+    [countryID] int NULL,
+    [cityID] int NULL,
+    [postalCode] nvarchar(50) NULL,
+    [address] nvarchar(500) NULL
+)
+GO

@@ -1,0 +1,12 @@
+CREATE PROCEDURE [Profile].[uspSetAdminUserActive]
+    @pProfileID int,
+    @pAdminProfileID int = NULL,
+    @pIsActive bit
+AS
+BEGIN
+    SET NOCOUNT ON;
+    UPDATE [Profile].[tblUser]
+    SET [isActive] = @pIsActive, [modifiedBy] = @pAdminProfileID, [dateModified] = GETDATE()
+    WHERE [profileID] = @pProfileID
+END
+GO
