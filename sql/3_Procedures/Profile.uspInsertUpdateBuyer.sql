@@ -53,7 +53,7 @@ BEGIN
         SET [isDeleted] = 1, [dateModified] = GETDATE()
         WHERE [profileID] = @vProfileID AND [isDeleted] = 0;
         INSERT INTO [Profile].[tblUserAddress] ([profileID], [addressTypeID], [countryID], [cityID], [postalCode], [address], [isActive], [isDeleted], [dateCreated])
-        SELECT @vProfileID, [addressTypeID], [countryID], [cityID], [postalCode], [address], 1, 0, GETDATE()
+        SELECT @vProfileID, ISNULL([addressTypeID], 1), [countryID], [cityID], [postalCode], [address], 1, 0, GETDATE()
         FROM @pAddress;
     END
     SELECT @vProfileID AS profileID
