@@ -27,6 +27,12 @@ CREATE TABLE [Profile].[tblSeller]
     [dateCreated] datetime NOT NULL DEFAULT GETDATE(),
     [nationality] nvarchar(100) NULL,
     [offerDelivery] bit NOT NULL DEFAULT 0,
-    [deliveryRange] nvarchar(50) NULL
+    [deliveryRange] nvarchar(50) NULL,
+    [religion] nvarchar(100) NULL,
+    [age] int NULL,
+    [isFeatured] bit NOT NULL DEFAULT 0,
+    [isTopSeller] bit NOT NULL DEFAULT 0,
+    [recordModified] bit NOT NULL DEFAULT 0,
+    [modificationVerified] bit NOT NULL DEFAULT 0
 )
 GO
