@@ -835,7 +835,7 @@ namespace DAL.Helper
                 // readers then report as 1.
                 command.Parameters.Add("@serving", SqlDbType.Int).Value = (Deal.serving == null ? 1 : Deal.serving);
                 command.Parameters.Add("@price", SqlDbType.NVarChar).Value = (Deal.Price ?? "");
-                command.Parameters.Add("@FoodTypeID", SqlDbType.Bit).Value = (Deal.FoodTypeID );
+                command.Parameters.Add("@FoodTypeID", SqlDbType.Int).Value = (Deal.FoodTypeID );
                 command.Parameters.Add("@monday", SqlDbType.Bit).Value = Deal.monday;
                 command.Parameters.Add("@tuesday", SqlDbType.Bit).Value = Deal.tuesday;
                 command.Parameters.Add("@wednesday", SqlDbType.Bit).Value = Deal.wednesday;
@@ -883,7 +883,7 @@ namespace DAL.Helper
                 command.Parameters.Add("@photo", SqlDbType.NVarChar).Value = (Deal.photo ?? "");
                 command.Parameters.Add("@serving", SqlDbType.Int).Value = (Deal.serving == null ? 0 : Deal.serving);
                 command.Parameters.Add("@price", SqlDbType.NVarChar).Value = (Deal.Price ?? "");
-                command.Parameters.Add("@FoodTypeID", SqlDbType.Bit).Value = Deal.FoodTypeID;
+                command.Parameters.Add("@FoodTypeID", SqlDbType.Int).Value = Deal.FoodTypeID;
                 command.Parameters.Add("@monday", SqlDbType.Bit).Value = Deal.monday;
                 command.Parameters.Add("@tuesday", SqlDbType.Bit).Value = Deal.tuesday;
                 command.Parameters.Add("@wednesday", SqlDbType.Bit).Value = Deal.wednesday;

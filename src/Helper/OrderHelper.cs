@@ -790,9 +790,7 @@ namespace DAL.Helper
                 cmd.Parameters.Add("@dealID", SqlDbType.Int).Value = OrderItem.dealID == null ? 0 : OrderItem.dealID;
                 cmd.Parameters.Add("@mealID", SqlDbType.Int).Value = OrderItem.mealID == null ? 0 : OrderItem.mealID;
                 cmd.Parameters.Add("@PackageID", SqlDbType.Int).Value = OrderItem.PackageID == null ? 0 : OrderItem.PackageID;
-                // The condition yields isPackage in both branches, so a null isPackage is sent as
-                // DBNull.
-                cmd.Parameters.Add("@isPackage", SqlDbType.Bit).Value = OrderItem.isPackage == true ? true : OrderItem.isPackage;
+                cmd.Parameters.Add("@isPackage", SqlDbType.Bit).Value = OrderItem.isPackage ?? false;
                 cmd.Parameters.Add("@quantity", SqlDbType.Int).Value = OrderItem.quantity == null ? 0 : OrderItem.quantity;
                 cmd.Parameters.Add("@comment", SqlDbType.NVarChar).Value = OrderItem.comment == null ? "" : OrderItem.comment;
                 cmd.Parameters.Add("@price", SqlDbType.NVarChar).Value = OrderItem.price == null ? "" : OrderItem.price;
@@ -822,7 +820,7 @@ namespace DAL.Helper
                 cmd.Parameters.Add("@dealID", SqlDbType.Int).Value = OrderItem.dealID == null ? 0 : OrderItem.dealID;
                 cmd.Parameters.Add("@mealID", SqlDbType.Int).Value = OrderItem.mealID == null ? 0 : OrderItem.mealID;
                 cmd.Parameters.Add("@PackageID", SqlDbType.Int).Value = OrderItem.PackageID == null ? 0 : OrderItem.PackageID;
-                cmd.Parameters.Add("@isPackage", SqlDbType.Bit).Value = OrderItem.isPackage == true ? true : OrderItem.isPackage;
+                cmd.Parameters.Add("@isPackage", SqlDbType.Bit).Value = OrderItem.isPackage ?? false;
                 cmd.Parameters.Add("@quantity", SqlDbType.Int).Value = OrderItem.quantity == null ? 0 : OrderItem.quantity;
                 cmd.Parameters.Add("@comment", SqlDbType.NVarChar).Value = OrderItem.comment == null ? "" : OrderItem.comment;
                 cmd.Parameters.Add("@price", SqlDbType.NVarChar).Value = OrderItem.price == null ? "" : OrderItem.price;
@@ -934,9 +932,9 @@ namespace DAL.Helper
 
                         // A non-null isPackage, even false, makes this call, and PackageID.Value
                         // throws when PackageID is null, so any row with isPackage set needs a
-                        // PackageID.
+                        // PackageID. Only a package line takes the package's image.
                         var Images = packagehelper.GetPackageByID(item.PackageID.Value,con);
-                        if (Images!=null)
+                        if (item.isPackage==true)
                             item.photo = Images.Image;
                     }
 
@@ -1086,9 +1084,7 @@ namespace DAL.Helper
                 cmd.Parameters.Add("@OrderStausID", SqlDbType.Int).Value = OrderStausID;
                 cmd.Parameters.Add("@statusID", SqlDbType.Int).Value = StatusID;
                 cmd.Parameters.Add("@ModifiedBy", SqlDbType.Int).Value = ModifiedBy;
-                // An UPDATE produces no result set, so ExecuteScalar returns null here and
-                // Convert.ToInt32(null) gives 0.
-                object Id = cmd.ExecuteScalar();
+                object Id = cmd.ExecuteNonQuery();
 
                 return Convert.ToInt32(Id) > 0 ? true : false; ;
             }
@@ -1107,7 +1103,7 @@ namespace DAL.Helper
                 con.Open();
                 cmd.Parameters.Add("@OrderNumber", SqlDbType.Int).Value = OrderNumber;
                 cmd.Parameters.Add("@isFree", SqlDbType.Bit).Value = isFree;
-                object Id = cmd.ExecuteScalar();
+                object Id = cmd.ExecuteNonQuery();
 
                 return Convert.ToInt32(Id) > 0 ? true : false; ;
             }
@@ -1127,7 +1123,7 @@ namespace DAL.Helper
                 cmd.Parameters.Add("@OrderID", SqlDbType.Int).Value = OrderID;
                 cmd.Parameters.Add("@statusID", SqlDbType.Int).Value = StatusID;
                 cmd.Parameters.Add("@ModifiedBy", SqlDbType.Int).Value = ModifiedBy;
-                object Id = cmd.ExecuteScalar();
+                object Id = cmd.ExecuteNonQuery();
 
                 return Convert.ToInt32(Id) > 0 ? true : false; ;
             }

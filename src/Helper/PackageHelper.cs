@@ -123,7 +123,7 @@ namespace DAL.Helper
                         PackageSubscription psubcription = SubscribedPackageByIDs(ProfileID, Package.PackageID, con);
                         if (psubcription != null && psubcription.PackageSubscriptionID > 0)
                         {
-                            if (psubcription.EndDate < DateTime.Now)
+                            if (psubcription.EndDate > DateTime.Now)
                             {
                                 Package.isSubscribed = true;
                             }
@@ -380,8 +380,7 @@ namespace DAL.Helper
                         {
                             if (items != "")
                             {
-                                // Slot 1 builds its text from the meal's title field, while slots
-                                // 2 to 5 use displayTitle. Every ID costs one database lookup.
+                                // Every ID costs one database lookup.
                                 PackageDetail.MealTime1Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).title + ",";
                             }
                         }
@@ -396,7 +395,7 @@ namespace DAL.Helper
                         foreach (string items in PackageDetail.MealTime2.Split(','))
                         {
                             if (items != "")
-                                PackageDetail.MealTime2Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).displayTitle + ",";
+                                PackageDetail.MealTime2Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).title + ",";
                         }
                     }
                     if (dr["MealTime3"] != DBNull.Value)
@@ -407,7 +406,7 @@ namespace DAL.Helper
                         foreach (string items in PackageDetail.MealTime3.Split(','))
                         {
                             if (items != "")
-                                PackageDetail.MealTime3Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).displayTitle + ",";
+                                PackageDetail.MealTime3Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).title + ",";
                         }
                     }
                     if (dr["MealTime4"] != DBNull.Value)
@@ -418,7 +417,7 @@ namespace DAL.Helper
                         foreach (string items in PackageDetail.MealTime4.Split(','))
                         {
                             if (items != "")
-                                PackageDetail.MealTime4Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).displayTitle + ",";
+                                PackageDetail.MealTime4Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).title + ",";
                         }
                     }
                     if (dr["MealTime5"] != DBNull.Value)
@@ -429,7 +428,7 @@ namespace DAL.Helper
                         foreach (string items in PackageDetail.MealTime5.Split(','))
                         {
                             if (items != "")
-                                PackageDetail.MealTime5Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).displayTitle + ",";
+                                PackageDetail.MealTime5Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).title + ",";
                         }
                     }
                     listPackagePackageDetaildetail.Add(PackageDetail);
@@ -496,7 +495,7 @@ namespace DAL.Helper
                         foreach (string items in PackageDetail.MealTime2.Split(','))
                         {
                             if (items != "")
-                                PackageDetail.MealTime2Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).displayTitle + ",";
+                                PackageDetail.MealTime2Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).title + ",";
                         }
                     }
                     if (dr["MealTime3"] != DBNull.Value)
@@ -507,7 +506,7 @@ namespace DAL.Helper
                         foreach (string items in PackageDetail.MealTime3.Split(','))
                         {
                             if (items != "")
-                                PackageDetail.MealTime3Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).displayTitle + ",";
+                                PackageDetail.MealTime3Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).title + ",";
                         }
                     }
                     if (dr["MealTime4"] != DBNull.Value)
@@ -518,7 +517,7 @@ namespace DAL.Helper
                         foreach (string items in PackageDetail.MealTime4.Split(','))
                         {
                             if (items != "")
-                                PackageDetail.MealTime4Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).displayTitle + ",";
+                                PackageDetail.MealTime4Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).title + ",";
                         }
                     }
                     if (dr["MealTime5"] != DBNull.Value)
@@ -529,7 +528,7 @@ namespace DAL.Helper
                         foreach (string items in PackageDetail.MealTime5.Split(','))
                         {
                             if (items != "")
-                                PackageDetail.MealTime5Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).displayTitle + ",";
+                                PackageDetail.MealTime5Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).title + ",";
                         }
                     }
                     listPackagePackageDetaildetail.Add(PackageDetail);
@@ -770,8 +769,7 @@ namespace DAL.Helper
 
         /// <summary>
         /// Never returns null. When there is no match, a new PackageSubscription with default
-        /// fields is returned. With several rows, the last one read wins. PackageSubscriptionID is
-        /// not read from the row.
+        /// fields is returned. With several rows, the last one read wins.
         /// </summary>
         public PackageSubscription SubscribedPackageByIDs(int ProfileID, int PackageID, string con)
         {
@@ -786,6 +784,7 @@ namespace DAL.Helper
                 SqlDataReader dr = cmd.ExecuteReader();
                 while (dr.Read())
                 {
+                    PackageSubscription.PackageSubscriptionID = Convert.ToInt32(dr["PackageSubscriptionID"]);
                     if (dr["PackageID"] != DBNull.Value)
                     {
                         PackageSubscription.PackageID = Convert.ToInt32(dr["PackageID"]);
