@@ -73,6 +73,7 @@ namespace SqlServerStandIn
                 foreach (var p in parameters ?? new List<Parameter>())
                 {
                     string name = p.Name.StartsWith("@") ? p.Name : "@" + p.Name;
+                    if (p.Value == null) throw new SqlError("The parameterized query expects the parameter '" + name + "', which was not supplied.", 8178);
                     if (p.Value is DataTable dt) sc.Vars[name] = LoadTable(sc, name, TableFromData(dt), dt);
                     else sc.Vars[name] = new Variable { Type = ClrType(p.Value), Value = ToStorage(p.Value, null) };
                 }
