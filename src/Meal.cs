@@ -328,7 +328,7 @@ namespace DAL
                 DataSet ds = new DataSet();
                 
                 List<SqlParameter> sParams = new List<SqlParameter>();
-                sParams.Add(new SqlParameter("@pSubCatID ", subCatID)); 
+                sParams.Add(new SqlParameter("@pSubCatID", subCatID)); 
 
                 SqlCommand sCommand = new SqlCommand(@"[Lookup].[uspGetAllAddOns]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
