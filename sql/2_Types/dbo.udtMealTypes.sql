@@ -1,0 +1,7 @@
+CREATE TYPE [dbo].[udtMealTypes] AS TABLE
+(
+    [mealTypeID] int NULL,
+    [typeID] int NULL,
+    [isDeleted] bit NULL
+)
+GO
