@@ -8,8 +8,7 @@ CREATE TABLE [Lookup].[tblAddOns]
     [isDeleted] bit NOT NULL DEFAULT 0
 )
 GO
-INSERT INTO [Lookup].[tblAddOns] ([subCategoryID], [name], [price]) VALUES (1, N'Extra cheese', N'50')
-INSERT INTO [Lookup].[tblAddOns] ([subCategoryID], [name], [price]) VALUES (1, N'Extra sauce', N'30')
-INSERT INTO [Lookup].[tblAddOns] ([subCategoryID], [name], [price]) VALUES (2, N'Raita', N'40')
-INSERT INTO [Lookup].[tblAddOns] ([subCategoryID], [name], [price]) VALUES (2, N'Salad', N'60')
-GO
+INSERT INTO [Lookup].[tblAddOns] ([subCategoryID], [name], [price]) VALUES (1, N'Raita', N'40');
+INSERT INTO [Lookup].[tblAddOns] ([subCategoryID], [name], [price]) VALUES (1, N'Salad', N'60');
+INSERT INTO [Lookup].[tblAddOns] ([subCategoryID], [name], [price]) VALUES (2, N'Naan', N'20');
+INSERT INTO [Lookup].[tblAddOns] ([subCategoryID], [name], [price]) VALUES (2, N'Extra gravy', N'80');

@@ -12,3 +12,6 @@ CREATE TABLE [Product].[tblSubCategory]
     [dateModified] datetime NULL
 )
 GO
+INSERT INTO [Product].[tblSubCategory] ([categoryID], [name], [description]) VALUES (1, N'Biryani', N'Biryani dishes');
+INSERT INTO [Product].[tblSubCategory] ([categoryID], [name], [description]) VALUES (2, N'Karahi', N'Karahi dishes');
+INSERT INTO [Product].[tblSubCategory] ([categoryID], [name], [description]) VALUES (3, N'Tikka', N'Tikka and kebabs');

@@ -11,8 +11,9 @@ BEGIN
     LEFT JOIN [Profile].[tblSeller] s ON s.[profileID] = m.[profileID]
     WHERE m.[mealID] = @pMealID AND m.[isDeleted] = 0
 
-    SELECT mt.[mealTypeID], mt.[typeID], mt.[isDeleted]
+    SELECT mt.[mealTypeID], mt.[typeID], lt.[mealType], mt.[isDeleted]
     FROM [Product].[tblMealType] mt
+    LEFT JOIN [Lookup].[tblMealType] lt ON lt.[mealTypeID] = mt.[typeID]
     WHERE mt.[mealID] = @pMealID AND mt.[isDeleted] = 0
     ORDER BY mt.[mealTypeID]
 
