@@ -3,7 +3,12 @@ CREATE TABLE [Product].[tblCategory]
     [categoryID] int IDENTITY(1,1) PRIMARY KEY,
     [name] nvarchar(100) NOT NULL,
     [description] nvarchar(500) NULL,
-    [isDeleted] bit NOT NULL DEFAULT 0
+    [isDeleted] bit NOT NULL DEFAULT 0,
+    [isActive] bit NOT NULL DEFAULT 1,
+    [createdBy] int NULL,
+    [modifiedBy] int NULL,
+    [dateCreated] datetime NOT NULL DEFAULT GETDATE(),
+    [dateModified] datetime NULL
 )
 GO
 INSERT INTO [Product].[tblCategory] ([name], [description]) VALUES (N'Rice', N'Biryani, pulao and other rice dishes');

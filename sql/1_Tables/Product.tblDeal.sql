@@ -30,6 +30,9 @@ CREATE TABLE [Product].[tblDeal]
     [isActive] bit NOT NULL DEFAULT 0,
     [isDeleted] bit NOT NULL DEFAULT 0,
     [dateModified] datetime NULL,
-    [dateCreated] datetime NOT NULL DEFAULT GETDATE()
+    [dateCreated] datetime NOT NULL DEFAULT GETDATE(),
+    [isFeatured] bit NOT NULL DEFAULT 0,
+    [createdBy] int NULL,
+    [modifiedBy] int NULL
 )
 GO

@@ -32,6 +32,8 @@ CREATE TABLE [Product].[tblMeal]
     [isActive] bit NOT NULL DEFAULT 0,
     [isDeleted] bit NOT NULL DEFAULT 0,
     [dateModified] datetime NULL,
-    [dateCreated] datetime NOT NULL DEFAULT GETDATE()
+    [dateCreated] datetime NOT NULL DEFAULT GETDATE(),
+    [createdBy] int NULL,
+    [modifiedBy] int NULL
 )
 GO
