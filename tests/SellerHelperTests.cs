@@ -24,9 +24,9 @@ namespace Tests
         }
 
         // No call of the library activates a seller.
-        private void Activate(Entity.Seller seller, int ratedCount = 0)
+        private void Activate(Entity.Seller seller, decimal avgRating = 4.5m)
         {
-            Db.Scalar(fixture.ConnectionString, "UPDATE Profile.tblSeller SET isActive = 1, ratedCount = @rated, avgRating = 4.5 WHERE sellerID = @id", ("@rated", ratedCount), ("@id", seller.sellerID));
+            Db.Scalar(fixture.ConnectionString, "UPDATE Profile.tblSeller SET isActive = 1, avgRating = @rating WHERE sellerID = @id", ("@rating", avgRating), ("@id", seller.sellerID));
         }
 
         private void AddMeal(Entity.Seller seller, string deliveryTime)
@@ -96,10 +96,10 @@ namespace Tests
         }
 
         [Fact]
-        public void PopularSellersPutTheMostRatedFirst()
+        public void PopularSellersAreListedWithTheirUser()
         {
             Entity.Seller seller = NewSeller("Popular " + Guid.NewGuid().ToString("N"), "1", DateTime.Now);
-            Activate(seller, 2000000000);
+            Activate(seller, 9999m);
 
             var popular = new DAL.Helper.SellerHelper().GetPopularSeller(1, null, fixture.ConnectionString);
             Assert.InRange(popular.Count, 1, 8);

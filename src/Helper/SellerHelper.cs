@@ -331,7 +331,7 @@ namespace DAL.Helper
             sql += " left outer  join Lookup.tblCountry as cty ON cty.countryID=pua.countryID";
             sql += " WHERE pu.isDeleted=0 and pu.isActive=1 and ps.isdeleted = 0 and ps.isActive = 1 ";
             // The second key applies only between sellers with equal ratedCount.
-            sql += " ORDER BY ps.ratedCount DESC,ps.avgRating DESC";
+            sql += " ORDER BY ps.ratedCount,ps.avgRating DESC";
 
 
             using (var SqlCon = new SqlConnection(con))
