@@ -537,10 +537,10 @@ namespace SqlServerStandIn
             for (int k = 0; k < n; k++)
             {
                 var row = schema.Rows[k];
-                string bt = row["BaseTableName"] as string, bc = row["BaseColumnName"] as string;
+                string bt = row["BaseTableName"] as string, bc = row["BaseColumnName"] as string, bs = row["BaseCatalogName"] as string;
                 if (!string.IsNullOrEmpty(bt))
                 {
-                    var t = cat.Tables.Values.FirstOrDefault(x => string.Equals(x.Name, bt, StringComparison.OrdinalIgnoreCase) && x.Col(bc) != null);
+                    cat.Tables.TryGetValue(((bs == "main" ? "dbo" : bs) + "." + bt).ToLowerInvariant(), out var t);
                     types[k] = t?.Col(bc).Type;
                     if (types[k] == null) { var dt = TypeRef.Parse(r.GetDataTypeName(k), null, null); if (!dt.IsTable) types[k] = dt; }
                 }
