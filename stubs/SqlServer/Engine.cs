@@ -200,7 +200,7 @@ namespace SqlServerStandIn
                 else
                 {
                     sb.Append(col.Type.SqliteDecl);
-                    if (col.Type.IsText) sb.Append(" COLLATE NOCASE");
+                    if (col.Type.IsText) sb.Append(" COLLATE TSQL");
                     if (isPk) pk = Q(col.Name);
                 }
                 defs.Add(sb + rest);
@@ -300,7 +300,7 @@ namespace SqlServerStandIn
         {
             string name = "tvp_" + param.TrimStart('@') + "_" + (++tempSeq);
             var info = new TableInfo { Schema = "temp", Name = name, Cols = type.Cols };
-            Exec("CREATE TEMP TABLE " + Q(name) + " (" + string.Join(", ", type.Cols.Select(c => Q(c.Name) + " " + c.Type.SqliteDecl + (c.Type.IsText ? " COLLATE NOCASE" : ""))) + ")");
+            Exec("CREATE TEMP TABLE " + Q(name) + " (" + string.Join(", ", type.Cols.Select(c => Q(c.Name) + " " + c.Type.SqliteDecl + (c.Type.IsText ? " COLLATE TSQL" : ""))) + ")");
             sc.Temps.Add(name);
             cat.Tables["temp." + name.ToLowerInvariant()] = info;
             if (data != null && data.Rows.Count > 0)
@@ -469,6 +469,25 @@ namespace SqlServerStandIn
                     }
                     cols.Add(new Tok { Kind = TokKind.RParen, Text = ")" });
                     toks.InsertRange(end, cols);
+                }
+            }
+            else if (q.Kind == "UPDATE")
+            {
+                int depth = 0;
+                bool inSet = false;
+                for (int k = 1; k < toks.Count; k++)
+                {
+                    var x = toks[k];
+                    if (x.Kind == TokKind.LParen) depth++;
+                    else if (x.Kind == TokKind.RParen) depth--;
+                    else if (depth == 0 && x.Is("SET")) inSet = true;
+                    else if (depth == 0 && (x.Is("WHERE") || x.Is("FROM"))) break;
+                    else if (inSet && depth == 0 && x.Kind == TokKind.Dot && (toks[k - 2].Is("SET") || toks[k - 2].Kind == TokKind.Comma))
+                    {
+                        if (ReferenceEquals(toks, q.Toks)) toks = new List<Tok>(toks);
+                        toks.RemoveRange(k - 1, 2);
+                        k -= 2;
+                    }
                 }
             }
             else if (q.Kind == "DELETE" && toks.Count > 1 && !toks[1].Is("FROM"))
@@ -719,6 +738,8 @@ namespace SqlServerStandIn
 
         void RegisterFunctions()
         {
+            // SQL Server's default collation: case-insensitive, trailing spaces ignored
+            db.CreateCollation("TSQL", (a, b) => string.Compare(a.TrimEnd(' '), b.TrimEnd(' '), StringComparison.InvariantCultureIgnoreCase));
             db.CreateFunction("tsql_split_json", (object s, object sep, long numbers) =>
             {
                 if (IsNull(s)) return "[]";

@@ -398,7 +398,7 @@ namespace SqlServerStandIn
                         k = m;
                         break;
                     case TokKind.Str:
-                        Emit(dateLiteral && DateText(x.Text) is string lit ? lit : Literal(x.Text) + " COLLATE NOCASE");
+                        Emit(dateLiteral && DateText(x.Text) is string lit ? lit : Literal(x.Text) + " COLLATE TSQL");
                         dateLiteral = false;
                         pend = k + 1;
                         break;
@@ -413,7 +413,7 @@ namespace SqlServerStandIn
                         if (v.TempTable != null) { Emit("temp." + Quote(v.TempTable)); break; }
                         Used.Add(x.Text);
                         var vt = VarType(x.Text);
-                        if (vt != null && vt.IsText) { Emit(ParamName(x.Text) + " COLLATE NOCASE"); textVar = true; }
+                        if (vt != null && vt.IsText) { Emit(ParamName(x.Text) + " COLLATE TSQL"); textVar = true; }
                         else Emit(ParamName(x.Text));
                         break;
                     case TokKind.Comma: Emit(","); operand = false; break;
@@ -562,7 +562,7 @@ namespace SqlServerStandIn
                     case "CURRENT_TIMESTAMP": Emit(Now); return k;
                     case "COLLATE":
                         operand = false;
-                        Emit("COLLATE " + (k + 1 < e && t[k + 1].Text.IndexOf("_CS_", StringComparison.OrdinalIgnoreCase) >= 0 ? "BINARY" : "NOCASE"));
+                        Emit("COLLATE " + (k + 1 < e && t[k + 1].Text.IndexOf("_CS_", StringComparison.OrdinalIgnoreCase) >= 0 ? "BINARY" : "TSQL"));
                         return k + 1;
                 }
                 if (NotAlias.Contains(x.Text) || x.Is("LIKE") || x.Is("NOT"))
