@@ -398,7 +398,7 @@ namespace SqlServerStandIn
                 case ThrowStmt th:
                     var msg = Scalar(th.Message, sc, TypeRef.Text);
                     if (sc.Validate) return false;
-                    throw new SqlError(msg as string ?? "", 50000);
+                    throw new SqlError(msg as string ?? "", th.Number);
                 case NoopStmt _: return false;
                 case CreateTableStmt _: case CreateTypeStmt _: case CreateProcStmt _:
                     throw new SqlError("CREATE must be the first statement in a batch.", 111);

@@ -70,7 +70,7 @@ namespace SqlServerStandIn
     sealed class BlockStmt : Stmt { public List<Stmt> Body = new List<Stmt>(); }
     sealed class ReturnStmt : Stmt { }
     sealed class NoopStmt : Stmt { }
-    sealed class ThrowStmt : Stmt { public List<Tok> Message; }
+    sealed class ThrowStmt : Stmt { public List<Tok> Message; public int Number = 50000; }
     sealed class CreateTableStmt : Stmt { public string Schema, Name; public List<Tok> Body; }
     sealed class CreateTypeStmt : Stmt { public string Schema, Name; public List<Tok> Body; }
     sealed class CreateProcStmt : Stmt { public Procedure Proc; }
@@ -318,7 +318,9 @@ namespace SqlServerStandIn
                     var th = Read(false, false, false);
                     var parts = SplitTop(th, 0, th.Count);
                     if (parts.Count != 3) throw Syntax();
-                    return new ThrowStmt { Message = th.GetRange(parts[1].Item1, parts[1].Item2 - parts[1].Item1) };
+                    var thr = new ThrowStmt { Message = th.GetRange(parts[1].Item1, parts[1].Item2 - parts[1].Item1) };
+                    if (th[0].Kind == TokKind.Num && int.TryParse(th[0].Text, out int num)) thr.Number = num;
+                    return thr;
                 case "RAISERROR":
                     i++;
                     var re = Read(false, false, false);

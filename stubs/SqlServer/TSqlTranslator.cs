@@ -373,6 +373,7 @@ namespace SqlServerStandIn
             bool lastTextVar = false;
             string pendingCompare = null;
             bool inNumeric = false, dateLiteral = false;
+            var cases = new Stack<(int Sb, int Tok)>();   // open CASEs: an operand ends at their END
 
             void Emit(string x) { if (sb.Length > 0 && sb[sb.Length - 1] != '(' && sb[sb.Length - 1] != '.') sb.Append(' '); sb.Append(x); }
 
@@ -382,6 +383,8 @@ namespace SqlServerStandIn
                 int k0 = k;
                 if (x.Is("IN")) inNumeric = lastType != null && lastType.IsNumeric;
                 int opStart = sb.Length;
+                if (x.Is("CASE")) cases.Push((sb.Length, k));
+                else if (x.Is("END") && cases.Count > 0) (opStart, k0) = cases.Pop();
                 bool operand = true;
                 bool textVar = false;
                 int pend = k;
