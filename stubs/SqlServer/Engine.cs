@@ -201,7 +201,7 @@ namespace SqlServerStandIn
                 else
                 {
                     sb.Append(col.Type.SqliteDecl);
-                    if (col.Type.IsText) sb.Append(" COLLATE NOCASE");
+                    if (col.Type.IsText) sb.Append(" COLLATE TSQL");
                     if (isPk) pk = Q(col.Name);
                 }
                 defs.Add(sb + rest);
@@ -301,7 +301,7 @@ namespace SqlServerStandIn
         {
             string name = "tvp_" + param.TrimStart('@') + "_" + (++tempSeq);
             var info = new TableInfo { Schema = "temp", Name = name, Cols = type.Cols };
-            Exec("CREATE TEMP TABLE " + Q(name) + " (" + string.Join(", ", type.Cols.Select(c => Q(c.Name) + " " + c.Type.SqliteDecl + (c.Type.IsText ? " COLLATE NOCASE" : ""))) + ")");
+            Exec("CREATE TEMP TABLE " + Q(name) + " (" + string.Join(", ", type.Cols.Select(c => Q(c.Name) + " " + c.Type.SqliteDecl + (c.Type.IsText ? " COLLATE TSQL" : ""))) + ")");
             sc.Temps.Add(name);
             cat.Tables["temp." + name.ToLowerInvariant()] = info;
             if (data != null && data.Rows.Count > 0)
@@ -399,7 +399,7 @@ namespace SqlServerStandIn
                 case ThrowStmt th:
                     var msg = Scalar(th.Message, sc, TypeRef.Text);
                     if (sc.Validate) return false;
-                    throw new SqlError(msg as string ?? "", 50000);
+                    throw new SqlError(msg as string ?? "", th.Number);
                 case NoopStmt _: return false;
                 case CreateTableStmt _: case CreateTypeStmt _: case CreateProcStmt _:
                     throw new SqlError("CREATE must be the first statement in a batch.", 111);
@@ -472,6 +472,25 @@ namespace SqlServerStandIn
                     toks.InsertRange(end, cols);
                 }
             }
+            else if (q.Kind == "UPDATE")
+            {
+                int depth = 0;
+                bool inSet = false;
+                for (int k = 1; k < toks.Count; k++)
+                {
+                    var x = toks[k];
+                    if (x.Kind == TokKind.LParen) depth++;
+                    else if (x.Kind == TokKind.RParen) depth--;
+                    else if (depth == 0 && x.Is("SET")) inSet = true;
+                    else if (depth == 0 && (x.Is("WHERE") || x.Is("FROM"))) break;
+                    else if (inSet && depth == 0 && x.Kind == TokKind.Dot && (toks[k - 2].Is("SET") || toks[k - 2].Kind == TokKind.Comma))
+                    {
+                        if (ReferenceEquals(toks, q.Toks)) toks = new List<Tok>(toks);
+                        toks.RemoveRange(k - 1, 2);
+                        k -= 2;
+                    }
+                }
+            }
             else if (q.Kind == "DELETE" && toks.Count > 1 && !toks[1].Is("FROM"))
             {
                 toks = new List<Tok>(toks);
@@ -538,10 +557,10 @@ namespace SqlServerStandIn
             for (int k = 0; k < n; k++)
             {
                 var row = schema.Rows[k];
-                string bt = row["BaseTableName"] as string, bc = row["BaseColumnName"] as string;
+                string bt = row["BaseTableName"] as string, bc = row["BaseColumnName"] as string, bs = row["BaseCatalogName"] as string;
                 if (!string.IsNullOrEmpty(bt))
                 {
-                    var t = cat.Tables.Values.FirstOrDefault(x => string.Equals(x.Name, bt, StringComparison.OrdinalIgnoreCase) && x.Col(bc) != null);
+                    cat.Tables.TryGetValue(((bs == "main" ? "dbo" : bs) + "." + bt).ToLowerInvariant(), out var t);
                     types[k] = t?.Col(bc).Type;
                     if (types[k] == null) { var dt = TypeRef.Parse(r.GetDataTypeName(k), null, null); if (!dt.IsTable) types[k] = dt; }
                 }
@@ -720,6 +739,8 @@ namespace SqlServerStandIn
 
         void RegisterFunctions()
         {
+            // SQL Server's default collation: case-insensitive, trailing spaces ignored
+            db.CreateCollation("TSQL", (a, b) => string.Compare(a.TrimEnd(' '), b.TrimEnd(' '), StringComparison.InvariantCultureIgnoreCase));
             db.CreateFunction("tsql_split_json", (object s, object sep, long numbers) =>
             {
                 if (IsNull(s)) return "[]";
