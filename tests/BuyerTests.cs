@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.Linq;
 using System.Threading.Tasks;
 using Entity;
@@ -71,14 +70,7 @@ namespace Tests
             int buyer = await DAL.Buyer.AddEditBuyer(NewBuyer(tag, "fay"), "Lead Admin");
             int sellerProfile = await DAL.Seller.AddEditSeller(SellerAdminTests.NewSeller(tag, "Fay's Kitchen"), "Lead Admin");
             int sellerID = (int)(await DAL.Seller.GetSellerByID(sellerProfile)).Tables["rootNode"].Rows[0]["sellerID"];
-            using (var con = new SqlConnection(fixture.ConnectionString))
-            {
-                var cmd = new SqlCommand("INSERT INTO [Product].[tblFavourite] ([buyerID], [sellerID]) VALUES (@buyerID, @sellerID)", con);
-                cmd.Parameters.AddWithValue("@buyerID", buyer);
-                cmd.Parameters.AddWithValue("@sellerID", sellerID);
-                con.Open();
-                cmd.ExecuteNonQuery();
-            }
+            await DAL.UserFavourites.AddFavourites(sellerID, buyer);
 
             foreach (DataSet ds in new[] { await DAL.Buyer.GetBuyerFavourites(buyer), await DAL.UserFavourites.GetBuyerFavourites(buyer) })
             {
