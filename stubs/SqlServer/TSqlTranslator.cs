@@ -373,6 +373,7 @@ namespace SqlServerStandIn
             bool lastTextVar = false;
             string pendingCompare = null;
             bool inNumeric = false, dateLiteral = false;
+            var cases = new Stack<(int Sb, int Tok)>();   // open CASEs: an operand ends at their END
 
             void Emit(string x) { if (sb.Length > 0 && sb[sb.Length - 1] != '(' && sb[sb.Length - 1] != '.') sb.Append(' '); sb.Append(x); }
 
@@ -382,6 +383,8 @@ namespace SqlServerStandIn
                 int k0 = k;
                 if (x.Is("IN")) inNumeric = lastType != null && lastType.IsNumeric;
                 int opStart = sb.Length;
+                if (x.Is("CASE")) cases.Push((sb.Length, k));
+                else if (x.Is("END") && cases.Count > 0) (opStart, k0) = cases.Pop();
                 bool operand = true;
                 bool textVar = false;
                 int pend = k;
@@ -398,7 +401,7 @@ namespace SqlServerStandIn
                         k = m;
                         break;
                     case TokKind.Str:
-                        Emit(dateLiteral && DateText(x.Text) is string lit ? lit : Literal(x.Text) + " COLLATE NOCASE");
+                        Emit(dateLiteral && DateText(x.Text) is string lit ? lit : Literal(x.Text) + " COLLATE TSQL");
                         dateLiteral = false;
                         pend = k + 1;
                         break;
@@ -413,7 +416,7 @@ namespace SqlServerStandIn
                         if (v.TempTable != null) { Emit("temp." + Quote(v.TempTable)); break; }
                         Used.Add(x.Text);
                         var vt = VarType(x.Text);
-                        if (vt != null && vt.IsText) { Emit(ParamName(x.Text) + " COLLATE NOCASE"); textVar = true; }
+                        if (vt != null && vt.IsText) { Emit(ParamName(x.Text) + " COLLATE TSQL"); textVar = true; }
                         else Emit(ParamName(x.Text));
                         break;
                     case TokKind.Comma: Emit(","); operand = false; break;
@@ -562,7 +565,7 @@ namespace SqlServerStandIn
                     case "CURRENT_TIMESTAMP": Emit(Now); return k;
                     case "COLLATE":
                         operand = false;
-                        Emit("COLLATE " + (k + 1 < e && t[k + 1].Text.IndexOf("_CS_", StringComparison.OrdinalIgnoreCase) >= 0 ? "BINARY" : "NOCASE"));
+                        Emit("COLLATE " + (k + 1 < e && t[k + 1].Text.IndexOf("_CS_", StringComparison.OrdinalIgnoreCase) >= 0 ? "BINARY" : "TSQL"));
                         return k + 1;
                 }
                 if (NotAlias.Contains(x.Text) || x.Is("LIKE") || x.Is("NOT"))
