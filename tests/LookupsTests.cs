@@ -33,7 +33,7 @@ namespace Tests
             {
                 DAL.Lookups.GetAddressTypes, DAL.Lookups.GetCities, DAL.Lookups.GetCountries, DAL.Lookups.GetGenders,
                 DAL.Lookups.GetRegistrationStatus, DAL.Lookups.GetProfileTitles, DAL.Lookups.GetUserRoles, DAL.Lookups.GetMaritalStatus,
-                DAL.Lookups.GetUserFilter, DAL.Lookups.GetAllCategories, DAL.Lookups.GetAllSellers,
+                DAL.Lookups.GetUserFilter, DAL.Lookups.GetAllSubCategories, DAL.Lookups.GetAllCategories, DAL.Lookups.GetAllSellers,
                 DAL.Lookups.GetAllMealTypes, DAL.Lookups.GetAllOrderStatus, DAL.Lookups.GetAllRating, DAL.Lookups.GetAllBuyers,
                 DAL.Lookups.GetAllContactUsStatus, DAL.Lookups.GetAllContactUsType, DAL.Lookups.GetAllNotificationType,
                 DAL.Lookups.GetAllNoitificationGroups, DAL.Lookups.GetAllDistanceUnit, DAL.Lookups.GetAllCurrencies,
