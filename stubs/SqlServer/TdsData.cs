@@ -87,9 +87,9 @@ namespace SqlServerStandIn
         sealed class TypeInfo
         {
             public byte Id;
-            public int Length;      // fixed length, or the declared maximum
+            public int Length;      // the declared length (nvarchar: maximum)
             public byte Scale;
-            public bool Plp, Fixed, Default;
+            public bool Plp, Default;
         }
 
         TypeInfo ReadTypeInfo()
@@ -97,21 +97,9 @@ namespace SqlServerStandIn
             var t = new TypeInfo { Id = U8() };
             switch (t.Id)
             {
-                case 0x1F: t.Fixed = true; break;
-                case 0x30: case 0x32: t.Fixed = true; t.Length = 1; break;
-                case 0x34: t.Fixed = true; t.Length = 2; break;
-                case 0x38: case 0x3A: case 0x3B: case 0x7A: t.Fixed = true; t.Length = 4; break;
-                case 0x3C: case 0x3D: case 0x3E: case 0x7F: t.Fixed = true; t.Length = 8; break;
-                case 0x24: case 0x26: case 0x68: case 0x6D: case 0x6E: case 0x6F: t.Length = U8(); break;
-                case 0x6A: case 0x6C: t.Length = U8(); U8(); t.Scale = U8(); break;
-                case 0x28: break;
-                case 0x29: case 0x2A: case 0x2B: t.Scale = U8(); break;
-                case 0xA5: case 0xAD: t.Length = U16(); t.Plp = t.Length == 0xFFFF; break;
-                case 0xA7: case 0xAF: case 0xE7: case 0xEF: t.Length = U16(); t.Plp = t.Length == 0xFFFF; Bytes(5); break;
-                case 0xF1:
-                    if (U8() != 0) { BVarChar(); BVarChar(); Utf16(U16()); }
-                    t.Plp = true;
-                    break;
+                case 0x26: case 0x68: case 0x6F: t.Length = U8(); break;
+                case 0x6C: t.Length = U8(); U8(); t.Scale = U8(); break;
+                case 0xE7: t.Length = U16(); t.Plp = t.Length == 0xFFFF; Bytes(5); break;
                 default: throw new NotSupportedException("The SQL Server stand-in cannot read parameters of TDS type 0x" + t.Id.ToString("X2") + ".");
             }
             return t;
@@ -128,8 +116,7 @@ namespace SqlServerStandIn
                 for (uint n = U32(); n != 0; n = U32()) all.AddRange(Bytes((int)n));
                 data = all.ToArray();
             }
-            else if (t.Fixed) data = Bytes(t.Length);
-            else if (t.Id >= 0xA0)
+            else if (t.Id == 0xE7)
             {
                 ushort n = U16();
                 if (n == 0xFFFF) return DBNull.Value;
@@ -150,46 +137,14 @@ namespace SqlServerStandIn
         {
             switch (t.Id)
             {
-                case 0x1F: return DBNull.Value;
-                case 0x30: case 0x34: case 0x38: case 0x7F: case 0x26:
-                    if (d.Length == 8) return BitConverter.ToInt64(d, 0);
-                    return d.Length == 1 ? d[0] : d.Length == 2 ? BitConverter.ToInt16(d, 0) : BitConverter.ToInt32(d, 0);
-                case 0x32: case 0x68: return d[0] != 0;
-                case 0x3B: case 0x3E: case 0x6D: return d.Length == 4 ? BitConverter.ToSingle(d, 0) : BitConverter.ToDouble(d, 0);
-                case 0x3C: case 0x7A: case 0x6E:
-                    long money = d.Length == 4 ? BitConverter.ToInt32(d, 0) : ((long)BitConverter.ToInt32(d, 0) << 32) | BitConverter.ToUInt32(d, 4);
-                    return money / 10000m;
-                case 0x3A: case 0x3D: case 0x6F:
-                    if (d.Length == 4) return Base1900.AddDays(BitConverter.ToUInt16(d, 0)).AddMinutes(BitConverter.ToUInt16(d, 2));
+                case 0x26: return d.Length == 8 ? BitConverter.ToInt64(d, 0) : (object)BitConverter.ToInt32(d, 0);
+                case 0x68: return d[0] != 0;
+                case 0x6F:
                     return Base1900.AddDays(BitConverter.ToInt32(d, 0)).AddTicks((long)Math.Round(BitConverter.ToUInt32(d, 4) * (TimeSpan.TicksPerSecond / 300.0)));
-                case 0x6A: case 0x6C:
-                    var digits = new byte[16];
-                    Buffer.BlockCopy(d, 1, digits, 0, Math.Min(16, d.Length - 1));
-                    if (BitConverter.ToUInt32(digits, 12) == 0 && t.Scale <= 28)
-                        return new decimal(BitConverter.ToInt32(digits, 0), BitConverter.ToInt32(digits, 4), BitConverter.ToInt32(digits, 8), d[0] == 0, t.Scale);
-                    var big = new BigInteger(digits, isUnsigned: true);
-                    return (decimal)((double)big / Math.Pow(10, t.Scale) * (d[0] == 0 ? -1 : 1));
-                case 0x28: return DateOf(d, 0);
-                case 0x29: return TimeOf(d, 0, d.Length, t.Scale);
-                case 0x2A: return DateOf(d, d.Length - 3) + TimeOf(d, 0, d.Length - 3, t.Scale);
-                case 0x2B:
-                    var utc = DateOf(d, d.Length - 5) + TimeOf(d, 0, d.Length - 5, t.Scale);
-                    return utc.AddMinutes(BitConverter.ToInt16(d, d.Length - 2));
-                case 0x24: return new Guid(d).ToString();
-                case 0xA7: case 0xAF: return Encoding.Latin1.GetString(d);
-                case 0xE7: case 0xEF: case 0xF1: return Encoding.Unicode.GetString(d);
-                default: return d;
+                case 0x6C:
+                    return new decimal(BitConverter.ToInt32(d, 1), BitConverter.ToInt32(d, 5), BitConverter.ToInt32(d, 9), d[0] == 0, t.Scale);
+                default: return Encoding.Unicode.GetString(d);
             }
-        }
-
-        static DateTime DateOf(byte[] d, int at) => DateTime.MinValue.AddDays(d[at] | (d[at + 1] << 8) | (d[at + 2] << 16));
-
-        static TimeSpan TimeOf(byte[] d, int at, int length, int scale)
-        {
-            long units = 0;
-            for (int i = length - 1; i >= 0; i--) units = (units << 8) | d[at + i];
-            for (int i = scale; i < 7; i++) units *= 10;
-            return new TimeSpan(units);
         }
 
         /// <summary>
@@ -239,15 +194,8 @@ namespace SqlServerStandIn
         {
             switch (t.Id)
             {
-                case 0x30: case 0x34: case 0x38: return typeof(int);
-                case 0x7F: return typeof(long);
-                case 0x26: return t.Length == 8 ? typeof(long) : typeof(int);
-                case 0x32: case 0x68: return typeof(bool);
-                case 0x3B: case 0x3E: case 0x6D: return typeof(double);
-                case 0x3C: case 0x7A: case 0x6E: case 0x6A: case 0x6C: return typeof(decimal);
-                case 0x3A: case 0x3D: case 0x6F: case 0x28: case 0x2A: case 0x2B: return typeof(DateTime);
-                case 0x29: return typeof(TimeSpan);
-                case 0xA5: case 0xAD: return typeof(byte[]);
+                case 0x26: return typeof(int);
+                case 0x68: return typeof(bool);
                 default: return typeof(string);
             }
         }
