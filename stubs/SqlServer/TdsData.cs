@@ -89,7 +89,7 @@ namespace SqlServerStandIn
             public byte Id;
             public int Length;      // the declared length (nvarchar: maximum)
             public byte Scale;
-            public bool Plp, Default;
+            public bool Plp;
         }
 
         TypeInfo ReadTypeInfo()
@@ -148,8 +148,8 @@ namespace SqlServerStandIn
         }
 
         /// <summary>
-        /// A table-valued parameter: type name, column metadata, optional ordering tokens, rows.
-        /// A table sent as DEFAULT (the client does so for a table without rows) is an empty table.
+        /// A table-valued parameter: type name, column metadata (the client sends no column names),
+        /// rows. A table without rows still comes with its column metadata.
         /// </summary>
         DataTable ReadTableValue()
         {
@@ -158,33 +158,20 @@ namespace SqlServerStandIn
             var table = new DataTable(schema.Length > 0 ? schema + "." + name : name);
             var columns = new List<TypeInfo>();
             ushort count = U16();
-            if (count != 0xFFFF)
+            for (int i = 0; i < count; i++)
             {
-                for (int i = 0; i < count; i++)
-                {
-                    U32();
-                    ushort flags = U16();
-                    var t = ReadTypeInfo();
-                    t.Default = (flags & 0x0200) != 0;
-                    string column = BVarChar();
-                    table.Columns.Add(column.Length > 0 ? column : "Column" + (i + 1), ClrType(t));
-                    columns.Add(t);
-                }
+                U32();
+                U16(); // flags
+                var t = ReadTypeInfo();
+                BVarChar();
+                table.Columns.Add("Column" + (i + 1), ClrType(t));
+                columns.Add(t);
             }
-            for (byte token = U8(); token != 0; token = U8())
-            {
-                if (token == 0x10) Bytes(U16() * 3);
-                else if (token == 0x11) Bytes(U16() * 2);
-                else throw new FormatException("Unknown table-valued parameter token " + token + ".");
-            }
+            U8(); // end of the optional metadata
             while (U8() == 0x01)
             {
                 var row = new object[columns.Count];
-                for (int i = 0; i < row.Length; i++)
-                {
-                    object v = columns[i].Default ? DBNull.Value : ReadValue(columns[i]);
-                    row[i] = v is DBNull ? v : Convert.ChangeType(v, table.Columns[i].DataType, CultureInfo.InvariantCulture);
-                }
+                for (int i = 0; i < row.Length; i++) row[i] = ReadValue(columns[i]);
                 table.Rows.Add(row);
             }
             return table;
