@@ -1,5 +1,5 @@
-// Stand-in for SQL Server: TDS 7.4 encoding for the network side. TdsReader decodes RPC calls
-// and their typed parameters (table-valued ones included); TdsWriter and TdsSink encode tokens and
+// Stand-in for SQL Server: TDS 7.4 encoding for the network side. TdsReader decodes an RPC call
+// and its typed parameters (table-valued ones included); TdsWriter and TdsSink encode tokens and
 // result sets. Not SQL Server; see README.
 using System;
 using System.Collections.Generic;
@@ -43,45 +43,39 @@ namespace SqlServerStandIn
 
         public sealed class RpcCall
         {
+            /// <summary>The procedure's name; null for sp_executesql, the one system procedure sent.</summary>
             public string Name;
-            public int ProcId;
             public List<Parameter> Parameters = new List<Parameter>();
         }
 
-        public List<RpcCall> ReadRpcCalls()
+        /// <summary>The client sends one call per request.</summary>
+        public RpcCall ReadRpcCall()
         {
             SkipAllHeaders();
-            var calls = new List<RpcCall>();
+            var call = new RpcCall();
+            ushort nameLength = U16();
+            if (nameLength == 0xFFFF) U16(); // ProcID 10, sp_executesql
+            else call.Name = Utf16(nameLength);
+            U16(); // option flags
             while (!End)
             {
-                var call = new RpcCall();
-                ushort nameLength = U16();
-                if (nameLength == 0xFFFF) call.ProcId = U16();
-                else call.Name = Utf16(nameLength);
-                U16(); // option flags
-                while (!End)
+                string name = BVarChar();
+                byte status = U8();
+                object value;
+                if (_b[_p] == 0xF3)
                 {
-                    byte next = _b[_p];
-                    if (next == 0xFF || next == 0xFE || next == 0x80) { _p++; break; }
-                    string name = BVarChar();
-                    byte status = U8();
-                    object value;
-                    if (_b[_p] == 0xF3)
-                    {
-                        _p++;
-                        value = ReadTableValue();
-                    }
-                    else
-                    {
-                        var type = ReadTypeInfo();
-                        value = ReadValue(type);
-                        if ((status & 0x02) != 0) value = null; // DEFAULT: the procedure's own default
-                    }
-                    call.Parameters.Add(new Parameter { Name = name, Value = value });
+                    _p++;
+                    value = ReadTableValue();
                 }
-                calls.Add(call);
+                else
+                {
+                    var type = ReadTypeInfo();
+                    value = ReadValue(type);
+                    if ((status & 0x02) != 0) value = null; // DEFAULT: the procedure's own default
+                }
+                call.Parameters.Add(new Parameter { Name = name, Value = value });
             }
-            return calls;
+            return call;
         }
 
         sealed class TypeInfo

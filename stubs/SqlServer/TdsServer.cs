@@ -93,12 +93,7 @@ namespace SqlServerStandIn
                             w.Done(TdsWriter.DoneToken, TdsWriter.DoneAttn, 0, 0);
                             reply = w.ToArray();
                             break;
-                        default:
-                            var e = new TdsWriter();
-                            e.Error(0, "The SQL Server stand-in does not support TDS message type " + type + ".", "", 0);
-                            e.Done(TdsWriter.DoneToken, TdsWriter.DoneError, 0, 0);
-                            reply = e.ToArray();
-                            break;
+                        default: return; // the client sends no other message type
                     }
                     await SendMessage(stream, reply, session);
                 }
@@ -237,47 +232,32 @@ namespace SqlServerStandIn
         byte[] RpcReply(byte[] payload)
         {
             var w = new TdsWriter();
-            List<TdsReader.RpcCall> calls;
-            try { calls = new TdsReader(payload).ReadRpcCalls(); }
+            TdsReader.RpcCall call;
+            try { call = new TdsReader(payload).ReadRpcCall(); }
             catch (Exception e)
             {
                 w.Error(e, "");
                 w.Done(TdsWriter.DoneToken, TdsWriter.DoneError, 0, 0);
                 return w.ToArray();
             }
-            for (int i = 0; i < calls.Count; i++)
+            bool failed;
+            if (call.Name == null)
             {
-                var call = calls[i];
-                bool failed;
-                if (call.Name == null && call.ProcId == 10)
-                {
-                    // sp_executesql: @stmt, @params, then the values of the declared parameters.
-                    var args = call.Parameters;
-                    string sql = args.Count > 0 ? args[0].Value as string : null;
-                    var values = args.Count > 2 ? args.GetRange(2, args.Count - 2) : new List<Parameter>();
-                    failed = sql == null
-                        ? Fail(w, "sp_executesql needs a statement.", "sp_executesql")
-                        : Run(w, true, "sp_executesql", sink => _engine.ExecuteBatch(sql, values, sink));
-                }
-                else if (call.Name == null)
-                    failed = Fail(w, "The SQL Server stand-in does not support system procedure " + call.ProcId + ".", "");
-                else
-                    failed = Run(w, true, call.Name, sink => _engine.ExecuteProcedure(call.Name, call.Parameters, sink));
-                if (!failed)
-                {
-                    w.U8(0x79);
-                    w.I32(0);
-                }
-                ushort status = (ushort)((failed ? TdsWriter.DoneError : 0) | (i < calls.Count - 1 ? TdsWriter.DoneMore : 0));
-                w.Done(TdsWriter.DoneProcToken, status, 0, 0);
+                // sp_executesql: @stmt, @params, then the values of the declared parameters.
+                var args = call.Parameters;
+                string sql = (string)args[0].Value;
+                var values = args.GetRange(2, args.Count - 2);
+                failed = Run(w, true, "sp_executesql", sink => _engine.ExecuteBatch(sql, values, sink));
             }
+            else
+                failed = Run(w, true, call.Name, sink => _engine.ExecuteProcedure(call.Name, call.Parameters, sink));
+            if (!failed)
+            {
+                w.U8(0x79);
+                w.I32(0);
+            }
+            w.Done(TdsWriter.DoneProcToken, failed ? TdsWriter.DoneError : (ushort)0, 0, 0);
             return w.ToArray();
-        }
-
-        static bool Fail(TdsWriter w, string message, string proc)
-        {
-            w.Error(0, message, proc, 1);
-            return true;
         }
 
         /// <summary>Runs one engine call under the engine lock; errors become ERROR tokens.</summary>
