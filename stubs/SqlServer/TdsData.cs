@@ -231,7 +231,6 @@ namespace SqlServerStandIn
         public void Error(int number, string message, string proc, int line)
         {
             if (message.Length > 4000) message = message.Substring(0, 4000);
-            if (proc.Length > 128) proc = proc.Substring(0, 128);
             const string server = "127.0.0.1";
             U8(0xAA);
             U16((ushort)(4 + 1 + 1 + 2 + 2 * message.Length + 1 + 2 * server.Length + 1 + 2 * proc.Length + 4));

@@ -188,11 +188,10 @@ namespace SqlServerStandIn
 
         static byte[] LoginReply(byte[] login, Session session)
         {
-            int size = BitConverter.ToInt32(login, 8);
-            session.PacketSize = size < 512 ? 4096 : Math.Min(size, 32767);
+            session.PacketSize = BitConverter.ToInt32(login, 8);
             string database = "master";
             int ib = BitConverter.ToUInt16(login, 68), cch = BitConverter.ToUInt16(login, 70);
-            if (cch > 0 && ib + cch * 2 <= login.Length) database = Encoding.Unicode.GetString(login, ib, cch * 2);
+            if (cch > 0) database = Encoding.Unicode.GetString(login, ib, cch * 2);
 
             var w = new TdsWriter();
             w.EnvChange(1, database, "master");
