@@ -81,7 +81,6 @@ namespace SqlServerStandIn
         sealed class TypeInfo
         {
             public byte Id;
-            public int Length;      // the declared length (nvarchar: maximum)
             public byte Scale;
             public bool Plp;
         }
@@ -91,9 +90,9 @@ namespace SqlServerStandIn
             var t = new TypeInfo { Id = U8() };
             switch (t.Id)
             {
-                case 0x26: case 0x68: case 0x6F: t.Length = U8(); break;
-                case 0x6C: t.Length = U8(); U8(); t.Scale = U8(); break;
-                case 0xE7: t.Length = U16(); t.Plp = t.Length == 0xFFFF; Bytes(5); break;
+                case 0x26: case 0x68: case 0x6F: U8(); break; // the length comes with each value
+                case 0x6C: U8(); U8(); t.Scale = U8(); break;
+                case 0xE7: t.Plp = U16() == 0xFFFF; Bytes(5); break;
                 default: throw new NotSupportedException("The SQL Server stand-in cannot read parameters of TDS type 0x" + t.Id.ToString("X2") + ".");
             }
             return t;
