@@ -141,14 +141,14 @@ namespace SqlServerStandIn
         }
 
         /// <summary>
-        /// A table-valued parameter: type name, column metadata (the client sends no column names),
-        /// rows. A table without rows still comes with its column metadata.
+        /// A table-valued parameter: type name (unused: the procedure declares the type), column
+        /// metadata (the client sends no column names), rows. A table without rows still comes with
+        /// its column metadata.
         /// </summary>
         DataTable ReadTableValue()
         {
-            BVarChar();
-            string schema = BVarChar(), name = BVarChar();
-            var table = new DataTable(schema.Length > 0 ? schema + "." + name : name);
+            BVarChar(); BVarChar(); BVarChar();
+            var table = new DataTable();
             var columns = new List<TypeInfo>();
             ushort count = U16();
             for (int i = 0; i < count; i++)
