@@ -382,25 +382,13 @@ namespace SqlServerStandIn
                     return false;
                 case SetVarStmt sv:
                     if (!sc.Vars.TryGetValue(sv.Name, out var target)) throw new SqlError("Must declare the scalar variable \"" + sv.Name + "\".", 137);
-                    var expr = sv.Expr;
-                    if (sv.Op != "=")
-                    {
-                        expr = new List<Tok> { new Tok { Kind = TokKind.Var, Text = sv.Name }, new Tok { Kind = TokKind.Op, Text = sv.Op }, new Tok { Kind = TokKind.LParen, Text = "(" } };
-                        expr.AddRange(sv.Expr);
-                        expr.Add(new Tok { Kind = TokKind.RParen, Text = ")" });
-                    }
-                    var val = Scalar(expr, sc, target.Type);
+                    var val = Scalar(sv.Expr, sc, target.Type);
                     if (!sc.Validate) { target.Value = val; sc.RowCount = 1; }
                     return false;
                 case SetOptionStmt so:
                     if (so.Option == "NOCOUNT") sc.NoCount = so.On;
                     return false;
                 case ReturnStmt _: return !sc.Validate;
-                case ThrowStmt th:
-                    var msg = Scalar(th.Message, sc, TypeRef.Text);
-                    if (sc.Validate) return false;
-                    throw new SqlError(msg as string ?? "", th.Number);
-                case NoopStmt _: return false;
                 case CreateTableStmt _: case CreateTypeStmt _: case CreateProcStmt _:
                     throw new SqlError("CREATE must be the first statement in a batch.", 111);
             }
@@ -490,11 +478,6 @@ namespace SqlServerStandIn
                         k -= 2;
                     }
                 }
-            }
-            else if (q.Kind == "DELETE" && toks.Count > 1 && !toks[1].Is("FROM"))
-            {
-                toks = new List<Tok>(toks);
-                toks.Insert(1, Kw("FROM"));
             }
             var tr = Translator(toks, sc);
             string sql = tr.Translate();

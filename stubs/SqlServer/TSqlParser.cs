@@ -64,13 +64,11 @@ namespace SqlServerStandIn
     abstract class Stmt { public int Line; }
     sealed class SqlStmt : Stmt { public string Kind; public List<Tok> Toks; }
     sealed class DeclareStmt : Stmt { public List<(string Name, TypeRef Type, List<Tok> Init)> Vars = new List<(string, TypeRef, List<Tok>)>(); }
-    sealed class SetVarStmt : Stmt { public string Name; public string Op; public List<Tok> Expr; }
+    sealed class SetVarStmt : Stmt { public string Name; public List<Tok> Expr; }
     sealed class SetOptionStmt : Stmt { public string Option; public bool On; }
     sealed class IfStmt : Stmt { public List<Tok> Cond; public Stmt Then, Else; }
     sealed class BlockStmt : Stmt { public List<Stmt> Body = new List<Stmt>(); }
     sealed class ReturnStmt : Stmt { }
-    sealed class NoopStmt : Stmt { }
-    sealed class ThrowStmt : Stmt { public List<Tok> Message; public int Number = 50000; }
     sealed class CreateTableStmt : Stmt { public string Schema, Name; public List<Tok> Body; }
     sealed class CreateTypeStmt : Stmt { public string Schema, Name; public List<Tok> Body; }
     sealed class CreateProcStmt : Stmt { public Procedure Proc; }
@@ -195,9 +193,7 @@ namespace SqlServerStandIn
     {
         static readonly HashSet<string> Starters = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
-            "SELECT", "INSERT", "UPDATE", "DELETE", "DECLARE", "SET", "IF", "ELSE", "BEGIN", "END", "RETURN",
-            "CREATE", "ALTER", "EXEC", "EXECUTE", "WHILE", "PRINT", "TRUNCATE", "THROW", "RAISERROR", "USE",
-            "COMMIT", "ROLLBACK", "MERGE", "DROP", "GO"
+            "SELECT", "INSERT", "UPDATE", "DECLARE", "SET", "IF", "ELSE", "BEGIN", "END", "RETURN", "CREATE"
         };
 
         readonly List<Tok> t;
@@ -251,15 +247,8 @@ namespace SqlServerStandIn
                 case "SELECT": return new SqlStmt { Kind = "SELECT", Toks = Read(false, false) };
                 case "INSERT": return new SqlStmt { Kind = "INSERT", Toks = Read(true, false) };
                 case "UPDATE": return new SqlStmt { Kind = "UPDATE", Toks = Read(false, true) };
-                case "DELETE": return new SqlStmt { Kind = "DELETE", Toks = Read(false, false) };
-                case "TRUNCATE":
-                    i++; Expect("TABLE");
-                    var del = new List<Tok> { new Tok { Kind = TokKind.Ident, Text = "DELETE" }, new Tok { Kind = TokKind.Ident, Text = "FROM" } };
-                    del.AddRange(Read(false, false, false));
-                    return new SqlStmt { Kind = "DELETE", Toks = del };
                 case "BEGIN":
                     i++;
-                    if (PeekIs("TRAN") || PeekIs("TRANSACTION")) { Read(false, false, false); return new NoopStmt(); }
                     var b = new BlockStmt();
                     while (!PeekIs("END")) { var s = Statement(false); if (s != null) b.Body.Add(s); }
                     i++;
@@ -295,11 +284,7 @@ namespace SqlServerStandIn
                     if (Peek()?.Kind == TokKind.Var)
                     {
                         var sv = new SetVarStmt { Name = Next().Text };
-                        var op = Next();
-                        if (op.Kind != TokKind.Op) throw Syntax();
-                        if (op.Text == "=") sv.Op = "=";
-                        else if ("+-*/".Contains(op.Text) && Peek()?.IsOp("=") == true) { i++; sv.Op = op.Text; }
-                        else throw Syntax();
+                        if (!Next().IsOp("=")) throw Syntax();
                         sv.Expr = Read(false, false, false);
                         return sv;
                     }
@@ -307,29 +292,9 @@ namespace SqlServerStandIn
                     return new SetOptionStmt { Option = opt.Count > 0 ? opt[0].Text.ToUpperInvariant() : "", On = opt.Count > 1 && opt[opt.Count - 1].Is("ON") };
                 case "RETURN":
                     i++;
-                    var next = Peek();
-                    if (next != null && next.Kind != TokKind.Semi && !IsStarter(next)) Read(false, false, false);
-                    else if (next?.Kind == TokKind.Semi) i++;
+                    if (Peek()?.Kind == TokKind.Semi) i++;
                     return new ReturnStmt();
-                case "PRINT": case "USE": case "COMMIT": case "ROLLBACK":
-                    i++; Read(false, false, false); return new NoopStmt();
-                case "THROW":
-                    i++;
-                    var th = Read(false, false, false);
-                    var parts = SplitTop(th, 0, th.Count);
-                    if (parts.Count != 3) throw Syntax();
-                    var thr = new ThrowStmt { Message = th.GetRange(parts[1].Item1, parts[1].Item2 - parts[1].Item1) };
-                    if (th[0].Kind == TokKind.Num && int.TryParse(th[0].Text, out int num)) thr.Number = num;
-                    return thr;
-                case "RAISERROR":
-                    i++;
-                    var re = Read(false, false, false);
-                    if (re.Count < 2 || re[0].Kind != TokKind.LParen) throw Syntax();
-                    var rp = SplitTop(re, 1, re.Count - 1);
-                    // severity 10 or less is only a message
-                    if (rp.Count > 1 && re[rp[1].Item1].Kind == TokKind.Num && int.Parse(re[rp[1].Item1].Text, CultureInfo.InvariantCulture) <= 10) return new NoopStmt();
-                    return new ThrowStmt { Message = re.GetRange(rp[0].Item1, rp[0].Item2 - rp[0].Item1) };
-                case "CREATE": case "ALTER":
+                case "CREATE":
                     if (!topLevel) throw Syntax();
                     return Create();
                 default:
