@@ -372,13 +372,9 @@ namespace SqlServerStandIn
                     if (v is long l && l != 0) return Run(f.Then, sc, sink);
                     return f.Else != null && Run(f.Else, sc, sink);
                 case DeclareStmt d:
-                    foreach (var (name, type, init) in d.Vars)
-                    {
-                        if (type.IsTable) throw new SqlError("Table variables are not supported by the SQL Server stand-in.", 102);
-                        var nv = new Variable { Type = type };
-                        if (init != null) nv.Value = Scalar(init, sc, type);
-                        sc.Vars[name] = nv;
-                    }
+                    var nv = new Variable { Type = d.Type };
+                    if (d.Init != null) nv.Value = Scalar(d.Init, sc, d.Type);
+                    sc.Vars[d.Name] = nv;
                     return false;
                 case SetVarStmt sv:
                     if (!sc.Vars.TryGetValue(sv.Name, out var target)) throw new SqlError("Must declare the scalar variable \"" + sv.Name + "\".", 137);

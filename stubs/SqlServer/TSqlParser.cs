@@ -63,7 +63,7 @@ namespace SqlServerStandIn
 
     abstract class Stmt { public int Line; }
     sealed class SqlStmt : Stmt { public string Kind; public List<Tok> Toks; }
-    sealed class DeclareStmt : Stmt { public List<(string Name, TypeRef Type, List<Tok> Init)> Vars = new List<(string, TypeRef, List<Tok>)>(); }
+    sealed class DeclareStmt : Stmt { public string Name; public TypeRef Type; public List<Tok> Init; }
     sealed class SetVarStmt : Stmt { public string Name; public List<Tok> Expr; }
     sealed class SetOptionStmt : Stmt { public string Option; public bool On; }
     sealed class IfStmt : Stmt { public List<Tok> Cond; public Stmt Then, Else; }
@@ -263,21 +263,11 @@ namespace SqlServerStandIn
                     return ifs;
                 case "DECLARE":
                     i++;
-                    var d = new DeclareStmt();
-                    while (true)
-                    {
-                        var v = Next();
-                        if (v.Kind != TokKind.Var) throw Syntax();
-                        if (PeekIs("AS")) i++;
-                        if (PeekIs("TABLE") || PeekIs("CURSOR")) throw new SqlError("Table variables and cursors are not supported by the SQL Server stand-in.", 102);
-                        var type = ParseType();
-                        List<Tok> init = null;
-                        if (Peek()?.IsOp("=") == true) { i++; init = Read(false, false, false, true); }
-                        d.Vars.Add((v.Text, type, init));
-                        if (Peek()?.Kind == TokKind.Comma) { i++; continue; }
-                        break;
-                    }
-                    if (Peek()?.Kind == TokKind.Semi) i++;
+                    var v = Next();
+                    if (v.Kind != TokKind.Var) throw Syntax();
+                    var d = new DeclareStmt { Name = v.Text, Type = ParseType() };
+                    if (Peek()?.IsOp("=") == true) { i++; d.Init = Read(false, false, false); }
+                    else if (Peek()?.Kind == TokKind.Semi) i++;
                     return d;
                 case "SET":
                     i++;
@@ -321,7 +311,7 @@ namespace SqlServerStandIn
         /// Reads one statement's tokens, up to ';' or the keyword that starts the next statement.
         /// The first token (the statement's keyword) is taken when withKeyword.
         /// </summary>
-        List<Tok> Read(bool insert, bool update, bool withKeyword = true, bool stopAtComma = false)
+        List<Tok> Read(bool insert, bool update, bool withKeyword = true)
         {
             var r = new List<Tok>();
             if (withKeyword) r.Add(Next());
@@ -337,7 +327,6 @@ namespace SqlServerStandIn
                 else if (depth == 0)
                 {
                     if (k.Kind == TokKind.Semi) { i++; break; }
-                    if (stopAtComma && k.Kind == TokKind.Comma) break;
                     if (k.Is("VALUES")) allowSelect = false;
                     if (caseDepth == 0 && IsStarter(k))
                     {
@@ -361,20 +350,16 @@ namespace SqlServerStandIn
             string full = name.Text;
             while (Peek()?.Kind == TokKind.Dot) { i++; full += "." + Next().Text; }
             int? a = null, b = null;
-            bool isMax = false;
             if (Peek()?.Kind == TokKind.LParen)
             {
                 i++;
                 var x = Next();
                 if (x.Kind == TokKind.Num) a = int.Parse(x.Text, CultureInfo.InvariantCulture);
-                else if (x.Is("MAX")) isMax = true;
-                else throw Syntax();
+                else if (!x.Is("MAX")) throw Syntax();
                 if (Peek()?.Kind == TokKind.Comma) { i++; b = int.Parse(Next().Text, CultureInfo.InvariantCulture); }
                 if (Next().Kind != TokKind.RParen) throw Syntax();
             }
             var type = TypeRef.Parse(full, a, b);
-            // a declared char type without a length holds one character, as in SQL Server
-            if (type.IsText && a == null && !isMax && type.Name.EndsWith("char")) type.Length = 1;
             if (type.IsTable)
             {
                 int dot = full.LastIndexOf('.');
@@ -401,18 +386,11 @@ namespace SqlServerStandIn
         Stmt Create()
         {
             i++;
-            if (PeekIs("OR")) { i++; Expect("ALTER"); }
             var what = Next();
             if (what.Is("TABLE"))
             {
                 var (schema, name) = ObjectName();
-                var body = ParenGroup();
-                // filegroup clauses: ON [PRIMARY], TEXTIMAGE_ON [PRIMARY], WITH (...)
-                while (PeekIs("ON") || PeekIs("TEXTIMAGE_ON") || PeekIs("WITH"))
-                {
-                    if (PeekIs("WITH")) { i++; ParenGroup(); } else i += 2;
-                }
-                return new CreateTableStmt { Schema = schema, Name = name, Body = body };
+                return new CreateTableStmt { Schema = schema, Name = name, Body = ParenGroup() };
             }
             if (what.Is("TYPE"))
             {
@@ -420,36 +398,23 @@ namespace SqlServerStandIn
                 Expect("AS"); Expect("TABLE");
                 return new CreateTypeStmt { Schema = schema, Name = name, Body = ParenGroup() };
             }
-            if (what.Is("PROC") || what.Is("PROCEDURE"))
+            if (what.Is("PROCEDURE"))
             {
                 var proc = new Procedure();
                 (proc.Schema, proc.Name) = ObjectName();
-                bool paren = Peek()?.Kind == TokKind.LParen;
-                if (paren) i++;
                 while (Peek()?.Kind == TokKind.Var)
                 {
-                    var p = new ProcParam { Name = Next().Text };
-                    if (PeekIs("AS")) i++;
-                    p.Type = ParseType();
-                    while (true)
+                    var p = new ProcParam { Name = Next().Text, Type = ParseType() };
+                    if (PeekIs("READONLY")) i++;
+                    else if (Peek()?.IsOp("=") == true)
                     {
-                        if (PeekIs("VARYING") || PeekIs("OUTPUT") || PeekIs("OUT") || PeekIs("READONLY")) { i++; continue; }
-                        if (Peek()?.IsOp("=") == true)
-                        {
-                            i++;
-                            p.Default = new List<Tok>();
-                            while (Peek() != null && Peek().Kind != TokKind.Comma && Peek().Kind != TokKind.RParen && !PeekIs("AS")
-                                   && !PeekIs("OUTPUT") && !PeekIs("OUT") && !PeekIs("READONLY"))
-                                p.Default.Add(Next());
-                            continue;
-                        }
-                        break;
+                        i++;
+                        p.Default = new List<Tok>();
+                        while (Peek() != null && Peek().Kind != TokKind.Comma && !PeekIs("AS")) p.Default.Add(Next());
                     }
                     proc.Params.Add(p);
                     if (Peek()?.Kind == TokKind.Comma) i++;
                 }
-                if (paren) { if (Next().Kind != TokKind.RParen) throw Syntax(); }
-                if (PeekIs("WITH")) { i++; Next(); }
                 Expect("AS");
                 proc.Body = new List<Stmt>();
                 while (i < t.Count) { var s = Statement(false); if (s != null) proc.Body.Add(s); }
