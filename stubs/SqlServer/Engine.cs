@@ -49,7 +49,7 @@ namespace SqlServerStandIn
             foreach (var rel in files)
             {
                 string text = File.ReadAllText(Path.Combine(sqlDirectory, rel));
-                foreach (var batch in Regex.Split(text, @"^[ \t]*GO[ \t]*(?:\d+[ \t]*)?(?:--[^\r\n]*)?\r?$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
+                foreach (var batch in Regex.Split(text, @"^[ \t]*GO[ \t]*\r?$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
                 {
                     if (string.IsNullOrWhiteSpace(batch)) continue;
                     try { ExecuteBatch(batch, new List<Parameter>(), sink); }
@@ -155,20 +155,6 @@ namespace SqlServerStandIn
             string pk = null;
             foreach (var (s, e) in TSqlParser.SplitTop(b, 0, b.Count))
             {
-                if (b[s].Is("CONSTRAINT") || b[s].Is("PRIMARY") || b[s].Is("UNIQUE") || b[s].Is("FOREIGN") || b[s].Is("CHECK") || b[s].Is("INDEX"))
-                {
-                    int k = s;
-                    while (k < e && !b[k].Is("PRIMARY")) k++;
-                    if (k < e)
-                    {
-                        while (k < e && b[k].Kind != TokKind.LParen) k++;
-                        var cols = new List<string>();
-                        for (k++; k < e && b[k].Kind != TokKind.RParen; k++)
-                            if (b[k].Kind == TokKind.Ident && !b[k].Is("ASC") && !b[k].Is("DESC")) cols.Add(b[k].Text);
-                        pk = string.Join(", ", cols.Select(Q));
-                    }
-                    continue;
-                }
                 var col = new ColInfo { Name = b[s].Text };
                 int j = s + 1;
                 col.Type = ParseTypeAt(b, ref j);
@@ -179,18 +165,13 @@ namespace SqlServerStandIn
                 {
                     var x = b[j];
                     if (x.Is("IDENTITY")) { col.Identity = true; j++; if (j < e && b[j].Kind == TokKind.LParen) j = Skip(b, j); }
-                    else if (x.Is("PRIMARY")) { isPk = true; j += 2; if (j < e && (b[j].Is("CLUSTERED") || b[j].Is("NONCLUSTERED"))) j++; }
+                    else if (x.Is("PRIMARY")) { isPk = true; j += 2; }
                     else if (x.Is("NOT") && j + 1 < e && b[j + 1].Is("NULL")) { rest += " NOT NULL"; j += 2; }
-                    else if (x.Is("NULL") || x.Is("ROWGUIDCOL") || x.Is("SPARSE")) j++;
-                    else if (x.Is("CONSTRAINT")) j += 2;
-                    else if (x.Is("UNIQUE")) { rest += " UNIQUE"; j++; }
-                    else if (x.Is("COLLATE")) j += 2;
-                    else if (x.Is("CHECK")) j = Skip(b, j + 1);
-                    else if (x.Is("REFERENCES")) { j += 2; while (j < e && b[j].Kind == TokKind.Dot) j += 2; if (j < e && b[j].Kind == TokKind.LParen) j = Skip(b, j); }
+                    else if (x.Is("NULL")) j++;
                     else if (x.Is("DEFAULT"))
                     {
                         int d = ++j;
-                        while (j < e && !(b[j].Is("NOT") || b[j].Is("NULL") || b[j].Is("CONSTRAINT") || b[j].Is("PRIMARY") || b[j].Is("UNIQUE")))
+                        while (j < e && !(b[j].Is("NOT") || b[j].Is("NULL")))
                             j = b[j].Kind == TokKind.LParen ? Skip(b, j) : j + 1;
                         var tr = new TSqlTranslator(cat, _ => null, b.GetRange(d, j - d));
                         rest += " DEFAULT (" + tr.Translate() + ")";
@@ -250,7 +231,6 @@ namespace SqlServerStandIn
             var b = ct.Body;
             foreach (var (s, e) in TSqlParser.SplitTop(b, 0, b.Count))
             {
-                if (b[s].Is("PRIMARY") || b[s].Is("UNIQUE") || b[s].Is("INDEX") || b[s].Is("CONSTRAINT")) continue;
                 int j = s + 1;
                 info.Cols.Add(new ColInfo { Name = b[s].Text, Type = ParseTypeAt(b, ref j) });
             }

@@ -41,17 +41,13 @@ namespace SqlServerStandIn
             var t = new TypeRef { Name = name.ToLowerInvariant() };
             switch (t.Name)
             {
-                case "int": case "smallint": case "tinyint": t.Type = SqlType.Int; break;
+                case "int": t.Type = SqlType.Int; break;
                 case "bigint": t.Type = SqlType.BigInt; break;
                 case "bit": t.Type = SqlType.Bit; break;
-                case "decimal": case "numeric": t.Type = SqlType.Decimal; t.Scale = (byte)(b ?? 0); break;
-                case "money": case "smallmoney": t.Type = SqlType.Decimal; t.Scale = 4; break;
-                case "float": case "real": t.Type = SqlType.Float; break;
-                case "nvarchar": case "varchar": case "char": case "nchar": case "text": case "ntext":
-                case "uniqueidentifier": case "sysname": case "time":
-                    t.Type = SqlType.NVarChar; t.Length = a ?? 0; break;
-                case "datetime": case "date": case "datetime2": case "smalldatetime": case "datetimeoffset":
-                    t.Type = SqlType.DateTime; break;
+                case "decimal": t.Type = SqlType.Decimal; t.Scale = (byte)(b ?? 0); break;
+                case "float": t.Type = SqlType.Float; break;
+                case "nvarchar": case "varchar": t.Type = SqlType.NVarChar; t.Length = a ?? 0; break;
+                case "datetime": case "date": t.Type = SqlType.DateTime; break;
                 default: t.IsTable = true; break;
             }
             return t;
