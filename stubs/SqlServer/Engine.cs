@@ -708,97 +708,6 @@ namespace SqlServerStandIn
                 // compared with a number (x IN (SELECT value ...)): whole numbers go in as numbers
                 return "[" + string.Join(",", parts.Select(p => numbers != 0 && Regex.IsMatch(p, @"^-?\d{1,18}$") ? long.Parse(p, Inv).ToString(Inv) : System.Text.Json.JsonSerializer.Serialize(p))) + "]";
             }, true);
-            db.CreateFunction("tsql_style", (object x, object style, long len) =>
-            {
-                if (IsNull(x)) return null;
-                string str = Convert.ToString(x, Inv);
-                if (x is string && Regex.IsMatch(str, @"^\d{4}-\d\d-\d\d( |$)"))
-                {
-                    var d = ParseDate(str);
-                    switch (Convert.ToInt32(style, Inv))
-                    {
-                        case 1: str = d.ToString("MM/dd/yy", Inv); break;
-                        case 101: str = d.ToString("MM/dd/yyyy", Inv); break;
-                        case 3: str = d.ToString("dd/MM/yy", Inv); break;
-                        case 103: str = d.ToString("dd/MM/yyyy", Inv); break;
-                        case 104: str = d.ToString("dd.MM.yyyy", Inv); break;
-                        case 105: str = d.ToString("dd-MM-yyyy", Inv); break;
-                        case 106: str = d.ToString("dd MMM yyyy", Inv); break;
-                        case 107: str = d.ToString("MMM dd, yyyy", Inv); break;
-                        case 108: case 8: case 24: str = d.ToString("HH:mm:ss", Inv); break;
-                        case 110: str = d.ToString("MM-dd-yyyy", Inv); break;
-                        case 111: str = d.ToString("yyyy/MM/dd", Inv); break;
-                        case 112: str = d.ToString("yyyyMMdd", Inv); break;
-                        case 120: case 20: str = d.ToString("yyyy-MM-dd HH:mm:ss", Inv); break;
-                        case 23: str = d.ToString("yyyy-MM-dd", Inv); break;
-                        case 126: str = d.ToString("yyyy-MM-ddTHH:mm:ss.fff", Inv); break;
-                        case 121: case 21: str = Fmt(d); break;
-                        default: str = d.ToString("MMM d yyyy h:mmtt", Inv); break;
-                    }
-                }
-                return len > 0 && str.Length > len ? str.Substring(0, (int)len) : str;
-            }, true);
-            db.CreateFunction("tsql_left", (object s, object n) =>
-            {
-                if (IsNull(s) || IsNull(n)) return null;
-                string str = Convert.ToString(s, Inv); int k = Math.Max(0, Convert.ToInt32(n));
-                return (object)(k >= str.Length ? str : str.Substring(0, k));
-            }, true);
-            db.CreateFunction("tsql_right", (object s, object n) =>
-            {
-                if (IsNull(s) || IsNull(n)) return null;
-                string str = Convert.ToString(s, Inv); int k = Math.Max(0, Convert.ToInt32(n));
-                return (object)(k >= str.Length ? str : str.Substring(str.Length - k));
-            }, true);
-            db.CreateFunction("tsql_charindex", (object sub, object s, object start) =>
-            {
-                if (IsNull(sub) || IsNull(s)) return null;
-                int st = IsNull(start) ? 1 : Math.Max(1, Convert.ToInt32(start));
-                string str = Convert.ToString(s, Inv);
-                if (st > str.Length) return (object)0L;
-                return (object)(long)(str.IndexOf(Convert.ToString(sub, Inv), st - 1, StringComparison.OrdinalIgnoreCase) + 1);
-            }, true);
-            db.CreateFunction("tsql_datediff", (string unit, object a, object b) =>
-            {
-                if (IsNull(a) || IsNull(b)) return null;
-                DateTime x = ParseDate(Convert.ToString(a, Inv)), y = ParseDate(Convert.ToString(b, Inv));
-                switch (unit)
-                {
-                    case "part_year": case "part_yy": case "part_yyyy": return x.Year;
-                    case "part_month": case "part_mm": case "part_m": return x.Month;
-                    case "part_day": case "part_dd": case "part_d": return x.Day;
-                    case "part_hour": case "part_hh": return x.Hour;
-                    case "part_minute": case "part_mi": case "part_n": return x.Minute;
-                    case "part_second": case "part_ss": case "part_s": return x.Second;
-                    case "part_weekday": case "part_dw": return (int)x.DayOfWeek + 1;
-                    case "part_dayofyear": case "part_dy": case "part_y": return x.DayOfYear;
-                    case "year": case "yy": case "yyyy": return y.Year - x.Year;
-                    case "month": case "mm": case "m": return (y.Year - x.Year) * 12 + y.Month - x.Month;
-                    case "week": case "wk": case "ww": return (int)Math.Floor((y.Date.AddDays(-(int)y.DayOfWeek) - x.Date.AddDays(-(int)x.DayOfWeek)).TotalDays / 7);
-                    case "hour": case "hh": return (int)(Trunc(y, TimeSpan.TicksPerHour) - Trunc(x, TimeSpan.TicksPerHour)).TotalHours;
-                    case "minute": case "mi": case "n": return (int)(Trunc(y, TimeSpan.TicksPerMinute) - Trunc(x, TimeSpan.TicksPerMinute)).TotalMinutes;
-                    case "second": case "ss": case "s": return (int)(Trunc(y, TimeSpan.TicksPerSecond) - Trunc(x, TimeSpan.TicksPerSecond)).TotalSeconds;
-                    default: return (object)(int)(y.Date - x.Date).TotalDays;
-                }
-            }, true);
-            db.CreateFunction("tsql_dateadd", (string unit, object n, object d) =>
-            {
-                if (IsNull(n) || IsNull(d)) return null;
-                var x = ParseDate(Convert.ToString(d, Inv));
-                double k = Convert.ToDouble(n, Inv);
-                int i = (int)Math.Truncate(k);
-                switch (unit)
-                {
-                    case "year": case "yy": case "yyyy": x = x.AddYears(i); break;
-                    case "month": case "mm": case "m": x = x.AddMonths(i); break;
-                    case "week": case "wk": case "ww": x = x.AddDays(7 * i); break;
-                    case "hour": case "hh": x = x.AddHours(i); break;
-                    case "minute": case "mi": case "n": x = x.AddMinutes(i); break;
-                    case "second": case "ss": case "s": x = x.AddSeconds(i); break;
-                    default: x = x.AddDays(i); break;
-                }
-                return Fmt(x);
-            }, true);
             db.CreateFunction("tsql_add", (object a, object b) =>
             {
                 if (IsNull(a) || IsNull(b)) return null;
@@ -813,11 +722,6 @@ namespace SqlServerStandIn
                 if (a is long la && b is long lb) return la + lb;
                 return Convert.ToDouble(a, Inv) + Convert.ToDouble(b, Inv);
             }, true);
-            db.CreateFunction("isnumeric", (object x) => !IsNull(x) && double.TryParse(Convert.ToString(x, Inv), NumberStyles.Float, Inv, out _) ? 1L : 0L, true);
-            db.CreateFunction("ceiling", (double? x) => x.HasValue ? Math.Ceiling(x.Value) : (double?)null, true);
-            db.CreateFunction("floor", (double? x) => x.HasValue ? Math.Floor(x.Value) : (double?)null, true);
         }
-
-        static DateTime Trunc(DateTime d, long ticks) => new DateTime(d.Ticks - d.Ticks % ticks);
     }
 }

@@ -295,30 +295,17 @@ namespace SqlServerStandIn
             switch (name)
             {
                 case "count": return TypeRef.Of(SqlType.Int);
-                case "count_big": case "row_number": case "rank": case "dense_rank": return TypeRef.Of(SqlType.BigInt);
-                case "sum": case "min": case "max": case "abs": case "round": case "ceiling": case "floor": case "nullif":
-                    return Arg(0);
-                case "avg":
-                    var av = Arg(0);
-                    return av != null && av.Type == SqlType.Bit ? TypeRef.Of(SqlType.Int) : av;
-                case "isnull": case "coalesce":
+                case "min": case "max": return Arg(0);
+                case "isnull":
                     for (int k = 0; k < args.Count; k++) { var ty = Arg(k); if (ty != null) return ty; }
                     return null;
-                case "iif": return Arg(1) ?? Arg(2);
                 case "cast":
                     for (int k = rp - 1; k > lp; k--) if (t[k].Is("AS")) return TypeAt(k + 1);
                     return null;
                 case "convert": return TypeAt(lp + 1);
-                case "getdate": case "getutcdate": case "sysdatetime": case "dateadd": return TypeRef.Of(SqlType.DateTime);
-                case "datediff": case "len": case "charindex": case "datalength": case "year": case "month": case "day":
-                case "datepart": case "isnumeric":
-                    return TypeRef.Of(SqlType.Int);
-                case "scope_identity": case "ident_current": return TypeRef.Of(SqlType.Decimal);
-                case "lower": case "upper": case "ltrim": case "rtrim": case "trim": case "substring": case "replace":
-                case "left": case "right": case "concat": case "newid": case "replicate": case "reverse": case "stuff":
-                case "string_agg": case "format": case "str":
-                    return TypeRef.Text;
-                case "power": case "sqrt": case "rand": return TypeRef.Of(SqlType.Float);
+                case "getdate": return TypeRef.Of(SqlType.DateTime);
+                case "scope_identity": return TypeRef.Of(SqlType.Decimal);
+                case "lower": case "ltrim": case "rtrim": return TypeRef.Text;
             }
             return null;
         }
@@ -655,44 +642,21 @@ namespace SqlServerStandIn
             switch (name)
             {
                 case "isnull": return "ifnull(" + All() + ")";
-                case "len": return "length(rtrim(" + A(0) + "))";
-                case "datalength": return "length(" + A(0) + ")";
-                case "substring": return "substr(" + All() + ")";
-                case "charindex": return args.Count == 2 ? "instr(" + A(1) + ", " + A(0) + ")" : "tsql_charindex(" + All() + ")";
-                case "left": return "tsql_left(" + All() + ")";
-                case "right": return "tsql_right(" + All() + ")";
-                case "concat": return "(" + string.Join(" || ", args.Select(a => "ifnull(" + Translate(a.Item1, a.Item2) + ", '')")) + ")";
-                case "newid": return "lower(hex(randomblob(16)))";
-                case "count_big": return "count(" + All() + ")";
-                case "year": return "CAST(strftime('%Y', " + A(0) + ") AS INTEGER)";
-                case "month": return "CAST(strftime('%m', " + A(0) + ") AS INTEGER)";
-                case "day": return "CAST(strftime('%d', " + A(0) + ") AS INTEGER)";
                 case "scope_identity": Used.Add("@__scopeid"); return "@__scopeid";
-                case "getutcdate": case "sysutcdatetime": return "strftime('%Y-%m-%d %H:%M:%f','now')";
-                case "getdate": case "sysdatetime":
-                    // GETDATE() - n / GETDATE() + n: days
-                    if (rp + 2 < e && t[rp + 1].Kind == TokKind.Op && (t[rp + 1].Text == "-" || t[rp + 1].Text == "+"))
+                case "getdate":
+                    // GETDATE() - n: days
+                    if (rp + 2 < e && t[rp + 1].IsOp("-"))
                     {
                         int ne = PrimaryEnd(rp + 2, e);
                         var nt = InferType(rp + 2, ne);
                         if (nt == null || nt.IsNumeric)
                         {
                             pend = ne;
-                            string sign = t[rp + 1].Text == "-" ? "-" : "";
-                            return "strftime('%Y-%m-%d %H:%M:%f','now','localtime', (" + sign + "(" + Translate(rp + 2, ne) + ")) || ' days')";
+                            return "strftime('%Y-%m-%d %H:%M:%f','now','localtime', (-(" + Translate(rp + 2, ne) + ")) || ' days')";
                         }
                     }
                     return Now;
-                case "dateadd": return "tsql_dateadd('" + t[args[0].Item1].Text.ToLowerInvariant() + "', " + A(1) + ", " + A(2) + ")";
-                case "datediff": return "tsql_datediff('" + t[args[0].Item1].Text.ToLowerInvariant() + "', " + A(1) + ", " + A(2) + ")";
-                case "datepart": return "tsql_datediff('part_" + t[args[0].Item1].Text.ToLowerInvariant() + "', " + A(1) + ", " + A(1) + ")";
-                case "convert":
-                {
-                    var ty = TypeAt(args[0].Item1);
-                    if (args.Count > 2 && ty != null && ty.IsText)
-                        return "tsql_style(" + A(1) + ", " + A(2) + ", " + ty.Length + ")";
-                    return Convert(ty, A(1));
-                }
+                case "convert": return Convert(TypeAt(args[0].Item1), A(1));
                 case "cast":
                 {
                     int asAt = -1, depth = 0;
@@ -706,7 +670,6 @@ namespace SqlServerStandIn
                     return Convert(TypeAt(asAt + 1), Translate(lp + 1, asAt));
                 }
                 case "string_split": return "json_each(tsql_split_json(" + All() + ", " + (splitNumbers ? 1 : 0) + "))";
-                case "iif": return "iif(" + All() + ")";
             }
             return null;
         }
