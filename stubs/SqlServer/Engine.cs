@@ -24,7 +24,6 @@ namespace SqlServerStandIn
             public readonly Dictionary<string, Variable> Vars = new Dictionary<string, Variable>(StringComparer.OrdinalIgnoreCase);
             public bool NoCount, Validate;
             public object ScopeId = DBNull.Value;
-            public long RowCount;
             public readonly List<string> Temps = new List<string>();
         }
 
@@ -359,7 +358,7 @@ namespace SqlServerStandIn
                 case SetVarStmt sv:
                     if (!sc.Vars.TryGetValue(sv.Name, out var target)) throw new SqlError("Must declare the scalar variable \"" + sv.Name + "\".", 137);
                     var val = Scalar(sv.Expr, sc, target.Type);
-                    if (!sc.Validate) { target.Value = val; sc.RowCount = 1; }
+                    if (!sc.Validate) target.Value = val;
                     return false;
                 case SetOptionStmt so:
                     if (so.Option == "NOCOUNT") sc.NoCount = so.On;
@@ -383,7 +382,7 @@ namespace SqlServerStandIn
             var seen = new HashSet<string>();
             foreach (var u in tr.Used)
             {
-                object value = u == "@__scopeid" ? sc.ScopeId : u == "@__rowcount" ? (object)sc.RowCount : sc.Vars[u].Value;
+                object value = u == "@__scopeid" ? sc.ScopeId : sc.Vars[u].Value;
                 string pn = u.StartsWith("@__") ? u : TSqlTranslator.ParamName(u);
                 if (seen.Add(pn)) cmd.Parameters.AddWithValue(pn, value ?? DBNull.Value);
             }
@@ -462,7 +461,6 @@ namespace SqlServerStandIn
             if (q.Kind != "SELECT")
             {
                 int n = cmd.ExecuteNonQuery();
-                sc.RowCount = n;
                 if (q.Kind == "INSERT" && n > 0 && (target == null || target.Identity != null))
                 {
                     using var id = db.CreateCommand();
@@ -476,22 +474,17 @@ namespace SqlServerStandIn
             using var r = cmd.ExecuteReader();
             if (items.Count > 0 && items.Any(x => x.AssignTo != null))
             {
-                long rows = 0;
                 while (r.Read())
                 {
-                    rows++;
                     for (int k = 0; k < items.Count && k < r.FieldCount; k++)
                     {
                         var v = sc.Vars[items[k].AssignTo ?? throw new SqlError("A SELECT statement that assigns a value to a variable must not be combined with data-retrieval operations.", 141)];
                         v.Value = ToStorage(r.GetValue(k), v.Type);
                     }
                 }
-                sc.RowCount = rows;
                 return;
             }
-            var rs = Result(r, items);
-            sc.RowCount = rs.Rows.Count;
-            sink.Rows(rs);
+            sink.Rows(Result(r, items));
         }
 
         // ---------------------------------------------------------------- results

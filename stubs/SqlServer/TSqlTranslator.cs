@@ -106,7 +106,7 @@ namespace SqlServerStandIn
             {
                 TableInfo table = null;
                 int end = k;
-                if (t[k].Kind == TokKind.Var && !t[k].Text.StartsWith("@@"))
+                if (t[k].Kind == TokKind.Var)
                 {
                     table = lookup(t[k].Text)?.Table;
                     end = k + 1;
@@ -178,7 +178,6 @@ namespace SqlServerStandIn
             }
             else j = k + 1;
             if (j < e && t[j].Is("OVER") && j + 1 < e && t[j + 1].Kind == TokKind.LParen) j = Match(j + 1) + 1;
-            if (j + 1 < e && t[j].Is("COLLATE")) j += 2;
             return j;
         }
 
@@ -196,7 +195,6 @@ namespace SqlServerStandIn
 
         TypeRef VarType(string name)
         {
-            if (name.StartsWith("@@")) return TypeRef.Of(name.Equals("@@IDENTITY", StringComparison.OrdinalIgnoreCase) ? SqlType.Decimal : SqlType.Int);
             var v = lookup(name);
             if (v == null) return null;
             if (v.Type != null) return v.Type;
@@ -249,7 +247,6 @@ namespace SqlServerStandIn
         {
             var x = t[s];
             if (x.Kind == TokKind.Op && (x.Text == "-" || x.Text == "+")) return PrimaryType(s + 1, e);
-            if (e - s >= 3 && t[e - 2].Is("COLLATE")) e -= 2;
             switch (x.Kind)
             {
                 case TokKind.Var: return e == s + 1 ? VarType(x.Text) : null;
@@ -395,10 +392,6 @@ namespace SqlServerStandIn
                     case TokKind.Num: Emit(x.Text); pend = k + 1; break;
                     case TokKind.Var:
                         pend = k + 1;
-                        string vn = x.Text.ToUpperInvariant();
-                        if (vn == "@@ROWCOUNT") { Emit("@__rowcount"); Used.Add("@__rowcount"); break; }
-                        if (vn == "@@IDENTITY") { Emit("@__scopeid"); Used.Add("@__scopeid"); break; }
-                        if (vn == "@@ERROR" || vn == "@@TRANCOUNT") { Emit("0"); break; }
                         var v = Var(x.Text);
                         if (v.TempTable != null) { Emit("temp." + Quote(v.TempTable)); break; }
                         Used.Add(x.Text);
@@ -436,12 +429,6 @@ namespace SqlServerStandIn
                             break;
                         }
                         concat = false;
-                        if (x.Text == "~")
-                        {
-                            int be = PrimaryEnd(k + 1, e);
-                            var bt = InferType(k + 1, be);
-                            if (bt != null && bt.Type == SqlType.Bit) { Emit("(1 - " + Translate(k + 1, be) + ")"); k = be - 1; break; }
-                        }
                         if (x.Text == "=" || x.Text == "<" || x.Text == ">" || x.Text == "<=" || x.Text == ">=" || x.Text == "<>" || x.Text == "!=")
                         {
                             // SQL Server turns text into a number when compared with a number
@@ -507,15 +494,8 @@ namespace SqlServerStandIn
                         operand = false;
                         Emit("SELECT");
                         int j = k + 1;
-                        if (j < e && (t[j].Is("DISTINCT") || t[j].Is("ALL"))) Emit(t[j++].Text.ToUpperInvariant());
-                        if (j < e && t[j].Is("TOP"))
-                        {
-                            j++;
-                            if (t[j].Kind == TokKind.LParen) { int m = Match(j); limit = "(" + Translate(j + 1, m) + ")"; j = m + 1; }
-                            else { limit = Translate(j, j + 1); j++; }
-                            if (j < e && t[j].Is("PERCENT")) j++;
-                            if (j + 1 < e && t[j].Is("WITH") && t[j + 1].Is("TIES")) j += 2;
-                        }
+                        if (j < e && t[j].Is("DISTINCT")) Emit(t[j++].Text.ToUpperInvariant());
+                        if (j < e && t[j].Is("TOP")) { limit = Translate(j + 1, j + 2); j += 2; }
                         if (collect) return SelectList(j, e, Emit) - 1;
                         return j - 1;
                     case "OFFSET":
@@ -537,23 +517,6 @@ namespace SqlServerStandIn
                         Emit("LIMIT " + fetch + " OFFSET (" + off + ")");
                         return j2 - 1;
                     }
-                    case "APPLY": operand = false; return k;
-                    case "CROSS":
-                        operand = false;
-                        if (k + 1 < e && t[k + 1].Is("APPLY")) { Emit("JOIN"); return k + 1; }
-                        Emit("CROSS"); return k;
-                    case "OUTER":
-                        operand = false;
-                        if (k + 1 < e && t[k + 1].Is("APPLY")) { Emit("LEFT JOIN"); return k + 1; }
-                        Emit("OUTER"); return k;
-                    case "WITH":
-                        if (k + 1 < e && t[k + 1].Kind == TokKind.LParen) { operand = false; return Match(k + 1); }
-                        break;
-                    case "CURRENT_TIMESTAMP": Emit(Now); return k;
-                    case "COLLATE":
-                        operand = false;
-                        Emit("COLLATE " + (k + 1 < e && t[k + 1].Text.IndexOf("_CS_", StringComparison.OrdinalIgnoreCase) >= 0 ? "BINARY" : "TSQL"));
-                        return k + 1;
                 }
                 if (NotAlias.Contains(x.Text) || x.Is("LIKE") || x.Is("NOT"))
                 {
