@@ -73,8 +73,7 @@ namespace SqlServerStandIn
                 {
                     string name = p.Name.StartsWith("@") ? p.Name : "@" + p.Name;
                     if (p.Value == null) throw new SqlError("The parameterized query expects the parameter '" + name + "', which was not supplied.", 8178);
-                    if (p.Value is DataTable dt) sc.Vars[name] = LoadTable(sc, name, TableFromData(dt), dt);
-                    else sc.Vars[name] = new Variable { Type = ClrType(p.Value), Value = ToStorage(p.Value, null) };
+                    sc.Vars[name] = new Variable { Type = ClrType(p.Value), Value = ToStorage(p.Value, null) };
                 }
                 foreach (var s in stmts)
                 {
@@ -96,11 +95,6 @@ namespace SqlServerStandIn
             var parts = name.Split('.').Select(x => x.Trim().Trim('[', ']', '"')).ToList();
             string shown = string.Join(".", parts);
             if (parts.Count == 1) parts.Insert(0, "dbo");
-            if (parts[parts.Count - 1].Equals("sp_executesql", StringComparison.OrdinalIgnoreCase) && parameters.Count > 0)
-            {
-                ExecuteBatch(Convert.ToString(parameters[0].Value, Inv), parameters.Skip(2).ToList(), sink);
-                return;
-            }
             string key = (parts[parts.Count - 2] + "." + parts[parts.Count - 1]).ToLowerInvariant();
             if (!procs.TryGetValue(key, out var proc))
                 throw new SqlError("Could not find stored procedure '" + shown + "'.", 2812);
@@ -108,15 +102,10 @@ namespace SqlServerStandIn
             for (int k = 0; k < parameters.Count; k++)
             {
                 var p = parameters[k];
-                ProcParam pp;
-                if (string.IsNullOrEmpty(p.Name)) pp = k < proc.Params.Count ? proc.Params[k] : null;
-                else
-                {
-                    string pn = p.Name.StartsWith("@") ? p.Name : "@" + p.Name;
-                    pp = proc.Params.FirstOrDefault(x => x.Name.Equals(pn, StringComparison.OrdinalIgnoreCase));
-                    if (pp == null && parameters.Count <= proc.Params.Count)
-                        throw new SqlError(pn + " is not a parameter for procedure " + proc.Name + ".", 8145);
-                }
+                string pn = p.Name.StartsWith("@") ? p.Name : "@" + p.Name;
+                var pp = proc.Params.FirstOrDefault(x => x.Name.Equals(pn, StringComparison.OrdinalIgnoreCase));
+                if (pp == null && parameters.Count <= proc.Params.Count)
+                    throw new SqlError(pn + " is not a parameter for procedure " + proc.Name + ".", 8145);
                 if (pp == null) throw new SqlError("Procedure or function " + proc.Name + " has too many arguments specified.", 8144);
                 given[pp] = p.Value;
             }
@@ -267,14 +256,6 @@ namespace SqlServerStandIn
         static string Q(string id) => "`" + id.Replace("`", "``") + "`";
 
         // ---------------------------------------------------------------- table-valued parameters
-
-        static TableInfo TableFromData(DataTable dt)
-        {
-            var info = new TableInfo { Schema = "temp", Name = "tvp" };
-            foreach (DataColumn c in dt.Columns)
-                info.Cols.Add(new ColInfo { Name = c.ColumnName, Type = ClrType(c.DataType) ?? TypeRef.Text });
-            return info;
-        }
 
         Variable LoadTable(Scope sc, string param, TableInfo type, DataTable data)
         {

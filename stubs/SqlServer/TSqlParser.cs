@@ -121,15 +121,14 @@ namespace SqlServerStandIn
                     }
                     t.Kind = TokKind.Str; t.Text = sb.ToString();
                 }
-                else if (c == '[' || c == '"')
+                else if (c == '[')
                 {
-                    char close = c == '[' ? ']' : '"';
                     var sb = new StringBuilder();
                     i++;
                     while (true)
                     {
                         if (i >= n) throw new SqlError("Unclosed quotation mark before the character string '" + sb + "'.", 105);
-                        if (s[i] == close) { if (i + 1 < n && s[i + 1] == close) { sb.Append(close); i += 2; continue; } i++; break; }
+                        if (s[i] == ']') { i++; break; }
                         sb.Append(s[i++]);
                     }
                     t.Kind = TokKind.Ident; t.Text = sb.ToString(); t.Quoted = true;
@@ -137,20 +136,14 @@ namespace SqlServerStandIn
                 else if (char.IsDigit(c) || (c == '.' && i + 1 < n && char.IsDigit(s[i + 1])))
                 {
                     int st = i;
-                    if (c == '0' && i + 1 < n && (s[i + 1] == 'x' || s[i + 1] == 'X')) { i += 2; while (i < n && Uri.IsHexDigit(s[i])) i++; }
-                    else
-                    {
-                        while (i < n && char.IsDigit(s[i])) i++;
-                        if (i < n && s[i] == '.') { i++; while (i < n && char.IsDigit(s[i])) i++; }
-                        if (i < n && (s[i] == 'e' || s[i] == 'E') && i + 1 < n && (char.IsDigit(s[i + 1]) || ((s[i + 1] == '+' || s[i + 1] == '-') && i + 2 < n && char.IsDigit(s[i + 2]))))
-                        { i += 2; while (i < n && char.IsDigit(s[i])) i++; }
-                    }
+                    while (i < n && char.IsDigit(s[i])) i++;
+                    if (i < n && s[i] == '.') { i++; while (i < n && char.IsDigit(s[i])) i++; }
                     t.Kind = TokKind.Num; t.Text = s.Substring(st, i - st);
                 }
-                else if (c == '@' || char.IsLetter(c) || c == '_' || c == '#')
+                else if (c == '@' || char.IsLetter(c) || c == '_')
                 {
                     int st = i++;
-                    while (i < n && (char.IsLetterOrDigit(s[i]) || s[i] == '_' || s[i] == '@' || s[i] == '#' || s[i] == '$')) i++;
+                    while (i < n && (char.IsLetterOrDigit(s[i]) || s[i] == '_')) i++;
                     t.Text = s.Substring(st, i - st);
                     t.Kind = c == '@' ? TokKind.Var : TokKind.Ident;
                 }
@@ -165,17 +158,16 @@ namespace SqlServerStandIn
                         case '.': t.Kind = TokKind.Dot; break;
                         case ';': t.Kind = TokKind.Semi; break;
                         default:
-                            if ("+-*/%=<>!~&|^".IndexOf(c) < 0) throw new SqlError("Incorrect syntax near '" + c + "'.", 102);
+                            if ("+-*/=<>".IndexOf(c) < 0) throw new SqlError("Incorrect syntax near '" + c + "'.", 102);
                             t.Kind = TokKind.Op; break;
                     }
                     t.Text = c.ToString();
-                    // "> =", "< =", "< >", "! =" (spaces allowed between, as SQL Server does)
+                    // "> =", "< =", "< >" (spaces allowed between, as SQL Server does)
                     if (t.Kind == TokKind.Op && list.Count > 0 && list[list.Count - 1].Kind == TokKind.Op)
                     {
                         var p = list[list.Count - 1];
                         string two = p.Text + c;
-                        if (two == ">=" || two == "<=" || two == "<>" || two == "!=" || two == "!<" || two == "!>")
-                        { p.Text = two == "!<" ? ">=" : two == "!>" ? "<=" : two; continue; }
+                        if (two == ">=" || two == "<=" || two == "<>") { p.Text = two; continue; }
                     }
                 }
                 list.Add(t);
