@@ -536,13 +536,11 @@ namespace SqlServerStandIn
         {
             if (v is Type ty)
             {
-                if (ty == typeof(int) || ty == typeof(short) || ty == typeof(byte)) return TypeRef.Of(SqlType.Int);
+                if (ty == typeof(int)) return TypeRef.Of(SqlType.Int);
                 if (ty == typeof(long)) return TypeRef.Parse("bigint", null, null);
                 if (ty == typeof(bool)) return TypeRef.Parse("bit", null, null);
-                if (ty == typeof(decimal)) return TypeRef.Parse("decimal", 18, 4);
-                if (ty == typeof(double) || ty == typeof(float)) return TypeRef.Parse("float", null, null);
-                if (ty == typeof(DateTime) || ty == typeof(DateTimeOffset)) return TypeRef.Parse("datetime", null, null);
-                if (ty == typeof(string) || ty == typeof(Guid) || ty == typeof(char) || ty == typeof(TimeSpan)) return TypeRef.Text;
+                if (ty == typeof(DateTime)) return TypeRef.Parse("datetime", null, null);
+                if (ty == typeof(string)) return TypeRef.Text;
                 return null;
             }
             if (v is decimal m) return TypeRef.Parse("decimal", 38, (m.Scale));
@@ -590,13 +588,9 @@ namespace SqlServerStandIn
                 switch (v)
                 {
                     case bool b: return b ? 1L : 0L;
-                    case int _: case short _: case byte _: case long _: case sbyte _: case ushort _: case uint _: return Convert.ToInt64(v);
+                    case int _: case long _: return Convert.ToInt64(v);
                     case decimal m: return (double)m;
-                    case float _: case double _: return Convert.ToDouble(v);
                     case DateTime d: return Fmt(d);
-                    case DateTimeOffset o: return Fmt(o.DateTime);
-                    case string s: return s;
-                    case byte[] bytes: return bytes;
                     default: return Convert.ToString(v, Inv);
                 }
             }
