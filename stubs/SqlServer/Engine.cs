@@ -24,7 +24,6 @@ namespace SqlServerStandIn
             public readonly Dictionary<string, Variable> Vars = new Dictionary<string, Variable>(StringComparer.OrdinalIgnoreCase);
             public bool NoCount, Validate;
             public object ScopeId = DBNull.Value;
-            public long RowCount;
             public readonly List<string> Temps = new List<string>();
         }
 
@@ -49,7 +48,7 @@ namespace SqlServerStandIn
             foreach (var rel in files)
             {
                 string text = File.ReadAllText(Path.Combine(sqlDirectory, rel));
-                foreach (var batch in Regex.Split(text, @"^[ \t]*GO[ \t]*(?:\d+[ \t]*)?(?:--[^\r\n]*)?\r?$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
+                foreach (var batch in Regex.Split(text, @"^[ \t]*GO[ \t]*\r?$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
                 {
                     if (string.IsNullOrWhiteSpace(batch)) continue;
                     try { ExecuteBatch(batch, new List<Parameter>(), sink); }
@@ -74,8 +73,7 @@ namespace SqlServerStandIn
                 {
                     string name = p.Name.StartsWith("@") ? p.Name : "@" + p.Name;
                     if (p.Value == null) throw new SqlError("The parameterized query expects the parameter '" + name + "', which was not supplied.", 8178);
-                    if (p.Value is DataTable dt) sc.Vars[name] = LoadTable(sc, name, TableFromData(dt), dt);
-                    else sc.Vars[name] = new Variable { Type = ClrType(p.Value), Value = ToStorage(p.Value, null) };
+                    sc.Vars[name] = new Variable { Type = ClrType(p.Value), Value = ToStorage(p.Value, null) };
                 }
                 foreach (var s in stmts)
                 {
@@ -97,11 +95,6 @@ namespace SqlServerStandIn
             var parts = name.Split('.').Select(x => x.Trim().Trim('[', ']', '"')).ToList();
             string shown = string.Join(".", parts);
             if (parts.Count == 1) parts.Insert(0, "dbo");
-            if (parts[parts.Count - 1].Equals("sp_executesql", StringComparison.OrdinalIgnoreCase) && parameters.Count > 0)
-            {
-                ExecuteBatch(Convert.ToString(parameters[0].Value, Inv), parameters.Skip(2).ToList(), sink);
-                return;
-            }
             string key = (parts[parts.Count - 2] + "." + parts[parts.Count - 1]).ToLowerInvariant();
             if (!procs.TryGetValue(key, out var proc))
                 throw new SqlError("Could not find stored procedure '" + shown + "'.", 2812);
@@ -109,15 +102,10 @@ namespace SqlServerStandIn
             for (int k = 0; k < parameters.Count; k++)
             {
                 var p = parameters[k];
-                ProcParam pp;
-                if (string.IsNullOrEmpty(p.Name)) pp = k < proc.Params.Count ? proc.Params[k] : null;
-                else
-                {
-                    string pn = p.Name.StartsWith("@") ? p.Name : "@" + p.Name;
-                    pp = proc.Params.FirstOrDefault(x => x.Name.Equals(pn, StringComparison.OrdinalIgnoreCase));
-                    if (pp == null && parameters.Count <= proc.Params.Count)
-                        throw new SqlError(pn + " is not a parameter for procedure " + proc.Name + ".", 8145);
-                }
+                string pn = p.Name.StartsWith("@") ? p.Name : "@" + p.Name;
+                var pp = proc.Params.FirstOrDefault(x => x.Name.Equals(pn, StringComparison.OrdinalIgnoreCase));
+                if (pp == null && parameters.Count <= proc.Params.Count)
+                    throw new SqlError(pn + " is not a parameter for procedure " + proc.Name + ".", 8145);
                 if (pp == null) throw new SqlError("Procedure or function " + proc.Name + " has too many arguments specified.", 8144);
                 given[pp] = p.Value;
             }
@@ -155,20 +143,6 @@ namespace SqlServerStandIn
             string pk = null;
             foreach (var (s, e) in TSqlParser.SplitTop(b, 0, b.Count))
             {
-                if (b[s].Is("CONSTRAINT") || b[s].Is("PRIMARY") || b[s].Is("UNIQUE") || b[s].Is("FOREIGN") || b[s].Is("CHECK") || b[s].Is("INDEX"))
-                {
-                    int k = s;
-                    while (k < e && !b[k].Is("PRIMARY")) k++;
-                    if (k < e)
-                    {
-                        while (k < e && b[k].Kind != TokKind.LParen) k++;
-                        var cols = new List<string>();
-                        for (k++; k < e && b[k].Kind != TokKind.RParen; k++)
-                            if (b[k].Kind == TokKind.Ident && !b[k].Is("ASC") && !b[k].Is("DESC")) cols.Add(b[k].Text);
-                        pk = string.Join(", ", cols.Select(Q));
-                    }
-                    continue;
-                }
                 var col = new ColInfo { Name = b[s].Text };
                 int j = s + 1;
                 col.Type = ParseTypeAt(b, ref j);
@@ -179,18 +153,13 @@ namespace SqlServerStandIn
                 {
                     var x = b[j];
                     if (x.Is("IDENTITY")) { col.Identity = true; j++; if (j < e && b[j].Kind == TokKind.LParen) j = Skip(b, j); }
-                    else if (x.Is("PRIMARY")) { isPk = true; j += 2; if (j < e && (b[j].Is("CLUSTERED") || b[j].Is("NONCLUSTERED"))) j++; }
+                    else if (x.Is("PRIMARY")) { isPk = true; j += 2; }
                     else if (x.Is("NOT") && j + 1 < e && b[j + 1].Is("NULL")) { rest += " NOT NULL"; j += 2; }
-                    else if (x.Is("NULL") || x.Is("ROWGUIDCOL") || x.Is("SPARSE")) j++;
-                    else if (x.Is("CONSTRAINT")) j += 2;
-                    else if (x.Is("UNIQUE")) { rest += " UNIQUE"; j++; }
-                    else if (x.Is("COLLATE")) j += 2;
-                    else if (x.Is("CHECK")) j = Skip(b, j + 1);
-                    else if (x.Is("REFERENCES")) { j += 2; while (j < e && b[j].Kind == TokKind.Dot) j += 2; if (j < e && b[j].Kind == TokKind.LParen) j = Skip(b, j); }
+                    else if (x.Is("NULL")) j++;
                     else if (x.Is("DEFAULT"))
                     {
                         int d = ++j;
-                        while (j < e && !(b[j].Is("NOT") || b[j].Is("NULL") || b[j].Is("CONSTRAINT") || b[j].Is("PRIMARY") || b[j].Is("UNIQUE")))
+                        while (j < e && !(b[j].Is("NOT") || b[j].Is("NULL")))
                             j = b[j].Kind == TokKind.LParen ? Skip(b, j) : j + 1;
                         var tr = new TSqlTranslator(cat, _ => null, b.GetRange(d, j - d));
                         rest += " DEFAULT (" + tr.Translate() + ")";
@@ -250,7 +219,6 @@ namespace SqlServerStandIn
             var b = ct.Body;
             foreach (var (s, e) in TSqlParser.SplitTop(b, 0, b.Count))
             {
-                if (b[s].Is("PRIMARY") || b[s].Is("UNIQUE") || b[s].Is("INDEX") || b[s].Is("CONSTRAINT")) continue;
                 int j = s + 1;
                 info.Cols.Add(new ColInfo { Name = b[s].Text, Type = ParseTypeAt(b, ref j) });
             }
@@ -288,14 +256,6 @@ namespace SqlServerStandIn
         static string Q(string id) => "`" + id.Replace("`", "``") + "`";
 
         // ---------------------------------------------------------------- table-valued parameters
-
-        static TableInfo TableFromData(DataTable dt)
-        {
-            var info = new TableInfo { Schema = "temp", Name = "tvp" };
-            foreach (DataColumn c in dt.Columns)
-                info.Cols.Add(new ColInfo { Name = c.ColumnName, Type = ClrType(c.DataType) ?? TypeRef.Text });
-            return info;
-        }
 
         Variable LoadTable(Scope sc, string param, TableInfo type, DataTable data)
         {
@@ -372,35 +332,19 @@ namespace SqlServerStandIn
                     if (v is long l && l != 0) return Run(f.Then, sc, sink);
                     return f.Else != null && Run(f.Else, sc, sink);
                 case DeclareStmt d:
-                    foreach (var (name, type, init) in d.Vars)
-                    {
-                        if (type.IsTable) throw new SqlError("Table variables are not supported by the SQL Server stand-in.", 102);
-                        var nv = new Variable { Type = type };
-                        if (init != null) nv.Value = Scalar(init, sc, type);
-                        sc.Vars[name] = nv;
-                    }
+                    var nv = new Variable { Type = d.Type };
+                    if (d.Init != null) nv.Value = Scalar(d.Init, sc, d.Type);
+                    sc.Vars[d.Name] = nv;
                     return false;
                 case SetVarStmt sv:
                     if (!sc.Vars.TryGetValue(sv.Name, out var target)) throw new SqlError("Must declare the scalar variable \"" + sv.Name + "\".", 137);
-                    var expr = sv.Expr;
-                    if (sv.Op != "=")
-                    {
-                        expr = new List<Tok> { new Tok { Kind = TokKind.Var, Text = sv.Name }, new Tok { Kind = TokKind.Op, Text = sv.Op }, new Tok { Kind = TokKind.LParen, Text = "(" } };
-                        expr.AddRange(sv.Expr);
-                        expr.Add(new Tok { Kind = TokKind.RParen, Text = ")" });
-                    }
-                    var val = Scalar(expr, sc, target.Type);
-                    if (!sc.Validate) { target.Value = val; sc.RowCount = 1; }
+                    var val = Scalar(sv.Expr, sc, target.Type);
+                    if (!sc.Validate) target.Value = val;
                     return false;
                 case SetOptionStmt so:
                     if (so.Option == "NOCOUNT") sc.NoCount = so.On;
                     return false;
                 case ReturnStmt _: return !sc.Validate;
-                case ThrowStmt th:
-                    var msg = Scalar(th.Message, sc, TypeRef.Text);
-                    if (sc.Validate) return false;
-                    throw new SqlError(msg as string ?? "", th.Number);
-                case NoopStmt _: return false;
                 case CreateTableStmt _: case CreateTypeStmt _: case CreateProcStmt _:
                     throw new SqlError("CREATE must be the first statement in a batch.", 111);
             }
@@ -419,7 +363,7 @@ namespace SqlServerStandIn
             var seen = new HashSet<string>();
             foreach (var u in tr.Used)
             {
-                object value = u == "@__scopeid" ? sc.ScopeId : u == "@__rowcount" ? (object)sc.RowCount : sc.Vars[u].Value;
+                object value = u == "@__scopeid" ? sc.ScopeId : sc.Vars[u].Value;
                 string pn = u.StartsWith("@__") ? u : TSqlTranslator.ParamName(u);
                 if (seen.Add(pn)) cmd.Parameters.AddWithValue(pn, value ?? DBNull.Value);
             }
@@ -491,11 +435,6 @@ namespace SqlServerStandIn
                     }
                 }
             }
-            else if (q.Kind == "DELETE" && toks.Count > 1 && !toks[1].Is("FROM"))
-            {
-                toks = new List<Tok>(toks);
-                toks.Insert(1, Kw("FROM"));
-            }
             var tr = Translator(toks, sc);
             string sql = tr.Translate();
             using var cmd = Command(tr, sql, sc);
@@ -503,7 +442,6 @@ namespace SqlServerStandIn
             if (q.Kind != "SELECT")
             {
                 int n = cmd.ExecuteNonQuery();
-                sc.RowCount = n;
                 if (q.Kind == "INSERT" && n > 0 && (target == null || target.Identity != null))
                 {
                     using var id = db.CreateCommand();
@@ -517,22 +455,17 @@ namespace SqlServerStandIn
             using var r = cmd.ExecuteReader();
             if (items.Count > 0 && items.Any(x => x.AssignTo != null))
             {
-                long rows = 0;
                 while (r.Read())
                 {
-                    rows++;
                     for (int k = 0; k < items.Count && k < r.FieldCount; k++)
                     {
                         var v = sc.Vars[items[k].AssignTo ?? throw new SqlError("A SELECT statement that assigns a value to a variable must not be combined with data-retrieval operations.", 141)];
                         v.Value = ToStorage(r.GetValue(k), v.Type);
                     }
                 }
-                sc.RowCount = rows;
                 return;
             }
-            var rs = Result(r, items);
-            sc.RowCount = rs.Rows.Count;
-            sink.Rows(rs);
+            sink.Rows(Result(r, items));
         }
 
         // ---------------------------------------------------------------- results
@@ -603,13 +536,11 @@ namespace SqlServerStandIn
         {
             if (v is Type ty)
             {
-                if (ty == typeof(int) || ty == typeof(short) || ty == typeof(byte)) return TypeRef.Of(SqlType.Int);
+                if (ty == typeof(int)) return TypeRef.Of(SqlType.Int);
                 if (ty == typeof(long)) return TypeRef.Parse("bigint", null, null);
                 if (ty == typeof(bool)) return TypeRef.Parse("bit", null, null);
-                if (ty == typeof(decimal)) return TypeRef.Parse("decimal", 18, 4);
-                if (ty == typeof(double) || ty == typeof(float)) return TypeRef.Parse("float", null, null);
-                if (ty == typeof(DateTime) || ty == typeof(DateTimeOffset)) return TypeRef.Parse("datetime", null, null);
-                if (ty == typeof(string) || ty == typeof(Guid) || ty == typeof(char) || ty == typeof(TimeSpan)) return TypeRef.Text;
+                if (ty == typeof(DateTime)) return TypeRef.Parse("datetime", null, null);
+                if (ty == typeof(string)) return TypeRef.Text;
                 return null;
             }
             if (v is decimal m) return TypeRef.Parse("decimal", 38, (m.Scale));
@@ -657,13 +588,9 @@ namespace SqlServerStandIn
                 switch (v)
                 {
                     case bool b: return b ? 1L : 0L;
-                    case int _: case short _: case byte _: case long _: case sbyte _: case ushort _: case uint _: return Convert.ToInt64(v);
+                    case int _: case long _: return Convert.ToInt64(v);
                     case decimal m: return (double)m;
-                    case float _: case double _: return Convert.ToDouble(v);
                     case DateTime d: return Fmt(d);
-                    case DateTimeOffset o: return Fmt(o.DateTime);
-                    case string s: return s;
-                    case byte[] bytes: return bytes;
                     default: return Convert.ToString(v, Inv);
                 }
             }
@@ -749,97 +676,6 @@ namespace SqlServerStandIn
                 // compared with a number (x IN (SELECT value ...)): whole numbers go in as numbers
                 return "[" + string.Join(",", parts.Select(p => numbers != 0 && Regex.IsMatch(p, @"^-?\d{1,18}$") ? long.Parse(p, Inv).ToString(Inv) : System.Text.Json.JsonSerializer.Serialize(p))) + "]";
             }, true);
-            db.CreateFunction("tsql_style", (object x, object style, long len) =>
-            {
-                if (IsNull(x)) return null;
-                string str = Convert.ToString(x, Inv);
-                if (x is string && Regex.IsMatch(str, @"^\d{4}-\d\d-\d\d( |$)"))
-                {
-                    var d = ParseDate(str);
-                    switch (Convert.ToInt32(style, Inv))
-                    {
-                        case 1: str = d.ToString("MM/dd/yy", Inv); break;
-                        case 101: str = d.ToString("MM/dd/yyyy", Inv); break;
-                        case 3: str = d.ToString("dd/MM/yy", Inv); break;
-                        case 103: str = d.ToString("dd/MM/yyyy", Inv); break;
-                        case 104: str = d.ToString("dd.MM.yyyy", Inv); break;
-                        case 105: str = d.ToString("dd-MM-yyyy", Inv); break;
-                        case 106: str = d.ToString("dd MMM yyyy", Inv); break;
-                        case 107: str = d.ToString("MMM dd, yyyy", Inv); break;
-                        case 108: case 8: case 24: str = d.ToString("HH:mm:ss", Inv); break;
-                        case 110: str = d.ToString("MM-dd-yyyy", Inv); break;
-                        case 111: str = d.ToString("yyyy/MM/dd", Inv); break;
-                        case 112: str = d.ToString("yyyyMMdd", Inv); break;
-                        case 120: case 20: str = d.ToString("yyyy-MM-dd HH:mm:ss", Inv); break;
-                        case 23: str = d.ToString("yyyy-MM-dd", Inv); break;
-                        case 126: str = d.ToString("yyyy-MM-ddTHH:mm:ss.fff", Inv); break;
-                        case 121: case 21: str = Fmt(d); break;
-                        default: str = d.ToString("MMM d yyyy h:mmtt", Inv); break;
-                    }
-                }
-                return len > 0 && str.Length > len ? str.Substring(0, (int)len) : str;
-            }, true);
-            db.CreateFunction("tsql_left", (object s, object n) =>
-            {
-                if (IsNull(s) || IsNull(n)) return null;
-                string str = Convert.ToString(s, Inv); int k = Math.Max(0, Convert.ToInt32(n));
-                return (object)(k >= str.Length ? str : str.Substring(0, k));
-            }, true);
-            db.CreateFunction("tsql_right", (object s, object n) =>
-            {
-                if (IsNull(s) || IsNull(n)) return null;
-                string str = Convert.ToString(s, Inv); int k = Math.Max(0, Convert.ToInt32(n));
-                return (object)(k >= str.Length ? str : str.Substring(str.Length - k));
-            }, true);
-            db.CreateFunction("tsql_charindex", (object sub, object s, object start) =>
-            {
-                if (IsNull(sub) || IsNull(s)) return null;
-                int st = IsNull(start) ? 1 : Math.Max(1, Convert.ToInt32(start));
-                string str = Convert.ToString(s, Inv);
-                if (st > str.Length) return (object)0L;
-                return (object)(long)(str.IndexOf(Convert.ToString(sub, Inv), st - 1, StringComparison.OrdinalIgnoreCase) + 1);
-            }, true);
-            db.CreateFunction("tsql_datediff", (string unit, object a, object b) =>
-            {
-                if (IsNull(a) || IsNull(b)) return null;
-                DateTime x = ParseDate(Convert.ToString(a, Inv)), y = ParseDate(Convert.ToString(b, Inv));
-                switch (unit)
-                {
-                    case "part_year": case "part_yy": case "part_yyyy": return x.Year;
-                    case "part_month": case "part_mm": case "part_m": return x.Month;
-                    case "part_day": case "part_dd": case "part_d": return x.Day;
-                    case "part_hour": case "part_hh": return x.Hour;
-                    case "part_minute": case "part_mi": case "part_n": return x.Minute;
-                    case "part_second": case "part_ss": case "part_s": return x.Second;
-                    case "part_weekday": case "part_dw": return (int)x.DayOfWeek + 1;
-                    case "part_dayofyear": case "part_dy": case "part_y": return x.DayOfYear;
-                    case "year": case "yy": case "yyyy": return y.Year - x.Year;
-                    case "month": case "mm": case "m": return (y.Year - x.Year) * 12 + y.Month - x.Month;
-                    case "week": case "wk": case "ww": return (int)Math.Floor((y.Date.AddDays(-(int)y.DayOfWeek) - x.Date.AddDays(-(int)x.DayOfWeek)).TotalDays / 7);
-                    case "hour": case "hh": return (int)(Trunc(y, TimeSpan.TicksPerHour) - Trunc(x, TimeSpan.TicksPerHour)).TotalHours;
-                    case "minute": case "mi": case "n": return (int)(Trunc(y, TimeSpan.TicksPerMinute) - Trunc(x, TimeSpan.TicksPerMinute)).TotalMinutes;
-                    case "second": case "ss": case "s": return (int)(Trunc(y, TimeSpan.TicksPerSecond) - Trunc(x, TimeSpan.TicksPerSecond)).TotalSeconds;
-                    default: return (object)(int)(y.Date - x.Date).TotalDays;
-                }
-            }, true);
-            db.CreateFunction("tsql_dateadd", (string unit, object n, object d) =>
-            {
-                if (IsNull(n) || IsNull(d)) return null;
-                var x = ParseDate(Convert.ToString(d, Inv));
-                double k = Convert.ToDouble(n, Inv);
-                int i = (int)Math.Truncate(k);
-                switch (unit)
-                {
-                    case "year": case "yy": case "yyyy": x = x.AddYears(i); break;
-                    case "month": case "mm": case "m": x = x.AddMonths(i); break;
-                    case "week": case "wk": case "ww": x = x.AddDays(7 * i); break;
-                    case "hour": case "hh": x = x.AddHours(i); break;
-                    case "minute": case "mi": case "n": x = x.AddMinutes(i); break;
-                    case "second": case "ss": case "s": x = x.AddSeconds(i); break;
-                    default: x = x.AddDays(i); break;
-                }
-                return Fmt(x);
-            }, true);
             db.CreateFunction("tsql_add", (object a, object b) =>
             {
                 if (IsNull(a) || IsNull(b)) return null;
@@ -854,11 +690,6 @@ namespace SqlServerStandIn
                 if (a is long la && b is long lb) return la + lb;
                 return Convert.ToDouble(a, Inv) + Convert.ToDouble(b, Inv);
             }, true);
-            db.CreateFunction("isnumeric", (object x) => !IsNull(x) && double.TryParse(Convert.ToString(x, Inv), NumberStyles.Float, Inv, out _) ? 1L : 0L, true);
-            db.CreateFunction("ceiling", (double? x) => x.HasValue ? Math.Ceiling(x.Value) : (double?)null, true);
-            db.CreateFunction("floor", (double? x) => x.HasValue ? Math.Floor(x.Value) : (double?)null, true);
         }
-
-        static DateTime Trunc(DateTime d, long ticks) => new DateTime(d.Ticks - d.Ticks % ticks);
     }
 }

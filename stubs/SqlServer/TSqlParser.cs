@@ -41,17 +41,13 @@ namespace SqlServerStandIn
             var t = new TypeRef { Name = name.ToLowerInvariant() };
             switch (t.Name)
             {
-                case "int": case "smallint": case "tinyint": t.Type = SqlType.Int; break;
+                case "int": t.Type = SqlType.Int; break;
                 case "bigint": t.Type = SqlType.BigInt; break;
                 case "bit": t.Type = SqlType.Bit; break;
-                case "decimal": case "numeric": t.Type = SqlType.Decimal; t.Scale = (byte)(b ?? 0); break;
-                case "money": case "smallmoney": t.Type = SqlType.Decimal; t.Scale = 4; break;
-                case "float": case "real": t.Type = SqlType.Float; break;
-                case "nvarchar": case "varchar": case "char": case "nchar": case "text": case "ntext":
-                case "uniqueidentifier": case "sysname": case "time":
-                    t.Type = SqlType.NVarChar; t.Length = a ?? 0; break;
-                case "datetime": case "date": case "datetime2": case "smalldatetime": case "datetimeoffset":
-                    t.Type = SqlType.DateTime; break;
+                case "decimal": t.Type = SqlType.Decimal; t.Scale = (byte)(b ?? 0); break;
+                case "float": t.Type = SqlType.Float; break;
+                case "nvarchar": case "varchar": t.Type = SqlType.NVarChar; t.Length = a ?? 0; break;
+                case "datetime": case "date": t.Type = SqlType.DateTime; break;
                 default: t.IsTable = true; break;
             }
             return t;
@@ -63,14 +59,12 @@ namespace SqlServerStandIn
 
     abstract class Stmt { public int Line; }
     sealed class SqlStmt : Stmt { public string Kind; public List<Tok> Toks; }
-    sealed class DeclareStmt : Stmt { public List<(string Name, TypeRef Type, List<Tok> Init)> Vars = new List<(string, TypeRef, List<Tok>)>(); }
-    sealed class SetVarStmt : Stmt { public string Name; public string Op; public List<Tok> Expr; }
+    sealed class DeclareStmt : Stmt { public string Name; public TypeRef Type; public List<Tok> Init; }
+    sealed class SetVarStmt : Stmt { public string Name; public List<Tok> Expr; }
     sealed class SetOptionStmt : Stmt { public string Option; public bool On; }
     sealed class IfStmt : Stmt { public List<Tok> Cond; public Stmt Then, Else; }
     sealed class BlockStmt : Stmt { public List<Stmt> Body = new List<Stmt>(); }
     sealed class ReturnStmt : Stmt { }
-    sealed class NoopStmt : Stmt { }
-    sealed class ThrowStmt : Stmt { public List<Tok> Message; public int Number = 50000; }
     sealed class CreateTableStmt : Stmt { public string Schema, Name; public List<Tok> Body; }
     sealed class CreateTypeStmt : Stmt { public string Schema, Name; public List<Tok> Body; }
     sealed class CreateProcStmt : Stmt { public Procedure Proc; }
@@ -127,15 +121,14 @@ namespace SqlServerStandIn
                     }
                     t.Kind = TokKind.Str; t.Text = sb.ToString();
                 }
-                else if (c == '[' || c == '"')
+                else if (c == '[')
                 {
-                    char close = c == '[' ? ']' : '"';
                     var sb = new StringBuilder();
                     i++;
                     while (true)
                     {
                         if (i >= n) throw new SqlError("Unclosed quotation mark before the character string '" + sb + "'.", 105);
-                        if (s[i] == close) { if (i + 1 < n && s[i + 1] == close) { sb.Append(close); i += 2; continue; } i++; break; }
+                        if (s[i] == ']') { i++; break; }
                         sb.Append(s[i++]);
                     }
                     t.Kind = TokKind.Ident; t.Text = sb.ToString(); t.Quoted = true;
@@ -143,20 +136,14 @@ namespace SqlServerStandIn
                 else if (char.IsDigit(c) || (c == '.' && i + 1 < n && char.IsDigit(s[i + 1])))
                 {
                     int st = i;
-                    if (c == '0' && i + 1 < n && (s[i + 1] == 'x' || s[i + 1] == 'X')) { i += 2; while (i < n && Uri.IsHexDigit(s[i])) i++; }
-                    else
-                    {
-                        while (i < n && char.IsDigit(s[i])) i++;
-                        if (i < n && s[i] == '.') { i++; while (i < n && char.IsDigit(s[i])) i++; }
-                        if (i < n && (s[i] == 'e' || s[i] == 'E') && i + 1 < n && (char.IsDigit(s[i + 1]) || ((s[i + 1] == '+' || s[i + 1] == '-') && i + 2 < n && char.IsDigit(s[i + 2]))))
-                        { i += 2; while (i < n && char.IsDigit(s[i])) i++; }
-                    }
+                    while (i < n && char.IsDigit(s[i])) i++;
+                    if (i < n && s[i] == '.') { i++; while (i < n && char.IsDigit(s[i])) i++; }
                     t.Kind = TokKind.Num; t.Text = s.Substring(st, i - st);
                 }
-                else if (c == '@' || char.IsLetter(c) || c == '_' || c == '#')
+                else if (c == '@' || char.IsLetter(c) || c == '_')
                 {
                     int st = i++;
-                    while (i < n && (char.IsLetterOrDigit(s[i]) || s[i] == '_' || s[i] == '@' || s[i] == '#' || s[i] == '$')) i++;
+                    while (i < n && (char.IsLetterOrDigit(s[i]) || s[i] == '_')) i++;
                     t.Text = s.Substring(st, i - st);
                     t.Kind = c == '@' ? TokKind.Var : TokKind.Ident;
                 }
@@ -171,17 +158,16 @@ namespace SqlServerStandIn
                         case '.': t.Kind = TokKind.Dot; break;
                         case ';': t.Kind = TokKind.Semi; break;
                         default:
-                            if ("+-*/%=<>!~&|^".IndexOf(c) < 0) throw new SqlError("Incorrect syntax near '" + c + "'.", 102);
+                            if ("+-*/=<>".IndexOf(c) < 0) throw new SqlError("Incorrect syntax near '" + c + "'.", 102);
                             t.Kind = TokKind.Op; break;
                     }
                     t.Text = c.ToString();
-                    // "> =", "< =", "< >", "! =" (spaces allowed between, as SQL Server does)
+                    // "> =", "< =", "< >" (spaces allowed between, as SQL Server does)
                     if (t.Kind == TokKind.Op && list.Count > 0 && list[list.Count - 1].Kind == TokKind.Op)
                     {
                         var p = list[list.Count - 1];
                         string two = p.Text + c;
-                        if (two == ">=" || two == "<=" || two == "<>" || two == "!=" || two == "!<" || two == "!>")
-                        { p.Text = two == "!<" ? ">=" : two == "!>" ? "<=" : two; continue; }
+                        if (two == ">=" || two == "<=" || two == "<>") { p.Text = two; continue; }
                     }
                 }
                 list.Add(t);
@@ -195,9 +181,7 @@ namespace SqlServerStandIn
     {
         static readonly HashSet<string> Starters = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
-            "SELECT", "INSERT", "UPDATE", "DELETE", "DECLARE", "SET", "IF", "ELSE", "BEGIN", "END", "RETURN",
-            "CREATE", "ALTER", "EXEC", "EXECUTE", "WHILE", "PRINT", "TRUNCATE", "THROW", "RAISERROR", "USE",
-            "COMMIT", "ROLLBACK", "MERGE", "DROP", "GO"
+            "SELECT", "INSERT", "UPDATE", "DECLARE", "SET", "IF", "ELSE", "BEGIN", "END", "RETURN", "CREATE"
         };
 
         readonly List<Tok> t;
@@ -251,15 +235,8 @@ namespace SqlServerStandIn
                 case "SELECT": return new SqlStmt { Kind = "SELECT", Toks = Read(false, false) };
                 case "INSERT": return new SqlStmt { Kind = "INSERT", Toks = Read(true, false) };
                 case "UPDATE": return new SqlStmt { Kind = "UPDATE", Toks = Read(false, true) };
-                case "DELETE": return new SqlStmt { Kind = "DELETE", Toks = Read(false, false) };
-                case "TRUNCATE":
-                    i++; Expect("TABLE");
-                    var del = new List<Tok> { new Tok { Kind = TokKind.Ident, Text = "DELETE" }, new Tok { Kind = TokKind.Ident, Text = "FROM" } };
-                    del.AddRange(Read(false, false, false));
-                    return new SqlStmt { Kind = "DELETE", Toks = del };
                 case "BEGIN":
                     i++;
-                    if (PeekIs("TRAN") || PeekIs("TRANSACTION")) { Read(false, false, false); return new NoopStmt(); }
                     var b = new BlockStmt();
                     while (!PeekIs("END")) { var s = Statement(false); if (s != null) b.Body.Add(s); }
                     i++;
@@ -274,32 +251,18 @@ namespace SqlServerStandIn
                     return ifs;
                 case "DECLARE":
                     i++;
-                    var d = new DeclareStmt();
-                    while (true)
-                    {
-                        var v = Next();
-                        if (v.Kind != TokKind.Var) throw Syntax();
-                        if (PeekIs("AS")) i++;
-                        if (PeekIs("TABLE") || PeekIs("CURSOR")) throw new SqlError("Table variables and cursors are not supported by the SQL Server stand-in.", 102);
-                        var type = ParseType();
-                        List<Tok> init = null;
-                        if (Peek()?.IsOp("=") == true) { i++; init = Read(false, false, false, true); }
-                        d.Vars.Add((v.Text, type, init));
-                        if (Peek()?.Kind == TokKind.Comma) { i++; continue; }
-                        break;
-                    }
-                    if (Peek()?.Kind == TokKind.Semi) i++;
+                    var v = Next();
+                    if (v.Kind != TokKind.Var) throw Syntax();
+                    var d = new DeclareStmt { Name = v.Text, Type = ParseType() };
+                    if (Peek()?.IsOp("=") == true) { i++; d.Init = Read(false, false, false); }
+                    else if (Peek()?.Kind == TokKind.Semi) i++;
                     return d;
                 case "SET":
                     i++;
                     if (Peek()?.Kind == TokKind.Var)
                     {
                         var sv = new SetVarStmt { Name = Next().Text };
-                        var op = Next();
-                        if (op.Kind != TokKind.Op) throw Syntax();
-                        if (op.Text == "=") sv.Op = "=";
-                        else if ("+-*/".Contains(op.Text) && Peek()?.IsOp("=") == true) { i++; sv.Op = op.Text; }
-                        else throw Syntax();
+                        if (!Next().IsOp("=")) throw Syntax();
                         sv.Expr = Read(false, false, false);
                         return sv;
                     }
@@ -307,29 +270,9 @@ namespace SqlServerStandIn
                     return new SetOptionStmt { Option = opt.Count > 0 ? opt[0].Text.ToUpperInvariant() : "", On = opt.Count > 1 && opt[opt.Count - 1].Is("ON") };
                 case "RETURN":
                     i++;
-                    var next = Peek();
-                    if (next != null && next.Kind != TokKind.Semi && !IsStarter(next)) Read(false, false, false);
-                    else if (next?.Kind == TokKind.Semi) i++;
+                    if (Peek()?.Kind == TokKind.Semi) i++;
                     return new ReturnStmt();
-                case "PRINT": case "USE": case "COMMIT": case "ROLLBACK":
-                    i++; Read(false, false, false); return new NoopStmt();
-                case "THROW":
-                    i++;
-                    var th = Read(false, false, false);
-                    var parts = SplitTop(th, 0, th.Count);
-                    if (parts.Count != 3) throw Syntax();
-                    var thr = new ThrowStmt { Message = th.GetRange(parts[1].Item1, parts[1].Item2 - parts[1].Item1) };
-                    if (th[0].Kind == TokKind.Num && int.TryParse(th[0].Text, out int num)) thr.Number = num;
-                    return thr;
-                case "RAISERROR":
-                    i++;
-                    var re = Read(false, false, false);
-                    if (re.Count < 2 || re[0].Kind != TokKind.LParen) throw Syntax();
-                    var rp = SplitTop(re, 1, re.Count - 1);
-                    // severity 10 or less is only a message
-                    if (rp.Count > 1 && re[rp[1].Item1].Kind == TokKind.Num && int.Parse(re[rp[1].Item1].Text, CultureInfo.InvariantCulture) <= 10) return new NoopStmt();
-                    return new ThrowStmt { Message = re.GetRange(rp[0].Item1, rp[0].Item2 - rp[0].Item1) };
-                case "CREATE": case "ALTER":
+                case "CREATE":
                     if (!topLevel) throw Syntax();
                     return Create();
                 default:
@@ -356,7 +299,7 @@ namespace SqlServerStandIn
         /// Reads one statement's tokens, up to ';' or the keyword that starts the next statement.
         /// The first token (the statement's keyword) is taken when withKeyword.
         /// </summary>
-        List<Tok> Read(bool insert, bool update, bool withKeyword = true, bool stopAtComma = false)
+        List<Tok> Read(bool insert, bool update, bool withKeyword = true)
         {
             var r = new List<Tok>();
             if (withKeyword) r.Add(Next());
@@ -372,7 +315,6 @@ namespace SqlServerStandIn
                 else if (depth == 0)
                 {
                     if (k.Kind == TokKind.Semi) { i++; break; }
-                    if (stopAtComma && k.Kind == TokKind.Comma) break;
                     if (k.Is("VALUES")) allowSelect = false;
                     if (caseDepth == 0 && IsStarter(k))
                     {
@@ -396,20 +338,16 @@ namespace SqlServerStandIn
             string full = name.Text;
             while (Peek()?.Kind == TokKind.Dot) { i++; full += "." + Next().Text; }
             int? a = null, b = null;
-            bool isMax = false;
             if (Peek()?.Kind == TokKind.LParen)
             {
                 i++;
                 var x = Next();
                 if (x.Kind == TokKind.Num) a = int.Parse(x.Text, CultureInfo.InvariantCulture);
-                else if (x.Is("MAX")) isMax = true;
-                else throw Syntax();
+                else if (!x.Is("MAX")) throw Syntax();
                 if (Peek()?.Kind == TokKind.Comma) { i++; b = int.Parse(Next().Text, CultureInfo.InvariantCulture); }
                 if (Next().Kind != TokKind.RParen) throw Syntax();
             }
             var type = TypeRef.Parse(full, a, b);
-            // a declared char type without a length holds one character, as in SQL Server
-            if (type.IsText && a == null && !isMax && type.Name.EndsWith("char")) type.Length = 1;
             if (type.IsTable)
             {
                 int dot = full.LastIndexOf('.');
@@ -436,18 +374,11 @@ namespace SqlServerStandIn
         Stmt Create()
         {
             i++;
-            if (PeekIs("OR")) { i++; Expect("ALTER"); }
             var what = Next();
             if (what.Is("TABLE"))
             {
                 var (schema, name) = ObjectName();
-                var body = ParenGroup();
-                // filegroup clauses: ON [PRIMARY], TEXTIMAGE_ON [PRIMARY], WITH (...)
-                while (PeekIs("ON") || PeekIs("TEXTIMAGE_ON") || PeekIs("WITH"))
-                {
-                    if (PeekIs("WITH")) { i++; ParenGroup(); } else i += 2;
-                }
-                return new CreateTableStmt { Schema = schema, Name = name, Body = body };
+                return new CreateTableStmt { Schema = schema, Name = name, Body = ParenGroup() };
             }
             if (what.Is("TYPE"))
             {
@@ -455,36 +386,23 @@ namespace SqlServerStandIn
                 Expect("AS"); Expect("TABLE");
                 return new CreateTypeStmt { Schema = schema, Name = name, Body = ParenGroup() };
             }
-            if (what.Is("PROC") || what.Is("PROCEDURE"))
+            if (what.Is("PROCEDURE"))
             {
                 var proc = new Procedure();
                 (proc.Schema, proc.Name) = ObjectName();
-                bool paren = Peek()?.Kind == TokKind.LParen;
-                if (paren) i++;
                 while (Peek()?.Kind == TokKind.Var)
                 {
-                    var p = new ProcParam { Name = Next().Text };
-                    if (PeekIs("AS")) i++;
-                    p.Type = ParseType();
-                    while (true)
+                    var p = new ProcParam { Name = Next().Text, Type = ParseType() };
+                    if (PeekIs("READONLY")) i++;
+                    else if (Peek()?.IsOp("=") == true)
                     {
-                        if (PeekIs("VARYING") || PeekIs("OUTPUT") || PeekIs("OUT") || PeekIs("READONLY")) { i++; continue; }
-                        if (Peek()?.IsOp("=") == true)
-                        {
-                            i++;
-                            p.Default = new List<Tok>();
-                            while (Peek() != null && Peek().Kind != TokKind.Comma && Peek().Kind != TokKind.RParen && !PeekIs("AS")
-                                   && !PeekIs("OUTPUT") && !PeekIs("OUT") && !PeekIs("READONLY"))
-                                p.Default.Add(Next());
-                            continue;
-                        }
-                        break;
+                        i++;
+                        p.Default = new List<Tok>();
+                        while (Peek() != null && Peek().Kind != TokKind.Comma && !PeekIs("AS")) p.Default.Add(Next());
                     }
                     proc.Params.Add(p);
                     if (Peek()?.Kind == TokKind.Comma) i++;
                 }
-                if (paren) { if (Next().Kind != TokKind.RParen) throw Syntax(); }
-                if (PeekIs("WITH")) { i++; Next(); }
                 Expect("AS");
                 proc.Body = new List<Stmt>();
                 while (i < t.Count) { var s = Statement(false); if (s != null) proc.Body.Add(s); }
