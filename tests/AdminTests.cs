@@ -22,8 +22,8 @@ namespace Tests
         public async Task AdminIsAddedListedChangedDeactivatedAndDeleted()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 10);
-            int first = await DAL.Admin.AddEditAdmin(NewAdmin(tag, "ann"), "Lead Admin");
-            int second = await DAL.Admin.AddEditAdmin(NewAdmin(tag, "bob"), "Lead Admin");
+            int first = await DAL.Admin.AddEditAdmin(NewAdmin(tag, "ann"), "Site Admin");
+            int second = await DAL.Admin.AddEditAdmin(NewAdmin(tag, "bob"), "Site Admin");
             Assert.True(first > 0 && second > first);
 
             DataSet page = await DAL.Admin.GetAllAdmin(new AdminSearchModel { SearchedFilterText = tag, SortColumn = "firstName", SortDirection = "desc", PageNumber = 2, PageSize = 1 });
@@ -35,14 +35,14 @@ namespace Tests
             changed.profileID = first;
             changed.firstName = "Anna";
             changed.mobile = null;
-            Assert.Equal(first, await DAL.Admin.UpdateUserProfile(changed, "Lead Admin"));
+            Assert.Equal(first, await DAL.Admin.UpdateUserProfile(changed, "Site Admin"));
             DataRow read = (await DAL.Admin.GetAdminByID(first)).Tables["rootNode"].Rows[0];
             Assert.Equal("Anna", read["firstName"]);
             Assert.Equal(DBNull.Value, read["mobile"]);
             Assert.Equal(true, read["isActive"]);
 
             changed.lastName = "Changed";
-            Assert.Equal(first, await DAL.Admin.AddEditAdmin(changed, "Lead Admin"));
+            Assert.Equal(first, await DAL.Admin.AddEditAdmin(changed, "Site Admin"));
             Assert.Equal("Changed", (await DAL.Admin.GetAdminByID(first)).Tables["rootNode"].Rows[0]["lastName"]);
 
             await DAL.Admin.MarkAdminActive(first, false, second);
@@ -60,18 +60,18 @@ namespace Tests
         public async Task EmailOrUsernameOfAnotherUserIsRefused()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 10);
-            int first = await DAL.Admin.AddEditAdmin(NewAdmin(tag, "cat"), "Lead Admin");
+            int first = await DAL.Admin.AddEditAdmin(NewAdmin(tag, "cat"), "Site Admin");
             Assert.True(first > 0);
 
             User sameEmail = NewAdmin(tag, "dan");
             sameEmail.email = "cat" + tag + "@example.com";
-            Assert.Equal(0, await DAL.Admin.AddEditAdmin(sameEmail, "Lead Admin"));
+            Assert.Equal(0, await DAL.Admin.AddEditAdmin(sameEmail, "Site Admin"));
 
-            int second = await DAL.Admin.AddEditAdmin(NewAdmin(tag, "eve"), "Lead Admin");
+            int second = await DAL.Admin.AddEditAdmin(NewAdmin(tag, "eve"), "Site Admin");
             User sameName = NewAdmin(tag, "eve");
             sameName.profileID = second;
             sameName.username = "cat" + tag;
-            Assert.Equal(0, await DAL.Admin.UpdateUserProfile(sameName, "Lead Admin"));
+            Assert.Equal(0, await DAL.Admin.UpdateUserProfile(sameName, "Site Admin"));
             Assert.Equal("eve" + tag, (await DAL.Admin.GetAdminByID(second)).Tables["rootNode"].Rows[0]["username"]);
         }
     }

@@ -27,8 +27,8 @@ namespace Tests
             string tag = Guid.NewGuid().ToString("N").Substring(0, 10);
             int first = await DAL.Buyer.AddEditBuyer(NewBuyer(tag, "amy",
                 new UserAddress { addressTypeID = 1, countryID = 1, cityID = 2, postalCode = "54000", address = "1 Mall Road" },
-                new UserAddress { countryID = 1, cityID = 1, address = "9 Beach Avenue" }), "Lead Admin");
-            int second = await DAL.Buyer.AddEditBuyer(NewBuyer(tag, "ben"), "Lead Admin");
+                new UserAddress { countryID = 1, cityID = 1, address = "9 Beach Avenue" }), "Site Admin");
+            int second = await DAL.Buyer.AddEditBuyer(NewBuyer(tag, "ben"), "Site Admin");
             Assert.True(first > 0 && second > first);
 
             DataSet page = await DAL.Buyer.GetAllBuyer(new BuyerSearchModel { SearchedFilterText = tag, SortColumn = "email", SortDirection = "asc", PageNumber = 2, PageSize = 1 });
@@ -46,10 +46,10 @@ namespace Tests
             User changed = NewBuyer(tag, "amy");
             changed.profileID = first;
             changed.middleName = "Jo";
-            Assert.Equal(first, await DAL.Buyer.AddEditBuyer(changed, "Lead Admin"));
+            Assert.Equal(first, await DAL.Buyer.AddEditBuyer(changed, "Site Admin"));
             Assert.Equal(2, (await DAL.Buyer.GetBuyerByID(first)).Tables["address"].Rows.Count);
             changed.addressList.Add(new UserAddress { addressTypeID = 2, countryID = 2, cityID = 4, address = "Tower 5" });
-            await DAL.Buyer.AddEditBuyer(changed, "Lead Admin");
+            await DAL.Buyer.AddEditBuyer(changed, "Site Admin");
             read = await DAL.Buyer.GetBuyerByID(first);
             Assert.Equal("Jo", read.Tables["rootNode"].Rows[0]["middleName"]);
             Assert.Equal("Dubai", Assert.Single(read.Tables["address"].Rows.Cast<DataRow>())["city"]);
@@ -67,8 +67,8 @@ namespace Tests
         public async Task BuyerFavouritesListTheirSellers()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 10);
-            int buyer = await DAL.Buyer.AddEditBuyer(NewBuyer(tag, "fay"), "Lead Admin");
-            int sellerProfile = await DAL.Seller.AddEditSeller(SellerAdminTests.NewSeller(tag, "Fay's Kitchen"), "Lead Admin");
+            int buyer = await DAL.Buyer.AddEditBuyer(NewBuyer(tag, "fay"), "Site Admin");
+            int sellerProfile = await DAL.Seller.AddEditSeller(SellerAdminTests.NewSeller(tag, "Fay's Kitchen"), "Site Admin");
             int sellerID = (int)(await DAL.Seller.GetSellerByID(sellerProfile)).Tables["rootNode"].Rows[0]["sellerID"];
             await DAL.UserFavourites.AddFavourites(sellerID, buyer);
 

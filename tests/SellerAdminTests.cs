@@ -27,8 +27,8 @@ namespace Tests
         public async Task SellerIsAddedListedChangedDeactivatedAndDeleted()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 10);
-            int first = await DAL.Seller.AddEditSeller(NewSeller(tag, "Biryani House"), "Lead Admin");
-            int second = await DAL.Seller.AddEditSeller(NewSeller(tag, "Curry Corner"), "Lead Admin");
+            int first = await DAL.Seller.AddEditSeller(NewSeller(tag, "Biryani House"), "Site Admin");
+            int second = await DAL.Seller.AddEditSeller(NewSeller(tag, "Curry Corner"), "Site Admin");
             Assert.True(first > 0 && second > first);
 
             DataRow row = Assert.Single((await Find(tag, 0, 2)).Tables["rootNode"].Rows.Cast<DataRow>());
@@ -49,7 +49,7 @@ namespace Tests
             changed.profileID = first;
             changed.description = "Since 1990";
             changed.address.address = "7 Zamzama";
-            Assert.Equal(first, await DAL.Seller.AddEditSeller(changed, "Lead Admin"));
+            Assert.Equal(first, await DAL.Seller.AddEditSeller(changed, "Site Admin"));
             read = await DAL.Seller.GetSellerByID(first);
             Assert.Equal("Since 1990", read.Tables["rootNode"].Rows[0]["description"]);
             Assert.Equal("7 Zamzama", Assert.Single(read.Tables["address"].Rows.Cast<DataRow>())["address"]);
@@ -66,9 +66,9 @@ namespace Tests
         public async Task RegistrationStatusChangeIsRecordedAndFiltersTheList()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 10);
-            int profileID = await DAL.Seller.AddEditSeller(NewSeller(tag, "Daal Roti"), "Lead Admin");
+            int profileID = await DAL.Seller.AddEditSeller(NewSeller(tag, "Daal Roti"), "Site Admin");
             int sellerID = (int)(await DAL.Seller.GetSellerByID(profileID)).Tables["rootNode"].Rows[0]["sellerID"];
-            int admin = await DAL.Admin.AddEditAdmin(new User { username = "rev" + tag, password = "pw", firstName = "Rita", lastName = "Reviewer", email = "rev" + tag + "@example.com" }, "Lead Admin");
+            int admin = await DAL.Admin.AddEditAdmin(new User { username = "rev" + tag, password = "pw", firstName = "Rita", lastName = "Reviewer", email = "rev" + tag + "@example.com" }, "Site Admin");
 
             await DAL.Seller.ChangeRegistrationStatus(profileID, admin, 2, sellerID);
 
@@ -85,12 +85,12 @@ namespace Tests
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 10);
             Entity.Seller seller = NewSeller(tag, "Nihari Point");
-            seller.profileID = await DAL.Seller.AddEditSeller(seller, "Lead Admin");
-            await DAL.Seller.AddEditSeller(seller, "Lead Admin");
+            seller.profileID = await DAL.Seller.AddEditSeller(seller, "Site Admin");
+            await DAL.Seller.AddEditSeller(seller, "Site Admin");
             Assert.Empty((await DAL.Seller.GetSellerAddressHistory(seller.profileID)).Tables["rootNode"].Rows);
 
             seller.address.cityID = 2;
-            await DAL.Seller.AddEditSeller(seller, "Lead Admin");
+            await DAL.Seller.AddEditSeller(seller, "Site Admin");
             DataRow old = Assert.Single((await DAL.Seller.GetSellerAddressHistory(seller.profileID)).Tables["rootNode"].Rows.Cast<DataRow>());
             Assert.Equal("Karachi", old["city"]);
             Assert.Equal("12 Clifton Block 4", old["address"]);
