@@ -8,3 +8,4 @@ BEGIN
     WHERE [isActive] = 1 AND [isDeleted] = 0
     ORDER BY [addressTypeID];
 END
+GO
