@@ -1,8 +1,8 @@
 CREATE PROCEDURE [Profile].[uspAdminUserLogin]
     @pMachineSignature nvarchar(500) = NULL,
     @pMachineIP nvarchar(50) = NULL,
-    @pUserName nvarchar(100) = NULL,
-    @pPassword nvarchar(100) = NULL
+    @pUserName nvarchar(200) = NULL,
+    @pPassword nvarchar(200) = NULL
 AS
 BEGIN
     SET NOCOUNT ON;

@@ -1,7 +1,7 @@
 CREATE PROCEDURE [Profile].[uspClientChangePassword]
     @pProfileID int,
-    @pOldPassword nvarchar(100) = NULL,
-    @pPassword nvarchar(100) = NULL
+    @pOldPassword nvarchar(200) = NULL,
+    @pPassword nvarchar(200) = NULL
 AS
 BEGIN
     SET NOCOUNT ON;

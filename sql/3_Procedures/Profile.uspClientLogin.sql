@@ -2,7 +2,7 @@ CREATE PROCEDURE [Profile].[uspClientLogin]
     @pMachineSignature nvarchar(500) = NULL,
     @pMachineIP nvarchar(50) = NULL,
     @pUserName nvarchar(200) = NULL,
-    @pPassword nvarchar(100) = NULL,
+    @pPassword nvarchar(200) = NULL,
     @pIsGoogle bit = 0,
     @pIsFacebook bit = 0,
     @pAppID nvarchar(500) = NULL

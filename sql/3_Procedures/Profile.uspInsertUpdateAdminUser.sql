@@ -1,7 +1,7 @@
 CREATE PROCEDURE [Profile].[uspInsertUpdateAdminUser]
     @pProfileID int = NULL,
-    @pUsername nvarchar(100) = NULL,
-    @pPassword nvarchar(100) = NULL,
+    @pUsername nvarchar(200) = NULL,
+    @pPassword nvarchar(200) = NULL,
     @pFirstName nvarchar(100) = NULL,
     @pLastName nvarchar(100) = NULL,
     @pMobile nvarchar(50) = NULL,

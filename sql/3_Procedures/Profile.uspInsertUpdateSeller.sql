@@ -1,7 +1,7 @@
 CREATE PROCEDURE [Profile].[uspInsertUpdateSeller]
     @pProfileID int = NULL,
-    @pUsername nvarchar(100) = NULL,
-    @pPassword nvarchar(100) = NULL,
+    @pUsername nvarchar(200) = NULL,
+    @pPassword nvarchar(200) = NULL,
     @pFirstName nvarchar(100) = NULL,
     @pMiddleName nvarchar(100) = NULL,
     @pFolderID nvarchar(100) = NULL,

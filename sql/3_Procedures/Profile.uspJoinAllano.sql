@@ -1,7 +1,7 @@
 CREATE PROCEDURE [Profile].[uspJoinAllano]
     @pEmail nvarchar(200) = NULL,
-    @pUsername nvarchar(100) = NULL,
-    @pPassword nvarchar(100) = NULL,
+    @pUsername nvarchar(200) = NULL,
+    @pPassword nvarchar(200) = NULL,
     @pIsSeller bit = 0,
     @pFolderID nvarchar(100) = NULL,
     @pIsFacebook bit = 0,

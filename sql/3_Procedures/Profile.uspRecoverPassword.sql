@@ -1,6 +1,6 @@
 CREATE PROCEDURE [Profile].[uspRecoverPassword]
     @pProfileID int,
-    @pPassword nvarchar(100) = NULL
+    @pPassword nvarchar(200) = NULL
 AS
 BEGIN
     SET NOCOUNT ON;

@@ -1,6 +1,6 @@
 CREATE PROCEDURE [Profile].[uspUpdateAdminProfile]
     @pProfileID int,
-    @pUsername nvarchar(100) = NULL,
+    @pUsername nvarchar(200) = NULL,
     @pFirstName nvarchar(100) = NULL,
     @pLastName nvarchar(100) = NULL,
     @pMobile nvarchar(50) = NULL,
