@@ -3,7 +3,7 @@
 -- its first status in the history. Returns how many orders were checked out.
 CREATE PROCEDURE [Product].[uspAddDeliveryAddress]
     @pDeliveryAddress nvarchar(500) = NULL,
-    @pComment nvarchar(1000) = NULL,
+    @pComment nvarchar(max) = NULL,
     @pPrice nvarchar(50) = NULL,
     @pOrderAddress [dbo].[udtOrderAddress] READONLY
 AS

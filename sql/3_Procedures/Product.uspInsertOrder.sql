@@ -9,7 +9,7 @@ CREATE PROCEDURE [Product].[uspInsertOrder]
     @pBuyerID int = NULL,
     @pOrderDate datetime = NULL,
     @pDeliveryAddress nvarchar(500) = NULL,
-    @pComment nvarchar(1000) = NULL,
+    @pComment nvarchar(max) = NULL,
     @pPrice nvarchar(50) = NULL,
     @pQuantity int = NULL,
     @pOrderItems [dbo].[udtOrderItems] READONLY,
