@@ -3,6 +3,6 @@ CREATE TYPE [dbo].[udtOrderItems] AS TABLE
     [mealID] int NULL,
     [dealID] int NULL,
     [quantity] int NULL,
-    [comment] nvarchar(1000) NULL
+    [comment] nvarchar(max) NULL
 )
 GO

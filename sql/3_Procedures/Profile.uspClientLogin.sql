@@ -5,7 +5,7 @@ CREATE PROCEDURE [Profile].[uspClientLogin]
     @pPassword nvarchar(200) = NULL,
     @pIsGoogle bit = 0,
     @pIsFacebook bit = 0,
-    @pAppID nvarchar(500) = NULL
+    @pAppID nvarchar(max) = NULL
 AS
 BEGIN
     SET NOCOUNT ON;

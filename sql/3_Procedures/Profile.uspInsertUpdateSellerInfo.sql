@@ -9,7 +9,7 @@ CREATE PROCEDURE [Profile].[uspInsertUpdateSellerInfo]
     @pLogo nvarchar(500) = NULL,
     @pOfferDelivery bit = 0,
     @pDisplayTitle nvarchar(200) = NULL,
-    @pDescription nvarchar(4000) = NULL,
+    @pDescription nvarchar(max) = NULL,
     @pDeliveryRange nvarchar(50) = NULL
 AS
 BEGIN

@@ -7,7 +7,7 @@ CREATE PROCEDURE [Profile].[uspInsertUpdateSellerPersonalInfo]
     @pPhoneNumber nvarchar(50) = NULL,
     @pTitleID int = NULL,
     @pProfilePhoto nvarchar(500) = NULL,
-    @pDescription nvarchar(4000) = NULL,
+    @pDescription nvarchar(max) = NULL,
     @pAddressTypeID int = 4,
     @pCountryID int = NULL,
     @pCityID int = NULL,

@@ -6,7 +6,7 @@ CREATE PROCEDURE [Profile].[uspJoinAllano]
     @pFolderID nvarchar(100) = NULL,
     @pIsFacebook bit = 0,
     @pIsGoogle bit = 0,
-    @pAppID nvarchar(500) = NULL
+    @pAppID nvarchar(max) = NULL
 AS
 BEGIN
     SET NOCOUNT ON;

@@ -1,5 +1,5 @@
 CREATE PROCEDURE [dbo].[usInsertContactUsQuery]
-    @pQuery nvarchar(4000) = NULL,
+    @pQuery nvarchar(max) = NULL,
     @pEmail nvarchar(200) = NULL,
     @pPhone nvarchar(50) = NULL,
     @pName nvarchar(200) = NULL

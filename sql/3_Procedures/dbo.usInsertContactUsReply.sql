@@ -4,7 +4,7 @@ CREATE PROCEDURE [dbo].[usInsertContactUsReply]
     @pEmail nvarchar(4000) = NULL,
     @pUserID int = 0,
     @pProfileID int = 0,
-    @pReply nvarchar(4000) = NULL
+    @pReply nvarchar(max) = NULL
 AS
 BEGIN
     SET NOCOUNT ON;

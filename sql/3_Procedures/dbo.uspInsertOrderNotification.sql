@@ -1,6 +1,6 @@
 CREATE PROCEDURE [dbo].[uspInsertOrderNotification]
     @pTitle nvarchar(200) = NULL,
-    @pNotice nvarchar(4000) = NULL,
+    @pNotice nvarchar(max) = NULL,
     @pSenderID int = NULL,
     @pReceiverID int = NULL,
     @pNoticeDate datetime = NULL,

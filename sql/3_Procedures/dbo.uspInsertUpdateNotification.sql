@@ -5,7 +5,7 @@ CREATE PROCEDURE [dbo].[uspInsertUpdateNotification]
     @pCountryID int = 0,
     @pCityID int = 0,
     @pTitle nvarchar(200) = NULL,
-    @pNotice nvarchar(4000) = NULL,
+    @pNotice nvarchar(max) = NULL,
     @pIsActive bit = 1,
     @pNoticeDate datetime = NULL,
     @pProfileID int = NULL
