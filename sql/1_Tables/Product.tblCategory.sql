@@ -1,8 +1,8 @@
 CREATE TABLE [Product].[tblCategory]
 (
     [categoryID] int IDENTITY(1,1) PRIMARY KEY,
-    [name] nvarchar(100) NOT NULL,
-    [description] nvarchar(500) NULL,
+    [name] nvarchar(200) NOT NULL,
+    [description] nvarchar(max) NULL,
     [isDeleted] bit NOT NULL DEFAULT 0,
     [isActive] bit NOT NULL DEFAULT 1,
     [createdBy] int NULL,

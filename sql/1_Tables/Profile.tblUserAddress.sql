@@ -4,7 +4,7 @@ CREATE TABLE [Profile].[tblUserAddress] (
     [addressTypeID] INT NOT NULL DEFAULT 1,
     [countryID] INT NULL,
     [cityID] INT NULL,
-    [postalCode] NVARCHAR(20) NULL,
+    [postalCode] NVARCHAR(50) NULL,
     [address] NVARCHAR(500) NULL,
     [isActive] BIT NOT NULL DEFAULT 1,
     [isDeleted] BIT NOT NULL DEFAULT 0,
