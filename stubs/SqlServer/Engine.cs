@@ -1,6 +1,6 @@
 // Stand-in for SQL Server: the T-SQL engine. It keeps the database in one in-memory SQLite
 // connection, runs the scripts of sql/ at start, then runs batches and stored procedures.
-// Not SQL Server; it runs only the dialect that README describes.
+// Not SQL Server; it runs only the T-SQL that sql/ and the given SQL of src/Helper use.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -17,7 +17,6 @@ namespace SqlServerStandIn
     {
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
         const string DateFormat = "yyyy-MM-dd HH:mm:ss.fff";
-        static readonly string[] Schemas = { "Profile", "Product", "Lookup" };
 
         sealed class Scope
         {
@@ -38,7 +37,6 @@ namespace SqlServerStandIn
         {
             db = new SqliteConnection("Data Source=:memory:");
             db.Open();
-            foreach (var s in Schemas) Exec("ATTACH DATABASE ':memory:' AS " + s);
             RegisterFunctions();
             if (sqlDirectory == null) return;
             var files = Directory.GetFiles(sqlDirectory, "*.sql", SearchOption.AllDirectories)
@@ -79,6 +77,8 @@ namespace SqlServerStandIn
                 {
                     switch (s)
                     {
+                        // dbo is SQLite's main database; every other schema is one attached to it.
+                        case CreateSchemaStmt cs: Exec("ATTACH DATABASE ':memory:' AS [" + cs.Name + "]"); break;
                         case CreateTableStmt ct: CreateTable(ct); break;
                         case CreateTypeStmt ty: CreateType(ty); break;
                         case CreateProcStmt cp: CreateProc(cp.Proc); break;
@@ -345,7 +345,7 @@ namespace SqlServerStandIn
                     if (so.Option == "NOCOUNT") sc.NoCount = so.On;
                     return false;
                 case ReturnStmt _: return !sc.Validate;
-                case CreateTableStmt _: case CreateTypeStmt _: case CreateProcStmt _:
+                case CreateSchemaStmt _: case CreateTableStmt _: case CreateTypeStmt _: case CreateProcStmt _:
                     throw new SqlError("CREATE must be the first statement in a batch.", 111);
             }
             return false;

@@ -67,6 +67,7 @@ namespace SqlServerStandIn
     sealed class ReturnStmt : Stmt { }
     sealed class CreateTableStmt : Stmt { public string Schema, Name; public List<Tok> Body; }
     sealed class CreateTypeStmt : Stmt { public string Schema, Name; public List<Tok> Body; }
+    sealed class CreateSchemaStmt : Stmt { public string Name; }
     sealed class CreateProcStmt : Stmt { public Procedure Proc; }
 
     sealed class ProcParam
@@ -375,6 +376,11 @@ namespace SqlServerStandIn
         {
             i++;
             var what = Next();
+            if (what.Is("SCHEMA"))
+            {
+                var (_, name) = ObjectName();
+                return new CreateSchemaStmt { Name = name };
+            }
             if (what.Is("TABLE"))
             {
                 var (schema, name) = ObjectName();

@@ -1,0 +1,6 @@
+CREATE SCHEMA [Profile]
+GO
+CREATE SCHEMA [Product]
+GO
+CREATE SCHEMA [Lookup]
+GO
