@@ -148,7 +148,7 @@ namespace Tests
             Assert.Equal("Chef" + shop, mine.seller);
             Assert.Equal("Sara" + buyerName, mine.buyer);
             Assert.Equal(shop, mine.displayTitle);
-            Assert.Equal("1", mine.rate);
+            Assert.Equal("0", mine.rate);
             Assert.Equal(DateTime.Now.AddDays(-1).Date, mine.orderDate);
             Assert.Equal(2, mine.Items.Count);
 

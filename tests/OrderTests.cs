@@ -67,7 +67,7 @@ namespace Tests
 
             Assert.Equal(1, await DAL.Order.AddOrderRating(b, buyer, 4));
             Entity.OrderSearchModel byRating = Search(tag);
-            byRating.ratingID = 4;
+            byRating.ratingID = 5;
             DataSet rated = await DAL.Order.GetAllOrders(byRating);
             Assert.Equal(new[] { b }, IDs(rated));
             Assert.Equal(4, rated.Tables["rootNode"].Rows[0]["rate"]);

@@ -1,5 +1,6 @@
--- The buyer (@pProfileID) rates their placed, not yet rated order with a rating number of
--- Lookup.tblRating, which moves the seller's average and count: 1 when stored, else 0.
+-- The buyer (@pProfileID) rates their placed, not yet rated order (no rating, or ratingID 1 for
+-- 0 stars) with a rating number of 1 to 5 from Lookup.tblRating, which moves the seller's average
+-- and count: 1 when stored, else 0.
 CREATE PROCEDURE [Product].[uspInsertOrderRating]
     @pRating int,
     @pOrderID int,
@@ -9,9 +10,9 @@ BEGIN
     SET NOCOUNT ON;
     DECLARE @ratingID int
     DECLARE @sellerID int
-    SELECT @ratingID = MIN([ratingID]) FROM [Lookup].[tblRating] WHERE [ratingNumber] = @pRating
+    SELECT @ratingID = MIN([ratingID]) FROM [Lookup].[tblRating] WHERE [ratingNumber] = @pRating AND [ratingNumber] > 0
     SELECT @sellerID = [sellerProfileID] FROM [Product].[tblOrder]
-    WHERE [orderID] = @pOrderID AND [buyerProfileID] = @pProfileID AND [isCheckedOut] = 1 AND [isDeleted] = 0 AND [ratingID] IS NULL
+    WHERE [orderID] = @pOrderID AND [buyerProfileID] = @pProfileID AND [isCheckedOut] = 1 AND [isDeleted] = 0 AND ISNULL([ratingID], 1) = 1
 
     IF @ratingID IS NULL OR @sellerID IS NULL
     BEGIN
