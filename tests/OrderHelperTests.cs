@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Tests
@@ -115,7 +116,7 @@ namespace Tests
         }
 
         [Fact]
-        public void OrderStatusHistoryAndBuyerAndSellerLists()
+        public async Task OrderStatusHistoryAndBuyerAndSellerLists()
         {
             string con = fixture.ConnectionString;
             var helper = new DAL.Helper.OrderHelper();
@@ -149,6 +150,9 @@ namespace Tests
             Assert.Equal("Sara" + buyerName, mine.buyer);
             Assert.Equal(shop, mine.displayTitle);
             Assert.Equal("0", mine.rate);
+            // an order placed here starts unrated, so its buyer can rate it once
+            Assert.Equal(1, await DAL.Order.AddOrderRating(recent, buyer, 4));
+            Assert.Equal("4", helper.BuyerOrders(buyer, con)[0].rate);
             Assert.Equal(DateTime.Now.AddDays(-1).Date, mine.orderDate);
             Assert.Equal(2, mine.Items.Count);
 
