@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
 using System.Linq;
 using System.Threading.Tasks;
 using DAL.Helper;
@@ -39,13 +38,7 @@ namespace Tests
 
         private int TimelineEntries(int profileID)
         {
-            using (var con = new SqlConnection(fixture.ConnectionString))
-            {
-                con.Open();
-                var cmd = new SqlCommand("SELECT COUNT(1) FROM dbo.tblTimeline WHERE profileID = @id AND activity = 'Logged in'", con);
-                cmd.Parameters.AddWithValue("@id", profileID);
-                return (int)cmd.ExecuteScalar();
-            }
+            return (int)Db.Scalar(fixture.ConnectionString, "SELECT COUNT(1) FROM dbo.tblTimeline WHERE profileID = @id AND activity = 'Logged in'", ("@id", profileID));
         }
 
         [Fact]

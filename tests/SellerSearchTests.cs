@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
@@ -22,19 +21,8 @@ namespace Tests
             new DAL.Helper.UserHelper().InsertUser(user, con);
             var seller = new Entity.Seller { profileID = user.profileID, lineAddress = address, registrationStatusID = 2 };
             new DAL.Helper.SellerHelper().InsertSeller(seller, con);
-            Execute(con, "UPDATE [Profile].[tblSeller] SET [displayTitle] = @title, [isActive] = 1 WHERE [sellerID] = @id", ("@title", title), ("@id", seller.sellerID));
+            Db.Scalar(con, "UPDATE [Profile].[tblSeller] SET [displayTitle] = @title, [isActive] = 1 WHERE [sellerID] = @id", ("@title", title), ("@id", seller.sellerID));
             return (user.profileID, seller.sellerID);
-        }
-
-        internal static void Execute(string con, string sql, params (string name, object value)[] values)
-        {
-            using (var connection = new SqlConnection(con))
-            {
-                connection.Open();
-                var cmd = new SqlCommand(sql, connection);
-                foreach (var (name, value) in values) cmd.Parameters.AddWithValue(name, value);
-                cmd.ExecuteNonQuery();
-            }
         }
 
         internal static int[] Profiles(DataSet ds) =>
@@ -58,7 +46,7 @@ namespace Tests
             NewMeal(biryani.profileID, "Mutton Biryani", "1,4", 2);
             int deal = NewDeal(karahi.profileID, "Family deal " + tag, DateTime.Today.AddDays(7));
             NewDeal(karahi.profileID, "Old deal " + tag, DateTime.Today.AddDays(-1));
-            Execute(con, "UPDATE [Profile].[tblSeller] SET [avgRating] = 4.5, [ratedCount] = 2 WHERE [sellerID] = @id", ("@id", karahi.sellerID));
+            Db.Scalar(con, "UPDATE [Profile].[tblSeller] SET [avgRating] = 4.5, [ratedCount] = 2 WHERE [sellerID] = @id", ("@id", karahi.sellerID));
 
             DataSet details = await DAL.Seller.GetSellerDetails(karahi.profileID);
             Assert.Equal("Karahi House " + tag, details.Tables["rootNode"].Rows[0]["displayTitle"]);
@@ -88,7 +76,7 @@ namespace Tests
             int country = Random.Shared.Next(1000000, int.MaxValue);
             var shown = NewSeller(con, "Shown " + tag, country, "1 Main Street");
             var hidden = NewSeller(con, "Hidden " + tag, country, "2 Main Street");
-            Execute(con, "UPDATE [Profile].[tblSeller] SET [isActive] = 0 WHERE [sellerID] = @id", ("@id", hidden.sellerID));
+            Db.Scalar(con, "UPDATE [Profile].[tblSeller] SET [isActive] = 0 WHERE [sellerID] = @id", ("@id", hidden.sellerID));
 
             Assert.Equal(new[] { shown.profileID }, Profiles(await DAL.Seller.SellerSearchByAddress("main street", country)));
             Assert.Equal(new[] { shown.profileID }, Profiles(await DAL.Seller.GetLatestSellers(country)));
