@@ -98,9 +98,9 @@ namespace Tests
             helper.InsertGallery(photo, con);
             string term = shop.ToUpper();
 
-            var all = helper.GetAllDeals(0, term, con, 1, 10, "", "", "", 0);
+            var all = helper.GetAllDeals(0, term, con, 1, 10, null, null, null, 0);
             Assert.Equal(new[] { cheap, middle, dear }, all.Select(d => d.dealID.Value).OrderBy(i => i));
-            Assert.Equal(3, helper.GetAllDealsCount(0, term, "", "", "", 0, con));
+            Assert.Equal(3, helper.GetAllDealsCount(0, term, null, null, null, 0, con));
             Entity.Deal first = all.Single(d => d.dealID == cheap);
             Assert.Equal(shop, first.displayTitle);
             Assert.Equal("Rice", first.category);

@@ -93,9 +93,9 @@ namespace Tests
             helper.InsertGallery(photo, con);
             string term = shop.ToUpper();
 
-            var all = helper.GetAllFoods(0, term, con, 1, 10, "", "", "", 0);
+            var all = helper.GetAllFoods(0, term, con, 1, 10, null, null, null, 0);
             Assert.Equal(new[] { cheap, middle, dear }, all.Select(m => m.mealID.Value).OrderBy(i => i));
-            Assert.Equal(3, helper.GetAllFoodsCount(0, term, "", "", "", 0, con));
+            Assert.Equal(3, helper.GetAllFoodsCount(0, term, null, null, null, 0, con));
             Entity.Meal first = all.Single(m => m.mealID == cheap);
             Assert.Equal(shop, first.displayTitle);
             Assert.Equal("Rice", first.category);

@@ -110,11 +110,11 @@ namespace Tests
             Assert.True(byIDs.isActive);
 
             string search = term.ToUpper();
-            var found = helper.PackageList(search, "", "", 1, 1, 10, con, buyer);
+            var found = helper.PackageList(search, null, null, 1, 1, 10, con, buyer);
             Assert.Equal(new[] { lunch, dinner }, found.Select(p => p.PackageID).OrderBy(i => i));
             Assert.True(found.Single(p => p.PackageID == lunch).isSubscribed);
             Assert.False(found.Single(p => p.PackageID == dinner).isSubscribed);
-            Assert.Equal(2, helper.PackageListCount(search, "", "", 1, con));
+            Assert.Equal(2, helper.PackageListCount(search, null, null, 1, con));
             Assert.Equal(dinner, Assert.Single(helper.PackageList(search, "1000", "5000", 1, 1, 10, con, 0)).PackageID);
             Assert.Equal(1, helper.PackageListCount(search, "1000", "5000", 1, con));
             Entity.Package mealPlan = Assert.Single(helper.PackageList(search, "", "", 2, 1, 10, con, 0));

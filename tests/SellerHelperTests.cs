@@ -78,11 +78,11 @@ namespace Tests
             AddMeal(newer, "45");
 
             // the term matches without regard to case
-            var first = helper.GetAllSellers(1, term.ToUpper(), con, 1, 1, "", 0);
+            var first = helper.GetAllSellers(1, term.ToUpper(), con, 1, 1, null, 0);
             var second = helper.GetAllSellers(1, term, con, 2, 1, "", 0);
             Assert.Equal(new[] { newer.sellerID }, first.Select(s => s.sellerID));
             Assert.Equal(new[] { older.sellerID }, second.Select(s => s.sellerID));
-            Assert.Equal(2, helper.GetAllSellersCount(1, term, "", 0, con));
+            Assert.Equal(2, helper.GetAllSellersCount(1, term, null, 0, con));
             Assert.Equal("Meal 20", second[0].SellerMeals.Single().title);
             Assert.Equal(older.profileID, second[0].User.profileID);
 

@@ -72,9 +72,9 @@ namespace DAL.Helper
 
                 command.Parameters.Add("@Skip", SqlDbType.BigInt).Value = StartIndex;
                 command.Parameters.Add("@Take", SqlDbType.BigInt).Value = PageSize;
-                command.Parameters.Add("@DeliveryTime", SqlDbType.NVarChar).Value = DeliveryTime;
-                command.Parameters.Add("@StartPrice", SqlDbType.NVarChar).Value = StartPrice;
-                command.Parameters.Add("@EndPrice", SqlDbType.NVarChar).Value = EndPrice;
+                command.Parameters.Add("@DeliveryTime", SqlDbType.NVarChar).Value = (DeliveryTime ?? "");
+                command.Parameters.Add("@StartPrice", SqlDbType.NVarChar).Value = (StartPrice ?? "");
+                command.Parameters.Add("@EndPrice", SqlDbType.NVarChar).Value = (EndPrice ?? "");
                 // The id is sent as text so that the + in the category test joins strings instead
                 // of adding numbers.
                 command.Parameters.Add("@CategoryID", SqlDbType.NVarChar).Value = CategoryID.ToString();
@@ -250,9 +250,9 @@ namespace DAL.Helper
                 command.Parameters.Add("@pCountryID", SqlDbType.BigInt).Value = CountryID;
                 command.Parameters.AddWithValue("@term", "%" + (term ?? "").ToLower() + "%");
 
-                command.Parameters.Add("@DeliveryTime", SqlDbType.NVarChar).Value = DeliveryTime;
-                command.Parameters.Add("@StartPrice", SqlDbType.NVarChar).Value = StartPrice;
-                command.Parameters.Add("@EndPrice", SqlDbType.NVarChar).Value = EndPrice;
+                command.Parameters.Add("@DeliveryTime", SqlDbType.NVarChar).Value = (DeliveryTime ?? "");
+                command.Parameters.Add("@StartPrice", SqlDbType.NVarChar).Value = (StartPrice ?? "");
+                command.Parameters.Add("@EndPrice", SqlDbType.NVarChar).Value = (EndPrice ?? "");
                 command.Parameters.Add("@CategoryID", SqlDbType.NVarChar).Value = CategoryID.ToString();
 
                 // Every matching row is read and counted on the client. The objects added carry no

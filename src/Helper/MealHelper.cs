@@ -546,9 +546,9 @@ namespace DAL.Helper
                 cmd.Parameters.AddWithValue("@term", "%" + (term ?? "").ToLower() + "%");
                 cmd.Parameters.Add("@Skip", System.Data.SqlDbType.BigInt).Value = StartIndex;
                 cmd.Parameters.Add("@Take", System.Data.SqlDbType.BigInt).Value = PageSize;
-                cmd.Parameters.Add("@DeliveryTime", System.Data.SqlDbType.NVarChar).Value = DeliveryTime;
-                cmd.Parameters.Add("@StartPrice", System.Data.SqlDbType.NVarChar).Value = StartPrice;
-                cmd.Parameters.Add("@EndPrice", System.Data.SqlDbType.NVarChar).Value = EndPrice;
+                cmd.Parameters.Add("@DeliveryTime", System.Data.SqlDbType.NVarChar).Value = (DeliveryTime ?? "");
+                cmd.Parameters.Add("@StartPrice", System.Data.SqlDbType.NVarChar).Value = (StartPrice ?? "");
+                cmd.Parameters.Add("@EndPrice", System.Data.SqlDbType.NVarChar).Value = (EndPrice ?? "");
                 cmd.Parameters.Add("@CategoryID", System.Data.SqlDbType.NVarChar).Value = CategoryID.ToString();
                 List<Meal> Meals = new List<Meal>();
                 SqlDataReader reader = cmd.ExecuteReader();
@@ -675,9 +675,9 @@ namespace DAL.Helper
                 conn.Open();
                 cmd.Parameters.Add("@pCountryID", System.Data.SqlDbType.BigInt).Value = CountryID;
                 cmd.Parameters.AddWithValue("@term", "%" + (term ?? "").ToLower() + "%");
-                cmd.Parameters.Add("@DeliveryTime", System.Data.SqlDbType.NVarChar).Value = DeliveryTime;
-                cmd.Parameters.Add("@StartPrice", System.Data.SqlDbType.NVarChar).Value = StartPrice;
-                cmd.Parameters.Add("@EndPrice", System.Data.SqlDbType.NVarChar).Value = EndPrice;
+                cmd.Parameters.Add("@DeliveryTime", System.Data.SqlDbType.NVarChar).Value = (DeliveryTime ?? "");
+                cmd.Parameters.Add("@StartPrice", System.Data.SqlDbType.NVarChar).Value = (StartPrice ?? "");
+                cmd.Parameters.Add("@EndPrice", System.Data.SqlDbType.NVarChar).Value = (EndPrice ?? "");
                 cmd.Parameters.Add("@CategoryID", System.Data.SqlDbType.NVarChar).Value = CategoryID.ToString();
                 List<Meal> Meals = new List<Meal>();
                 SqlDataReader reader = cmd.ExecuteReader();

@@ -51,8 +51,8 @@ namespace DAL.Helper
                 cmd.Parameters.AddWithValue("@term", "%" + (term ?? "").ToLower() + "%");
                 cmd.Parameters.Add("@Skip", SqlDbType.BigInt).Value = StartIndex;
                 cmd.Parameters.Add("@Take", SqlDbType.BigInt).Value = PageSize;
-                cmd.Parameters.Add("@StartPrice", SqlDbType.NVarChar).Value = StartPrice;
-                cmd.Parameters.Add("@EndPrice", SqlDbType.NVarChar).Value = EndPrice;
+                cmd.Parameters.Add("@StartPrice", SqlDbType.NVarChar).Value = (StartPrice ?? "");
+                cmd.Parameters.Add("@EndPrice", SqlDbType.NVarChar).Value = (EndPrice ?? "");
                 cmd.Parameters.Add("@PackageType", SqlDbType.BigInt).Value = PackageType;
 
                 SqlDataReader dr = cmd.ExecuteReader();
@@ -160,8 +160,8 @@ namespace DAL.Helper
                 SqlCommand cmd = new SqlCommand(selectSQL, Connection);
                 Connection.Open();
                 cmd.Parameters.AddWithValue("@term", "%" + (term ?? "").ToLower() + "%");
-                cmd.Parameters.Add("@StartPrice", SqlDbType.NVarChar).Value = StartPrice;
-                cmd.Parameters.Add("@EndPrice", SqlDbType.NVarChar).Value = EndPrice;
+                cmd.Parameters.Add("@StartPrice", SqlDbType.NVarChar).Value = (StartPrice ?? "");
+                cmd.Parameters.Add("@EndPrice", SqlDbType.NVarChar).Value = (EndPrice ?? "");
                 cmd.Parameters.Add("@PackageType", SqlDbType.BigInt).Value = PackageType;
 
                 SqlDataReader dr = cmd.ExecuteReader();

@@ -215,7 +215,7 @@ namespace DAL.Helper
                 cmd.Parameters.Add("@Take", SqlDbType.BigInt).Value = PageSize;
                 // When DeliveryTime is null or empty this parameter is unused, because the SQL
                 // that refers to it is not appended.
-                cmd.Parameters.Add("@DeliveryTime", SqlDbType.NVarChar).Value = DeliveryTime;
+                cmd.Parameters.Add("@DeliveryTime", SqlDbType.NVarChar).Value = (DeliveryTime ?? "");
                 // CategoryID is sent as a string so that + in the SQL joins text rather than
                 // adding numbers.
                 cmd.Parameters.Add("@CategoryID", SqlDbType.NVarChar).Value = CategoryID.ToString();
@@ -299,7 +299,7 @@ namespace DAL.Helper
                 SqlCon.Open();
                 cmd.Parameters.Add("@pCountryID", SqlDbType.BigInt).Value = CountryID;
                 cmd.Parameters.AddWithValue("@term", "%" + (term ?? "").ToLower() + "%");
-                cmd.Parameters.Add("@DeliveryTime", SqlDbType.NVarChar).Value = DeliveryTime;
+                cmd.Parameters.Add("@DeliveryTime", SqlDbType.NVarChar).Value = (DeliveryTime ?? "");
                 cmd.Parameters.Add("@CategoryID", SqlDbType.NVarChar).Value = CategoryID.ToString();
                 List<Seller> lstSeller = new List<Seller>();
                 var rdr = cmd.ExecuteReader();
