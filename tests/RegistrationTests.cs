@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.Linq;
 using System.Threading.Tasks;
 using DAL.Helper;
@@ -88,18 +87,12 @@ namespace Tests
             Assert.Equal("0321-5556667", user["mobile"]);
             Assert.Equal("12 Canal View", new AddressHelper().GetAddressByProfileID(profileID, fixture.ConnectionString).address);
 
+            // A delivery address added at checkout stays when the profile's Home address is replaced.
+            await DAL.Order.AddBuyerDeliveryAddress(new UserAddress { profileID = profileID, countryID = 1, address = "3 Mall Road" });
             buyer.addressList[0].address = "14 Canal View";
             Assert.Equal(profileID, await DAL.ClientRegistration.SaveBuyerInfo(buyer));
-            using (var con = new SqlConnection(fixture.ConnectionString))
-            {
-                con.Open();
-                var cmd = new SqlCommand("SELECT address FROM Profile.tblUserAddress WHERE profileID = @id AND isDeleted = 0", con);
-                cmd.Parameters.AddWithValue("@id", profileID);
-                var adapter = new SqlDataAdapter(cmd);
-                var current = new DataTable();
-                adapter.Fill(current);
-                Assert.Equal("14 Canal View", Assert.Single(current.Rows.Cast<DataRow>())["address"]);
-            }
+            DataTable current = (await DAL.Order.GetBuyerAddress(profileID)).Tables["rootNode"];
+            Assert.Equal(new[] { "14 Canal View", "3 Mall Road" }, current.Rows.Cast<DataRow>().Select(r => (string)r["address"]));
         }
     }
 }

@@ -1,5 +1,6 @@
--- Adds a delivery address to the buyer's addresses and returns its addressID; an address the
--- buyer already has returns the one stored, and no address text returns 0.
+-- Adds a delivery address (address type 5, which a profile save leaves in place) to the buyer's
+-- addresses and returns its addressID; an address the buyer already has returns the one stored,
+-- and no address text returns 0.
 CREATE PROCEDURE [Profile].[uspInsertDeliveryAddress]
     @pBuyerID int = NULL,
     @pCountryID int = NULL,
@@ -20,8 +21,8 @@ BEGIN
     WHERE [profileID] = @pBuyerID AND [address] = LTRIM(RTRIM(@pAddress)) AND [isDeleted] = 0
     IF @addressID IS NULL
     BEGIN
-        INSERT INTO [Profile].[tblUserAddress] ([profileID], [countryID], [cityID], [postalCode], [address], [isActive], [isDeleted], [dateCreated], [dateModified])
-        VALUES (@pBuyerID, @pCountryID, @pCityID, @pPostCode, LTRIM(RTRIM(@pAddress)), 1, 0, GETDATE(), GETDATE())
+        INSERT INTO [Profile].[tblUserAddress] ([profileID], [addressTypeID], [countryID], [cityID], [postalCode], [address], [isActive], [isDeleted], [dateCreated], [dateModified])
+        VALUES (@pBuyerID, 5, @pCountryID, @pCityID, @pPostCode, LTRIM(RTRIM(@pAddress)), 1, 0, GETDATE(), GETDATE())
         SET @addressID = SCOPE_IDENTITY()
     END
 
