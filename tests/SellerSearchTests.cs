@@ -42,7 +42,11 @@ namespace Tests
             var karahi = NewSeller(con, "Karahi House " + tag, country, "12 Mall Road " + tag);
             var biryani = NewSeller(con, "Biryani Point " + tag, country, "5 Canal Bank " + tag);
             var abroad = NewSeller(con, "Karahi Abroad " + tag, country + 1, "12 Mall Road " + tag);
-            int meal = NewMeal(karahi.profileID, "Chicken Karahi", "2", 3);
+            Entity.Meal karahiMeal = MealTests.NewMeal(karahi.profileID, "Chicken Karahi");
+            karahiMeal.categoryID = 2;
+            karahiMeal.MealTypesList.Add(new Entity.MealType { typeID = 3 });
+            karahiMeal.MealTypesList.Add(new Entity.MealType { typeID = 2 });
+            int meal = await DAL.Meal.AddEditMealItem(karahiMeal);
             NewMeal(biryani.profileID, "Mutton Biryani", "1,4", 2);
             int deal = NewDeal(karahi.profileID, "Family deal " + tag, DateTime.Today.AddDays(7));
             NewDeal(karahi.profileID, "Old deal " + tag, DateTime.Today.AddDays(-1));
@@ -52,7 +56,7 @@ namespace Tests
             Assert.Equal("Karahi House " + tag, details.Tables["rootNode"].Rows[0]["displayTitle"]);
             Assert.Equal(karahi.sellerID, details.Tables["rootNode"].Rows[0]["sellerID"]);
             Assert.Equal(new[] { meal }, details.Tables["meal"].Rows.Cast<DataRow>().Select(r => (int)r["mealID"]));
-            Assert.Equal(new[] { "Dinner" }, details.Tables["mealType"].Rows.Cast<DataRow>().Select(r => (string)r["mealType"]));
+            Assert.Equal(new[] { "Lunch", "Dinner" }, details.Tables["mealType"].Rows.Cast<DataRow>().Select(r => (string)r["mealType"]));
             Assert.Equal(new[] { deal }, details.Tables["deal"].Rows.Cast<DataRow>().Select(r => (int)r["dealID"]));
 
             Assert.Equal(new[] { karahi.profileID, biryani.profileID }, Profiles(await DAL.Seller.GetPopularSellers(country)));
@@ -88,7 +92,9 @@ namespace Tests
             string tag = Guid.NewGuid().ToString("N").Substring(0, 10);
             var seller = NewSeller(con, "Dashboard " + tag, Random.Shared.Next(1000000, int.MaxValue), "3 Main Street");
             int buyer = Random.Shared.Next(1000000, int.MaxValue);
-            int haleem = NewMeal(seller.profileID, "Haleem", "", 2), nihari = NewMeal(seller.profileID, "Nihari", "", 1);
+            Entity.Meal snack = MealTests.NewMeal(seller.profileID, "Nihari");
+            snack.MealTypesList.Add(new Entity.MealType { typeID = 4 });
+            int haleem = NewMeal(seller.profileID, "Haleem", "", 2), nihari = await DAL.Meal.AddEditMealItem(snack);
             int deal = NewDeal(seller.profileID, "Nihari deal", DateTime.Today.AddDays(3));
             new DAL.Helper.DealHelper().InsertDealItem(new Entity.DealItem { dealID = deal, mealID = nihari }, con);
 
@@ -102,7 +108,7 @@ namespace Tests
             DataTable meals = (await DAL.Seller.GetSellerDashboardMeals(seller.profileID)).Tables["rootNode"];
             Assert.Equal(new[] { nihari, haleem }, meals.Rows.Cast<DataRow>().Select(r => (int)r["mealID"]));
             Assert.Equal(new[] { 0, 1 }, meals.Rows.Cast<DataRow>().Select(r => (int)r["orderCount"]));
-            Assert.Equal("Lunch", meals.Rows[1]["mealType"]);
+            Assert.Equal(new[] { "Snacks", "Lunch" }, meals.Rows.Cast<DataRow>().Select(r => (string)r["mealType"]));
             DataRow dealRow = Assert.Single((await DAL.Seller.GetSellerDashboardDeals(seller.profileID)).Tables["rootNode"].Rows.Cast<DataRow>());
             Assert.Equal(deal, dealRow["dealID"]);
             Assert.Equal(1, dealRow["itemCount"]);

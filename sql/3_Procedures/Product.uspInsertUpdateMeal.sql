@@ -61,6 +61,12 @@ BEGIN
     WHERE [mealID] = @vMealID
         AND [mealTypeID] IN (SELECT t.[mealTypeID] FROM @pMealTypes t WHERE t.[isDeleted] = 1);
 
+    -- The meal's own type, which the seller's page and dashboard read, is its first live type.
+    UPDATE [Product].[tblMeal]
+    SET [mealTypeID] = (SELECT TOP 1 mt.[typeID] FROM [Product].[tblMealType] mt
+        WHERE mt.[mealID] = @vMealID AND mt.[isDeleted] = 0 ORDER BY mt.[mealTypeID])
+    WHERE [mealID] = @vMealID;
+
     INSERT INTO [Product].[tblGallery] ([galleryTypeID], [sellerID], [title], [filename], [isActive], [isDeleted], [dateModified], [dateCreated], [mealID])
     SELECT 1, @pProfileID, '', ISNULL(g.[filename], ''), ISNULL(g.[isActive], 1), 0, GETDATE(), GETDATE(), @vMealID
     FROM @pGalleryItems g

@@ -1,4 +1,5 @@
--- A seller as buyers see them: the seller, their active meals, the meal types of those meals,
+-- A seller as buyers see them: the seller, their active meals, the meal types of those meals
+-- (each meal's own type and the types kept for it in Product.tblMealType),
 -- and their active deals that have not expired.
 CREATE PROCEDURE [Profile].[uspGetSellerDetails]
     @pProfileID int
@@ -25,7 +26,8 @@ BEGIN
     SELECT t.[mealTypeID], t.[mealType]
     FROM [Lookup].[tblMealType] t
     WHERE t.[isDeleted] = 0 AND EXISTS (SELECT 1 FROM [Product].[tblMeal] m
-        WHERE m.[profileID] = @pProfileID AND m.[mealTypeID] = t.[mealTypeID] AND m.[isActive] = 1 AND m.[isDeleted] = 0)
+        WHERE m.[profileID] = @pProfileID AND m.[isActive] = 1 AND m.[isDeleted] = 0 AND (m.[mealTypeID] = t.[mealTypeID]
+            OR EXISTS (SELECT 1 FROM [Product].[tblMealType] mt WHERE mt.[mealID] = m.[mealID] AND mt.[typeID] = t.[mealTypeID] AND mt.[isDeleted] = 0)))
     ORDER BY t.[mealTypeID]
 
     SELECT d.[dealID], d.[profileID], d.[title], d.[description], d.[photo], d.[serving], d.[price] AS Price, d.[Weight],
