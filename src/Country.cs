@@ -61,9 +61,9 @@ namespace DAL
                 result = 1;
                 ds = await SQLHelpers.FillRecordsAsync(sCommand);
 
-                // Only the table count is checked; an empty first table makes Rows[0] throw, and a
-                // non-numeric or null first cell makes int.Parse throw.
-                if (ds.Tables.Count > 0)
+                // A first table without rows leaves the preset result; a non-numeric or null first
+                // cell makes int.Parse throw.
+                if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                     result = int.Parse(ds.Tables[0].Rows[0][0].ToString());
 
 

@@ -179,11 +179,11 @@ namespace DAL
                 SqlCommand sCommand = new SqlCommand(@"[Product].[uspInsertUpdateMeal]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
-                // The result stays 1 when the procedure returns no result set. Otherwise the first
-                // cell of the first row is parsed, so a returned "42" yields 42.
+                // The result stays 1 when the procedure returns no result set or no row. Otherwise
+                // the first cell of the first row is parsed, so a returned "42" yields 42.
                 result = 1;
                 ds = await SQLHelpers.FillRecordsAsync(sCommand);
-                if (ds.Tables.Count > 0)
+                if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                     result = int.Parse(ds.Tables[0].Rows[0][0].ToString());
                 return result;
             });
