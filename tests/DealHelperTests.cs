@@ -90,7 +90,7 @@ namespace Tests
             int seller = Sellers.Add(con, shop);
             int cheap = helper.InsertDeal(NewDeal(seller, "Combo", "300", "30", "1,3"), con).Value;
             int middle = helper.InsertDeal(NewDeal(seller, "Combo", "600", "45", "3"), con).Value;
-            Entity.Deal top = NewDeal(seller, Unique("Top"), "2100000000", "zz50", "2");
+            Entity.Deal top = NewDeal(seller, Unique("Top"), "2100000000.50", "zz50", "2");
             top.isDealOftheDay = true;
             int dear = helper.InsertDeal(top, con).Value;
             helper.DeleteDeal(helper.InsertDeal(NewDeal(seller, "Combo", "500", "20", "3"), con).Value, con);
@@ -116,7 +116,10 @@ namespace Tests
             Assert.Equal(2, page1.Count);
             Assert.Equal(new[] { cheap, middle, dear }, page1.Concat(helper.GetAllDeals(0, term, con, 2, 2, "", "", "", 0)).Select(d => d.dealID.Value).OrderBy(i => i));
 
-            Assert.Equal(2100000050, helper.GetDealMaxPrice(con));
+            // a deal stored without a price is left out of a price search
+            helper.InsertDeal(NewDeal(seller, "Combo", null, "30", "3"), con);
+            Assert.Equal(middle, Assert.Single(helper.GetAllDeals(0, term, con, 1, 10, "", "300", "2100000000", 0)).dealID);
+            Assert.Equal(2100000050.5, helper.GetDealMaxPrice(con));
 
             Db.Scalar(con, "UPDATE [Profile].[tblSeller] SET isSellerOftheDay = 1 WHERE profileID = @p", ("@p", seller));
             Entity.Deal other = NewDeal(seller, "Other", "100", "10", "");

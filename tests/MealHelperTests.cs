@@ -87,7 +87,7 @@ namespace Tests
             Func<string, string, string, int> add = (price, delivery, category) => helper.InsertMeal(new Entity.Meal { profileID = seller, title = "Dish", price = price, DeliveryTime = delivery, category = category, TimeFromString = "10:00", TimeToString = "20:00" }, con).Value;
             int cheap = add("300", "30", "1,3");
             int middle = add("600", "45", "3");
-            int dear = add("2100000000", "zz50", "2");
+            int dear = add("2100000000.50", "zz50", "2");
             helper.DeleteMeal(add("500", "20", "3"), con);
             var photo = new Entity.Gallery { sellerID = seller, mealID = cheap, filename = Unique("c") + ".jpg" };
             helper.InsertGallery(photo, con);
@@ -114,7 +114,10 @@ namespace Tests
             Assert.Equal(2, page1.Count);
             Assert.Equal(new[] { cheap, middle, dear }, page1.Concat(page2).Select(m => m.mealID.Value).OrderBy(i => i));
 
-            Assert.Equal(2100000050, helper.GetMealMaxPrice(con));
+            // a meal stored without a price is left out of a price search
+            add(null, "30", "3");
+            Assert.Equal(middle, Assert.Single(helper.GetAllFoods(0, term, con, 1, 10, "", "300", "2100000000", 0)).mealID);
+            Assert.Equal(2100000050.5, helper.GetMealMaxPrice(con));
             Assert.Contains(helper.GetPopularFoods(0, "", con), m => m.mealID == dear && m.displayTitle == shop);
         }
     }

@@ -61,6 +61,9 @@ namespace Tests
             Assert.Equal(order.PickUpDate, read.PickUpDate);
             Assert.Equal(new TimeSpan(13, 45, 0), DateTime.Parse(read.PickUpTime).TimeOfDay);
             Assert.True(read.isActive);
+            Entity.Order unscheduled = NewOrder(seller, buyer, DateTime.Now);
+            unscheduled.PickUpDate = default(DateTime);
+            Assert.Equal(DateTime.MinValue, helper.GetOrderByID(helper.InsertOrder(unscheduled, con).Value, con).PickUpDate);
 
             order.quantity = 3;
             order.ratingID = 4;
@@ -146,8 +149,8 @@ namespace Tests
             Assert.Equal(new[] { recent, older, old }, bought.Select(o => o.orderID.Value));
             Entity.Order mine = bought[0];
             Assert.Equal("Accepted", mine.status);
-            Assert.Equal("Chef" + shop, mine.seller);
-            Assert.Equal("Sara" + buyerName, mine.buyer);
+            Assert.Equal("Chef " + shop, mine.seller);
+            Assert.Equal("Sara " + buyerName, mine.buyer);
             Assert.Equal(shop, mine.displayTitle);
             Assert.Equal("0", mine.rate);
             // an order placed here starts unrated, so its buyer can rate it once
@@ -163,6 +166,7 @@ namespace Tests
             Assert.Equal(older, Assert.Single(helper.SellerOrders(seller, 0, con, 2, 1, 30)).orderID);
             Assert.Empty(helper.SellerOrders(seller, 2, con, 1, 10, 30));
             Assert.Equal(2, helper.SellerOrdersCount(seller, 0, con, 30));
+            Assert.Equal(new[] { recent, older, old }, helper.SellerOrders(seller, 0, con, 1, 10, 0).Select(o => o.orderID.Value));
             Assert.Equal(3, helper.SellerOrdersCount(seller, 1, con, 0));
         }
     }

@@ -52,6 +52,12 @@ namespace Tests
             Assert.Equal(package.Name, read.Name);
             Assert.Equal(5, read.NoOfMeals);
             Assert.Equal(1600m, read.Price);
+            package.PackageDate = null;
+            package.Price = null;
+            helper.UpdatePackage(package, con);
+            read = helper.GetPackageByID(id, con);
+            Assert.Null(read.PackageDate);
+            Assert.Null(read.Price);
 
             int other = helper.InsertPackage(new Entity.Package { SellerID = seller, Name = "Snacks", PackageDate = DateTime.Today.AddDays(1) }, con).Value;
             Assert.Equal(new[] { id, other }, helper.ListPackageBySellerID(seller, con).Select(p => p.PackageID).OrderBy(i => i));
@@ -94,7 +100,7 @@ namespace Tests
             int seller = Sellers.Add(con, Unique("Shop"));
             Func<int, string, decimal, int> add = (type, name, price) => helper.InsertPackage(new Entity.Package { SellerID = seller, PackageType = type, Name = term + name, Price = price, PackageDate = DateTime.Today }, con).Value;
             int lunch = add(1, " Lunch", 1000m);
-            int dinner = add(1, " Dinner", 3000m);
+            int dinner = add(1, " Dinner", 1000.40m);
             int plan = add(2, " Plan", 2000m);
             int buyer = Sellers.AddUser(con, "Sara", Unique("B"));
 

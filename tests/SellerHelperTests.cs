@@ -18,15 +18,15 @@ namespace Tests
         {
             var user = new Entity.User { email = Guid.NewGuid().ToString("N") + "@mail.test", firstName = title };
             new DAL.Helper.UserHelper().InsertUser(user, fixture.ConnectionString);
-            var seller = new Entity.Seller { profileID = user.profileID, description = "Home food", lineAddress = "12 Canal Road", FoodCategory = foodCategory, registrationStatusID = 2, dateCreated = created };
+            var seller = new Entity.Seller { profileID = user.profileID, displayTitle = title, description = "Home food", lineAddress = "12 Canal Road", FoodCategory = foodCategory, registrationStatusID = 2, dateCreated = created };
             new DAL.Helper.SellerHelper().InsertSeller(seller, fixture.ConnectionString);
             return seller;
         }
 
         // No call of the library activates a seller.
-        private void Activate(Entity.Seller seller, decimal avgRating = 4.5m)
+        private void Activate(Entity.Seller seller, int ratedCount = 0)
         {
-            Db.Scalar(fixture.ConnectionString, "UPDATE Profile.tblSeller SET isActive = 1, avgRating = @rating WHERE sellerID = @id", ("@rating", avgRating), ("@id", seller.sellerID));
+            Db.Scalar(fixture.ConnectionString, "UPDATE Profile.tblSeller SET isActive = 1, ratedCount = @rated, avgRating = 4.5 WHERE sellerID = @id", ("@rated", ratedCount), ("@id", seller.sellerID));
         }
 
         private void AddMeal(Entity.Seller seller, string deliveryTime)
@@ -38,12 +38,14 @@ namespace Tests
         public void SellerProfileIsStoredReadAndUpdated()
         {
             string con = fixture.ConnectionString;
-            Entity.Seller seller = NewSeller("Seller " + Guid.NewGuid().ToString("N"), "2,3", DateTime.Now);
+            string title = "Seller " + Guid.NewGuid().ToString("N");
+            Entity.Seller seller = NewSeller(title, "2,3", DateTime.Now);
             Assert.True(seller.sellerID > 0);
 
             var helper = new DAL.Helper.SellerHelper();
             Entity.Seller read = helper.GetSellerByID(seller.profileID, con);
             Assert.Equal(seller.sellerID, read.sellerID);
+            Assert.Equal(title, read.displayTitle);
             Assert.Equal("12 Canal Road", read.lineAddress);
             Assert.Equal("2,3", read.FoodCategory);
             Assert.Equal(2, read.registrationStatusID);
@@ -96,10 +98,10 @@ namespace Tests
         }
 
         [Fact]
-        public void PopularSellersAreListedWithTheirUser()
+        public void PopularSellersPutTheMostRatedFirst()
         {
             Entity.Seller seller = NewSeller("Popular " + Guid.NewGuid().ToString("N"), "1", DateTime.Now);
-            Activate(seller, 9999m);
+            Activate(seller, 2000000000);
 
             var popular = new DAL.Helper.SellerHelper().GetPopularSeller(1, null, fixture.ConnectionString);
             Assert.InRange(popular.Count, 1, 8);

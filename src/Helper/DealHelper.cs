@@ -41,10 +41,10 @@ namespace DAL.Helper
             }
             if (!string.IsNullOrEmpty(StartPrice))
             {
-                // Price is stored as text and cast to decimal here. Both bounds are exclusive: a
+                // Price is stored as text and cast to float here, an empty one as 0. Both bounds are exclusive: a
                 // range of 100 to 200 leaves out deals priced exactly 100 or 200. EndPrice is only
                 // used when StartPrice is non-empty, so both must be given together.
-                Query += " and Cast(deal.Price As decimal) > @StartPrice and Cast(deal.Price As decimal) < @EndPrice";
+                Query += " and Cast(deal.Price As float) > @StartPrice and Cast(deal.Price As float) < @EndPrice";
             }
             if (CategoryID > 0)
             {
@@ -185,9 +185,9 @@ namespace DAL.Helper
         /// </summary>
         public double GetDealMaxPrice(string con)
         {
-            // Converting to int makes "1000" rank above "900", whereas sorting the stored text
-            // would put "900" first.
-            string Query = "select top 1 price from product.tblDeal where isdeleted = 0 order by Convert(int,price) desc";
+            // Converting to a number makes "1000" rank above "900", whereas sorting the stored
+            // text would put "900" first.
+            string Query = "select top 1 price from product.tblDeal where isdeleted = 0 order by Convert(float,price) desc";
 
             double Price = 0;
             using (SqlConnection con1 = new SqlConnection(con))
@@ -201,7 +201,7 @@ namespace DAL.Helper
                 {
                     if (reader["price"] != DBNull.Value)
                     {
-                        Price = Convert.ToInt32(reader["price"]);
+                        Price = Convert.ToDouble(reader["price"]);
                         Price = Price + 50;
                     }
                 }
@@ -235,7 +235,7 @@ namespace DAL.Helper
             }
             if (!string.IsNullOrEmpty(StartPrice))
             {
-                Query += " and Cast(deal.Price As decimal) > @StartPrice and Cast(deal.Price As decimal) < @EndPrice";
+                Query += " and Cast(deal.Price As float) > @StartPrice and Cast(deal.Price As float) < @EndPrice";
             }
             if (CategoryID > 0)
             {

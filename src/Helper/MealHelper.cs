@@ -518,9 +518,8 @@ namespace DAL.Helper
             if(!string.IsNullOrEmpty(StartPrice))
             {
                 // Both bounds are exclusive, and EndPrice is applied only when StartPrice is
-                // given. With 10 and 50, a meal priced 50 is left out. Every price string in the
-                // filtered rows has to cast to decimal.
-                query += " and Cast(meal.Price As decimal) > @StartPrice and Cast(meal.Price As decimal) < @EndPrice";
+                // given. With 10 and 50, a meal priced 50 is left out. An empty price casts to 0.
+                query += " and Cast(meal.Price As float) > @StartPrice and Cast(meal.Price As float) < @EndPrice";
             }
             if (CategoryID > 0)
             {
@@ -662,7 +661,7 @@ namespace DAL.Helper
             }
             if (!string.IsNullOrEmpty(StartPrice))
             {
-                query += " and Cast(meal.Price As decimal) > @StartPrice and Cast(meal.Price As decimal) < @EndPrice";
+                query += " and Cast(meal.Price As float) > @StartPrice and Cast(meal.Price As float) < @EndPrice";
             }
             if (CategoryID > 0)
             {
@@ -695,11 +694,11 @@ namespace DAL.Helper
         /// <summary>
         /// Returns the highest price among non-deleted meals plus 50, for example 170 when the top
         /// price is "120". It returns 0 when there are no priced meals. Prices are ordered and read
-        /// as whole numbers, so a value such as "12.5" fails the int conversion.
+        /// as numbers, so "12.5" gives 62.5.
         /// </summary>
         public double GetMealMaxPrice(string con)
         {
-            string query = "select top 1 price from product.tblMeal where isdeleted = 0 order by Convert(int,price) desc";
+            string query = "select top 1 price from product.tblMeal where isdeleted = 0 order by Convert(float,price) desc";
             double Price = 0;
             using (SqlConnection conn = new SqlConnection(con))
             {
@@ -710,7 +709,7 @@ namespace DAL.Helper
                 {
                     if(!(reader["price"] == DBNull.Value))
                     {
-                        Price = Convert.ToInt32(reader["price"]);
+                        Price = Convert.ToDouble(reader["price"]);
                         // Adds 50 on top of the highest price, so a filter range ending at this
                         // value still includes the most expensive meal even though the price upper
                         // bound is exclusive.

@@ -58,9 +58,8 @@ namespace DAL.Helper
         public List<Entity.Notification> Notifications(int ProfileID, string con, Int32 StartIndex, Int32 PageSize)
         {
             // For group notices the text falls back from title to notice. For other notices a null
-            // notice becomes the SQL literal '''' because of the verbatim string's doubled quotes,
-            // i.e. a single apostrophe character.
-            string cmdText = @"select noti.[notificationID],ISNULL(noti.[senderID],0) as senderID,Sender.firstName As Sender,ISNULL(noti.[receiverID],0) as receiverID,CASE WHEN noti.isGroupNotice=1 THEN isnull(noti.[title],noti.[notice]) ELSE isnull(noti.[notice],'''') END as notice,ISNULL(ISNULL(logo,bannarPhoto),'Logo-small.png') as logo,Sender.profilePhoto";
+            // notice becomes an empty string.
+            string cmdText = @"select noti.[notificationID],ISNULL(noti.[senderID],0) as senderID,Sender.firstName As Sender,ISNULL(noti.[receiverID],0) as receiverID,CASE WHEN noti.isGroupNotice=1 THEN isnull(noti.[title],noti.[notice]) ELSE isnull(noti.[notice],'') END as notice,ISNULL(ISNULL(logo,bannarPhoto),'Logo-small.png') as logo,Sender.profilePhoto";
             // The title column is lowercased. Group notices take their title from the notification
             // type, others from the row itself.
             cmdText += @",noti.[notificationType] as notificationTypeID,typ.title as notificationType,ISNULL(noti.[isRead],0) as [isRead],noti.[isActive],noti.[isDeleted],noti.[dateModified],noti.[dateCreated],noti.[modifiedBy],LOWER(CASE WHEN noti.isGroupNotice=1 THEN typ.title ELSE noti.title END) as title,ISNULL(noti.[countryID],0) as [countryID]";
@@ -145,7 +144,7 @@ namespace DAL.Helper
         {
             // The query builds the same row set as the paged list without OFFSET/FETCH. Only the
             // number of rows read is used, so the selected columns have no effect on the result.
-            string cmdText = @"select noti.[notificationID],ISNULL(noti.[senderID],0) as senderID,ISNULL(noti.[receiverID],0) as receiverID,CASE WHEN noti.isGroupNotice=1 THEN isnull(noti.[title],noti.[notice]) ELSE isnull(noti.[notice],'''') END as notice,ISNULL(ISNULL(logo,bannarPhoto),'Logo-small.png') as logo";
+            string cmdText = @"select noti.[notificationID],ISNULL(noti.[senderID],0) as senderID,ISNULL(noti.[receiverID],0) as receiverID,CASE WHEN noti.isGroupNotice=1 THEN isnull(noti.[title],noti.[notice]) ELSE isnull(noti.[notice],'') END as notice,ISNULL(ISNULL(logo,bannarPhoto),'Logo-small.png') as logo";
             cmdText += @",noti.[notificationType] as notificationTypeID,ISNULL(noti.[isRead],0) as [isRead],noti.[isActive],noti.[isDeleted],noti.[dateModified],noti.[dateCreated],LOWER(CASE WHEN noti.isGroupNotice=1 THEN typ.title ELSE noti.title END) as title,ISNULL(noti.[countryID],0) as [countryID]";
             cmdText += @",cont.country as country,ISNULL(noti.[cityID],0) as cityID,cit.[city] as city,ISNULL(noti.[groupID],0) as groupID,noti.noticeDate,grp.title as groupTitle,noti.[isGroupNotice],Count(1) over()	AS TotalRecords ";
             cmdText += " FROM [dbo].[tblNotification] as noti";
@@ -178,7 +177,7 @@ namespace DAL.Helper
             // TOP 5 with the dateCreated desc ordering yields the five newest notices.
             // TotalRecords is computed before TOP, so it still holds the full count for the
             // profile.
-            string cmdText = @"select top 5 noti.[notificationID],ISNULL(noti.[senderID],0) as senderID,Sender.firstName As Sender,ISNULL(noti.[receiverID],0) as receiverID,CASE WHEN noti.isGroupNotice=1 THEN isnull(noti.[title],noti.[notice]) ELSE isnull(noti.[notice],'''') END as notice,ISNULL(ISNULL(logo,bannarPhoto),'Logo-small.png') as logo,Sender.profilePhoto";
+            string cmdText = @"select top 5 noti.[notificationID],ISNULL(noti.[senderID],0) as senderID,Sender.firstName As Sender,ISNULL(noti.[receiverID],0) as receiverID,CASE WHEN noti.isGroupNotice=1 THEN isnull(noti.[title],noti.[notice]) ELSE isnull(noti.[notice],'') END as notice,ISNULL(ISNULL(logo,bannarPhoto),'Logo-small.png') as logo,Sender.profilePhoto";
             cmdText += @",noti.[notificationType] as notificationTypeID,typ.title as notificationType,ISNULL(noti.[isRead],0) as [isRead],noti.[isActive],noti.[isDeleted],noti.[dateModified],noti.[dateCreated],noti.[modifiedBy],LOWER(CASE WHEN noti.isGroupNotice=1 THEN typ.title ELSE noti.title END) as title,ISNULL(noti.[countryID],0) as [countryID]";
             cmdText += @",cont.country as country,ISNULL(noti.[cityID],0) as cityID,cit.[city] as city,ISNULL(noti.[groupID],0) as groupID,noti.noticeDate,grp.title as groupTitle,noti.[isGroupNotice],noti.isSeller,Count(1) over()	AS TotalRecords ";
 			cmdText += " FROM [dbo].[tblNotification] as noti";

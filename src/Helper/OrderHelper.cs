@@ -167,7 +167,7 @@ namespace DAL.Helper
             // Lists all orders of one buyer, without paging, newest day first. The seller and
             // buyer names are first and last name joined with no space between them, since the
             // added literals are empty.
-            string strquery = @"select ord.[orderID],ord.OrderNumber,ord.[sellerProfileID],ord.[buyerProfileID],sel.displayTitle,sel.FolderID,pro.firstName +'' +  ''+ pro.lastName  seller,buy.firstName +'' + '' + buy.lastName  buyer,ord.deliveryDate,CONVERT(date, ord.orderDate) as orderDate";
+            string strquery = @"select ord.[orderID],ord.OrderNumber,ord.[sellerProfileID],ord.[buyerProfileID],sel.displayTitle,sel.FolderID,pro.firstName +' ' + pro.lastName  seller,buy.firstName +' ' + buy.lastName  buyer,ord.deliveryDate,CONVERT(date, ord.orderDate) as orderDate";
 
             // A missing rating reads as ratingID 1 and rating 0, so ratingID is never DBNull in
             // this result.
@@ -365,7 +365,7 @@ namespace DAL.Helper
         /// </summary>
         public List<Entity.Order> SellerOrders(int SellerID,int CountryID, string con,int StartIndex,int PageSize,int DateFilter)
         {
-            string strquery = "select ord.[orderID],ord.OrderNumber,ord.[sellerProfileID],ord.[buyerProfileID],sel.displayTitle,sel.FolderID,pro.firstName +'' +  ''+ pro.lastName  seller,buy.firstName +'' + '' + buy.lastName  buyer,buy.profilephoto,ord.deliveryDate,CONVERT(date, ord.orderDate) as orderDate";
+            string strquery = "select ord.[orderID],ord.OrderNumber,ord.[sellerProfileID],ord.[buyerProfileID],sel.displayTitle,sel.FolderID,pro.firstName +' ' + pro.lastName  seller,buy.firstName +' ' + buy.lastName  buyer,buy.profilephoto,ord.deliveryDate,CONVERT(date, ord.orderDate) as orderDate";
 
             strquery += @",ord.deliveryAddress,ord.[quantity],ISNULL(ord.[ratingID],1) as ratingID,ISNULL(rat.[ratingNumber],0) as rating,ord.[comment],ord.[orderLastStatusID],ord.lastStatusDate,status.[status],ord.[price],ord.[paymentDone],ord.recieptNumber,ord.PaymentMethodID,ord.PaymentTypeID,ord.[isActive],ord.[isDeleted],ord.PickupDate,ord.PickupTime";
 
@@ -384,14 +384,14 @@ namespace DAL.Helper
             // simply unused.
             if (CountryID > 0)
                 strquery += " and pro.countryID=@pCountryID";
-            // This date filter is always applied. GETDATE() minus an integer subtracts whole days,
-            // so DateFilter 30 keeps orders placed in the last 30 days, counted from the current
-            // time of day. DateFilter 0 keeps only orders dated from this moment on.
-            strquery += " and ord.orderDate > =  GETDATE()-@DateFilter";
+            // GETDATE() minus an integer subtracts whole days, so DateFilter 30 keeps orders placed
+            // in the last 30 days, counted from the current time of day. DateFilter 0 or below
+            // leaves the date filter out, as in SellerOrdersCount.
+            if (DateFilter > 0)
+                strquery += " and ord.orderDate > =  GETDATE()-@DateFilter";
             // orderDate in ORDER BY is the SELECT alias, which CONVERT has already reduced to a
-            // date, so orders on the same day come back in no fixed order and a page boundary can
-            // fall anywhere among them.
-            strquery += " ORDER BY orderDate DESC";
+            // date, so orders on the same day are kept in a fixed order by their ID.
+            strquery += " ORDER BY orderDate DESC, ord.orderID DESC";
             // The offset is PageSize * (StartIndex - 1): StartIndex 3 with PageSize 10 skips 20
             // rows and returns rows 21 to 30. StartIndex must be 1 or more, because SQL Server
             // raises an error on a negative OFFSET, and PageSize must be above zero for FETCH
@@ -589,7 +589,7 @@ namespace DAL.Helper
         /// </summary>
         public int SellerOrdersCount(int SellerID, int CountryID, string con, int DateFilter)
         {
-            string strquery = "select ord.[orderID],ord.OrderNumber,ord.[sellerProfileID],ord.[buyerProfileID],sel.displayTitle,sel.FolderID,pro.firstName +'' +  ''+ pro.lastName  seller,buy.firstName +'' + '' + buy.lastName  buyer,ord.deliveryDate,CONVERT(date, ord.orderDate) as orderDate";
+            string strquery = "select ord.[orderID],ord.OrderNumber,ord.[sellerProfileID],ord.[buyerProfileID],sel.displayTitle,sel.FolderID,pro.firstName +' ' + pro.lastName  seller,buy.firstName +' ' + buy.lastName  buyer,ord.deliveryDate,CONVERT(date, ord.orderDate) as orderDate";
 
             strquery += @",ord.deliveryAddress,ord.[quantity],ISNULL(ord.[ratingID],1) as ratingID,ISNULL(rat.[ratingNumber],0) as rating,ord.[comment],ord.[orderLastStatusID],ord.lastStatusDate,status.[status],ord.[price],ord.[paymentDone],ord.recieptNumber,ord.PaymentMethodID,ord.PaymentTypeID,ord.[isActive],ord.[isDeleted]";
 
@@ -603,9 +603,8 @@ namespace DAL.Helper
             strquery += " LEFT OUTER join [Lookup].[tblOrderStatus] as status ON status.orderStatusID=ord.orderLastStatusID where ord.[sellerProfileID] = @SellerID";
             if (CountryID > 0)
                 strquery += " and pro.countryID=@pCountryID";
-            // This bound differs from SellerOrders: there the lower bound is always applied and
-            // there is no upper bound, so the two can give different totals for the same
-            // arguments.
+            // This bound differs from SellerOrders: there only the lower bound is applied, so
+            // orders dated later than now can make the two totals differ.
             if (DateFilter>0)
                 strquery += " and orderDate between GETDATE()-@DateFilter and GETDATE()";
 
@@ -684,9 +683,9 @@ namespace DAL.Helper
                 cmd.Parameters.Add("@paymentDone", SqlDbType.Bit).Value = order.paymentDone == null ? false : order.paymentDone;
                 cmd.Parameters.Add("@PaymentMethodID", SqlDbType.Int).Value = order.PaymentMethodID == null ? 0 : order.PaymentMethodID;
                 cmd.Parameters.Add("@PaymentTypeID", SqlDbType.Int).Value = order.PaymentTypeID == null ? 0 : order.PaymentTypeID;
-                // Convert.ToDateTime on a null PickUpDate gives DateTime.MinValue, which is below
-                // the range of SQL datetime, so the insert then fails.
-                cmd.Parameters.Add("@PickupDate", SqlDbType.DateTime).Value = Convert.ToDateTime(order.PickUpDate);
+                // A PickUpDate left unset (DateTime.MinValue, below the range of SQL datetime) is
+                // stored as NULL.
+                cmd.Parameters.Add("@PickupDate", SqlDbType.DateTime).Value = order.PickUpDate == DateTime.MinValue ? (object)DBNull.Value : order.PickUpDate;
                 // The pickup time is stored on today's date: the short date text plus PickUpTime
                 // is parsed with the current culture, e.g. "05/06/2024 14:30". A null PickUpTime
                 // parses as today at midnight, and text that does not parse throws before the

@@ -34,13 +34,13 @@ namespace DAL.Helper
                 // matches but 10 and 20 do not. The bounds arrive as strings and SQL Server
                 // converts them when comparing, so they must be numeric text. EndPrice is only
                 // consulted here, so it must be supplied whenever StartPrice is non-empty.
-                selectSQL += " and Cast(package.Price As decimal) > @StartPrice and Cast(package.Price As decimal) < @EndPrice";
+                selectSQL += " and Cast(package.Price As decimal(18,2)) > @StartPrice and Cast(package.Price As decimal(18,2)) < @EndPrice";
             }
             // The OFFSET is Take * (Skip - 1), so StartIndex must be at least 1. For example,
             // StartIndex 3 with PageSize 10 skips 20 rows and returns rows 21 to 30. StartIndex 0
             // gives a negative offset, which SQL Server rejects. Ordering by packagedate keeps the
             // pages in a stable order from one call to the next.
-            selectSQL += " order by packagedate OFFSET @Take * (@Skip - 1) ROWS FETCH NEXT @Take ROWS ONLY ";
+            selectSQL += " order by packagedate, PackageID OFFSET @Take * (@Skip - 1) ROWS FETCH NEXT @Take ROWS ONLY ";
             using (SqlConnection Connection = new SqlConnection(con))
             {
                 List<Package> listManage = new List<Package>();
@@ -151,7 +151,7 @@ namespace DAL.Helper
             // PackageList.
             if (!string.IsNullOrEmpty(StartPrice))
             {
-                selectSQL += " and Cast(package.Price As decimal) > @StartPrice and Cast(package.Price As decimal) < @EndPrice";
+                selectSQL += " and Cast(package.Price As decimal(18,2)) > @StartPrice and Cast(package.Price As decimal(18,2)) < @EndPrice";
             }
             selectSQL += " order by packagedate";
             using (SqlConnection Connection = new SqlConnection(con))
@@ -183,7 +183,7 @@ namespace DAL.Helper
             String selectSQL = "select *,seller.displaytitle as sellertitle,seller.FolderID from [Profile].[tblPackage] package join profile.tblseller seller on seller.profileID = package.SellerID where package.SellerID = @SellerID and package.isdeleted = 0";
             // For example, StartIndex 2 with PageSize 5 returns rows 6 to 10 in packagedate order.
             // StartIndex below 1 makes the offset negative.
-            selectSQL += " order by packagedate OFFSET @Take * (@Skip - 1) ROWS FETCH NEXT @Take ROWS ONLY ";
+            selectSQL += " order by packagedate, PackageID OFFSET @Take * (@Skip - 1) ROWS FETCH NEXT @Take ROWS ONLY ";
             using (SqlConnection Connection = new SqlConnection(con))
             {
                 List<Package> listManage = new List<Package>();
@@ -623,7 +623,7 @@ namespace DAL.Helper
         /// <summary>
         /// Overwrites every editable column of the row with this PackageID, including the seller.
         /// Rows marked deleted are updated too, because the WHERE clause does not check isDeleted.
-        /// Unlike the insert, the date and price are passed through without defaults.
+        /// Unlike the insert, the date and price are passed through without defaults, null as NULL.
         /// </summary>
         public void UpdatePackage(Package Package, string connectionString)
         {
@@ -637,8 +637,8 @@ namespace DAL.Helper
                 cmd.Parameters.Add("@PackageType", SqlDbType.Int).Value = Package.PackageType ?? 1;
                 cmd.Parameters.Add("@NoOfMeals", SqlDbType.NVarChar).Value = Package.NoOfMeals ?? 1;
                 cmd.Parameters.Add("@Name", SqlDbType.NVarChar).Value = Package.Name ?? "";
-                cmd.Parameters.Add("@PackageDate", SqlDbType.DateTime).Value = Package.PackageDate;
-                cmd.Parameters.Add("@Price", SqlDbType.Decimal).Value = Package.Price;
+                cmd.Parameters.Add("@PackageDate", SqlDbType.DateTime).Value = (object)Package.PackageDate ?? DBNull.Value;
+                cmd.Parameters.Add("@Price", SqlDbType.Decimal).Value = (object)Package.Price ?? DBNull.Value;
                 cmd.Parameters.Add("@description", SqlDbType.NVarChar).Value = Package.Description ?? "";
                 cmd.Parameters.Add("@Image", SqlDbType.NVarChar).Value = Package.Image ?? "";
                 cmd.Parameters.Add("@PackageID", SqlDbType.Int).Value = Package.PackageID;

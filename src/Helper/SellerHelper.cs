@@ -76,12 +76,12 @@ namespace DAL.Helper
         /// </summary>
         public void InsertSeller(Seller Seller, string connectionString)
         {
-            string sql = @"INSERT INTO [Profile].[tblSeller] ([profileID],[description],[accountNumber],[accountTitle],[bankName],NICNumber,logo,NTNNumber,PickupAddress,registrationStatusID,CNICFrontPic,CNICBackPic,[dateModified],[dateCreated],[workPhone],folderID,FoodCategory,isdeleted,isactive)";
+            string sql = @"INSERT INTO [Profile].[tblSeller] ([profileID],[description],[accountNumber],[accountTitle],[bankName],NICNumber,logo,NTNNumber,PickupAddress,registrationStatusID,CNICFrontPic,CNICBackPic,[dateModified],[dateCreated],[workPhone],folderID,FoodCategory,isdeleted,isactive,displayTitle)";
             // New sellers are stored with isdeleted = 0 and isactive = 0. The listing queries
             // require isactive = 1, so a new seller does not appear in them until it is activated.
             // scope_identity() returns the identity created by this insert in this scope, and
             // ExecuteScalar reads it.
-            sql += @" VALUES (@profileID,@description,@accountNumber,@accountTitle,@bankName,@NICNumber,@logo,@NTNNumber,@lineAddress,@registrationStatusID,@CNICFrontPic,@CNICBackPic,@dateModified,@dateCreated,@workPhone,@folderID,@FoodCategory,0,0); Select scope_identity()";
+            sql += @" VALUES (@profileID,@description,@accountNumber,@accountTitle,@bankName,@NICNumber,@logo,@NTNNumber,@lineAddress,@registrationStatusID,@CNICFrontPic,@CNICBackPic,@dateModified,@dateCreated,@workPhone,@folderID,@FoodCategory,0,0,@displayTitle); Select scope_identity()";
 
             using (SqlConnection Con = new SqlConnection(connectionString))
             {
@@ -108,6 +108,7 @@ namespace DAL.Helper
                 cmd.Parameters.Add("@workPhone", SqlDbType.NVarChar).Value = Seller.workPhone != null ? Seller.workPhone : "";
                 cmd.Parameters.Add("@folderID", SqlDbType.NVarChar).Value = Seller.FolderID != null ? Seller.FolderID : "";
                 cmd.Parameters.Add("@FoodCategory", SqlDbType.NVarChar).Value = Seller.FoodCategory != null ? Seller.FoodCategory : "";
+                cmd.Parameters.Add("@displayTitle", SqlDbType.NVarChar).Value = Seller.displayTitle != null ? Seller.displayTitle : "";
                 object sellerID = cmd.ExecuteScalar();
                 Seller.sellerID = Convert.ToInt32(sellerID);
             }
@@ -331,7 +332,7 @@ namespace DAL.Helper
             sql += " left outer  join Lookup.tblCountry as cty ON cty.countryID=pua.countryID";
             sql += " WHERE pu.isDeleted=0 and pu.isActive=1 and ps.isdeleted = 0 and ps.isActive = 1 ";
             // The second key applies only between sellers with equal ratedCount.
-            sql += " ORDER BY ps.ratedCount,ps.avgRating DESC";
+            sql += " ORDER BY ps.ratedCount DESC,ps.avgRating DESC";
 
 
             using (var SqlCon = new SqlConnection(con))
