@@ -615,7 +615,7 @@ namespace SqlServerStandIn
                     }
                     return ToDouble(v, t) != 0 ? 1L : 0L;
                 case SqlType.Decimal: return Math.Round(ToDouble(v, t), t.Scale, MidpointRounding.AwayFromZero);
-                case SqlType.Float: return ToDouble(v, t);
+                case SqlType.Float: return v is string sf && sf.Trim() == "" ? 0.0 : ToDouble(v, t);
                 case SqlType.DateTime:
                     DateTime dt = v is DateTime dd ? dd : v is DateTimeOffset off ? off.DateTime : v is string ds ? (ds.Trim() == "" ? new DateTime(1900, 1, 1) : ParseDate(ds)) : throw ConvertError(v, t);
                     return Fmt(t.IsDate ? dt.Date : dt);
@@ -676,6 +676,7 @@ namespace SqlServerStandIn
                 // compared with a number (x IN (SELECT value ...)): whole numbers go in as numbers
                 return "[" + string.Join(",", parts.Select(p => numbers != 0 && Regex.IsMatch(p, @"^-?\d{1,18}$") ? long.Parse(p, Inv).ToString(Inv) : System.Text.Json.JsonSerializer.Serialize(p))) + "]";
             }, true);
+            db.CreateFunction("tsql_number", (object v, string type, long scale) => ToStorage(v, TypeRef.Parse(type, null, (int)scale)), true);
             db.CreateFunction("tsql_add", (object a, object b) =>
             {
                 if (IsNull(a) || IsNull(b)) return null;

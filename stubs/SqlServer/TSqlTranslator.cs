@@ -329,10 +329,10 @@ namespace SqlServerStandIn
             if (ty == null || ty.IsTable) throw new SqlError("Type is not supported by the SQL Server stand-in.", 243);
             switch (ty.Type)
             {
-                case SqlType.Int: case SqlType.BigInt: return "CAST(" + x + " AS INTEGER)";
+                // numbers convert as SQL Server converts them: text that is no such number fails
+                case SqlType.Int: case SqlType.BigInt: return "CAST(tsql_number(" + x + ", '" + ty.Name + "', 0) AS INTEGER)";
                 case SqlType.Bit: return "(CAST(" + x + " AS INTEGER) <> 0)";
-                case SqlType.Decimal: return "CAST(round(CAST(" + x + " AS REAL), " + ty.Scale + ") AS REAL)";
-                case SqlType.Float: return "CAST(" + x + " AS REAL)";
+                case SqlType.Decimal: case SqlType.Float: return "CAST(tsql_number(" + x + ", '" + ty.Name + "', " + ty.Scale + ") AS REAL)";
                 case SqlType.DateTime:
                     return ty.IsDate ? "strftime('%Y-%m-%d 00:00:00.000', " + x + ")" : "strftime('%Y-%m-%d %H:%M:%f', " + x + ")";
                 default:
