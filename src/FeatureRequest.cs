@@ -177,9 +177,8 @@ namespace DAL
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
                 var response = await sCommand.ExecuteScalarAsync();
-                // The response is not inspected, so duplicate or rejected requests still report 1
-                // unless the procedure raises an error.
-                result = 1;
+                // The procedure answers the new request's ID, or 0 when it refuses the request.
+                result = Convert.ToInt32(response) > 0 ? 1 : 0;
 
                 return result;
             });

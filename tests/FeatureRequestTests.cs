@@ -30,7 +30,7 @@ namespace Tests
 
             Assert.Equal(1, await DAL.FeatureRequest.AddFeatureRequest(seller.profileID, now.Date.AddDays(-1), now.Date.AddDays(1), "front page " + tag, "500"));
             Assert.Equal(1, await DAL.FeatureRequest.AddFeatureRequest(seller.profileID, now.Date.AddDays(10), now.Date.AddDays(12), "later " + tag, "700"));
-            await DAL.FeatureRequest.AddFeatureRequest(seller.profileID, now.Date.AddDays(5), now.Date.AddDays(4), "backwards " + tag, "100");
+            Assert.Equal(0, await DAL.FeatureRequest.AddFeatureRequest(seller.profileID, now.Date.AddDays(5), now.Date.AddDays(4), "backwards " + tag, "100"));
 
             DataSet mine = await DAL.FeatureRequest.GetSellerFeature(Search(null, 1, 1), seller.profileID);
             int request = Assert.Single(IDs(mine));
