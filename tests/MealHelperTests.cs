@@ -41,6 +41,7 @@ namespace Tests
             Assert.Equal(shop, read.fullName);
             Assert.Equal("folder" + seller, read.FolderID);
             Assert.Equal("2,4", read.category);
+            Assert.Equal("500g", read.Weight);
             Assert.Equal("Curry", read.DisplayCategory);
 
             Entity.Meal listed = Assert.Single(helper.ListMealBySellerID(seller, con));

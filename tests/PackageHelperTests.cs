@@ -108,6 +108,7 @@ namespace Tests
             int subscriptionID = helper.InsertPackageSubscription(subscription, con).Value;
             Assert.Equal(subscriptionID, subscription.PackageSubscriptionID);
             Entity.PackageSubscription listed = Assert.Single(helper.SubscribedPackagesByProfileID(buyer, con));
+            Assert.Equal(subscriptionID, listed.PackageSubscriptionID);
             Assert.Equal(lunch, listed.PackageID);
             Assert.Equal(DateTime.Today.AddDays(30), listed.EndDate);
             Entity.PackageSubscription byIDs = helper.SubscribedPackageByIDs(buyer, lunch, con);

@@ -113,6 +113,10 @@ namespace DAL.Helper
                     {
                         Detail.DeliveryTime = Convert.ToString(reader["DeliveryTime"]);
                     }
+                    if (!(reader["Weight"] == DBNull.Value))
+                    {
+                        Detail.Weight = Convert.ToString(reader["Weight"]);
+                    }
                     if (!(reader["TimeFrom"] == DBNull.Value))
                     {
                         // Only the time of day is kept, formatted in the current culture. The

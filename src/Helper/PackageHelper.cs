@@ -34,7 +34,7 @@ namespace DAL.Helper
                 // matches but 10 and 20 do not. The bounds arrive as strings and SQL Server
                 // converts them when comparing, so they must be numeric text. EndPrice is only
                 // consulted here, so it must be supplied whenever StartPrice is non-empty.
-                selectSQL += " and Cast(package.Price As decimal(18,2)) > @StartPrice and Cast(package.Price As decimal(18,2)) < @EndPrice";
+                selectSQL += " and Cast(package.Price As float) > @StartPrice and Cast(package.Price As float) < @EndPrice";
             }
             // The OFFSET is Take * (Skip - 1), so StartIndex must be at least 1. For example,
             // StartIndex 3 with PageSize 10 skips 20 rows and returns rows 21 to 30. StartIndex 0
@@ -151,7 +151,7 @@ namespace DAL.Helper
             // PackageList.
             if (!string.IsNullOrEmpty(StartPrice))
             {
-                selectSQL += " and Cast(package.Price As decimal(18,2)) > @StartPrice and Cast(package.Price As decimal(18,2)) < @EndPrice";
+                selectSQL += " and Cast(package.Price As float) > @StartPrice and Cast(package.Price As float) < @EndPrice";
             }
             selectSQL += " order by packagedate";
             using (SqlConnection Connection = new SqlConnection(con))
@@ -722,7 +722,7 @@ namespace DAL.Helper
 
         /// <summary>
         /// Returns every subscription row of the profile, including inactive or deleted ones,
-        /// because neither flag is filtered. PackageSubscriptionID is not read here.
+        /// because neither flag is filtered.
         /// </summary>
         public List<PackageSubscription> SubscribedPackagesByProfileID(int ProfileID, string con)
         {
@@ -737,6 +737,7 @@ namespace DAL.Helper
                 while (dr.Read())
                 {
                     PackageSubscription PackageSubscription = new PackageSubscription();
+                    PackageSubscription.PackageSubscriptionID = Convert.ToInt32(dr["PackageSubscriptionID"]);
                     if (dr["PackageID"] != DBNull.Value)
                     {
                         PackageSubscription.PackageID = Convert.ToInt32(dr["PackageID"]);
