@@ -41,9 +41,10 @@ namespace DAL.Helper
             }
             if (!string.IsNullOrEmpty(StartPrice))
             {
-                // Price is stored as text and cast to float here, an empty one as 0. Both bounds are exclusive: a
-                // range of 100 to 200 leaves out deals priced exactly 100 or 200. EndPrice is only
-                // used when StartPrice is non-empty, so both must be given together.
+                // Price is stored as text and cast to float here, an empty one as 0. Both bounds
+                // are exclusive: a range of 100 to 200 leaves out deals priced exactly 100 or 200.
+                // EndPrice is only used when StartPrice is non-empty, so both must be given
+                // together.
                 Query += " and Cast(deal.Price As float) > @StartPrice and Cast(deal.Price As float) < @EndPrice";
             }
             if (CategoryID > 0)

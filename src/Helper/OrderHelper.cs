@@ -165,8 +165,7 @@ namespace DAL.Helper
         public List<Entity.Order> BuyerOrders(int buyerID, string con)
         {
             // Lists all orders of one buyer, without paging, newest day first. The seller and
-            // buyer names are first and last name joined with no space between them, since the
-            // added literals are empty.
+            // buyer names are first and last name joined with a space.
             string strquery = @"select ord.[orderID],ord.OrderNumber,ord.[sellerProfileID],ord.[buyerProfileID],sel.displayTitle,sel.FolderID,pro.firstName +' ' + pro.lastName  seller,buy.firstName +' ' + buy.lastName  buyer,ord.deliveryDate,CONVERT(date, ord.orderDate) as orderDate";
 
             // A missing rating reads as ratingID 1 and rating 0, so ratingID is never DBNull in

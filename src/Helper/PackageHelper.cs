@@ -38,8 +38,8 @@ namespace DAL.Helper
             }
             // The OFFSET is Take * (Skip - 1), so StartIndex must be at least 1. For example,
             // StartIndex 3 with PageSize 10 skips 20 rows and returns rows 21 to 30. StartIndex 0
-            // gives a negative offset, which SQL Server rejects. Ordering by packagedate keeps the
-            // pages in a stable order from one call to the next.
+            // gives a negative offset, which SQL Server rejects. Ordering by packagedate, then
+            // PackageID, keeps the pages in a stable order from one call to the next.
             selectSQL += " order by packagedate, PackageID OFFSET @Take * (@Skip - 1) ROWS FETCH NEXT @Take ROWS ONLY ";
             using (SqlConnection Connection = new SqlConnection(con))
             {
