@@ -182,7 +182,7 @@ namespace DAL
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
                 // The scalar result is not inspected, so any call that does not throw reports 1.
-                object response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
             });
@@ -203,7 +203,7 @@ namespace DAL
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
                 // The scalar result is not inspected, so any call that does not throw reports 1.
-                object response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
             });

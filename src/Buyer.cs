@@ -170,7 +170,7 @@ namespace DAL
                 SQLHelpers.AttachParameters(sCommand, sParams);
                 // The scalar is read but ignored; the method returns 1 whenever the procedure
                 // completes without throwing.
-                object response=await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
             });
@@ -188,7 +188,7 @@ namespace DAL
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
                 // Returns 1 whenever the procedure runs without throwing, whatever it selects.
-                object response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
             });

@@ -120,7 +120,7 @@ namespace DAL
                 sCommand.AttachParameters(sParams);
                 // The scalar value is not inspected; any completed call reports 1, and a failure
                 // surfaces only as an exception from ExecuteCommand.
-                var response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
             });
@@ -139,7 +139,7 @@ namespace DAL
                 System.Data.SqlClient.SqlCommand sCommand = new System.Data.SqlClient.SqlCommand("[Product].[uspDeleteCategory]", con);
                 sCommand.CommandType = System.Data.CommandType.StoredProcedure;
                 sCommand.AttachParameters(sParams);
-                var response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
             });

@@ -62,7 +62,7 @@ namespace DAL
                 SQLHelpers.AttachParameters(sCommand, sParams);
                 // The scalar result is not read. The method returns 1 whenever the call completes
                 // without throwing.
-                object response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
             });
@@ -86,7 +86,7 @@ namespace DAL
                 SqlCommand sCommand = new SqlCommand("[dbo].[usInsertContactUsReply]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
-                object response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
             });
@@ -107,7 +107,7 @@ namespace DAL
                 SqlCommand sCommand = new SqlCommand("[dbo].[usInsertContactUsQuery]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
-                object response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
             });

@@ -88,7 +88,7 @@ namespace DAL
                 SqlCommand sCommand = new SqlCommand("[dbo].[uspMarkCountryActive]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
-                var response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
 
                 result = 1;
 

@@ -156,7 +156,7 @@ namespace DAL
                 SqlCommand sCommand = new SqlCommand("[Product].[uspMarkDealActive]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
-                var response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
 
                 return result;
@@ -180,7 +180,7 @@ namespace DAL
                 SqlCommand sCommand = new SqlCommand("[Product].[uspDeleteDeal]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
-                var response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
 
                 return result;

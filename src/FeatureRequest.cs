@@ -70,7 +70,7 @@ namespace DAL
                 SqlCommand sCommand = new SqlCommand("[Profile].[uspMarkFeatureRequest]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
-                var response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
 
                 return result;
@@ -139,7 +139,7 @@ namespace DAL
                 SqlCommand sCommand = new SqlCommand("[Product].[uspUpdatePaymentStatus]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
-                var response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
 
                 return result;

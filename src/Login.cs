@@ -51,7 +51,7 @@ namespace DAL
                 SqlCommand sCommand = new SqlCommand("Profile.uspAdminChangePassword", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
-                object response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
             });
@@ -71,7 +71,7 @@ namespace DAL
                 SqlCommand sCommand = new SqlCommand("Profile.uspRecoverPassword", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
-                object response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
             });

@@ -208,7 +208,7 @@ namespace DAL
                 SQLHelpers.AttachParameters(sCommand, sParams);
                 // The scalar reply is not read. The method returns 1 whenever the call completes
                 // without throwing.
-                var response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
             });
@@ -232,7 +232,7 @@ namespace DAL
                 SqlCommand sCommand = new SqlCommand(@"[Product].[uspMarkMealItemFeatured]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
-                var response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
             });
@@ -254,7 +254,7 @@ namespace DAL
                 SqlCommand sCommand = new SqlCommand(@"[Product].[uspMarkMealItemSpeciality]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
-                var response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
             });
@@ -274,7 +274,7 @@ namespace DAL
                 SqlCommand sCommand = new SqlCommand(@"[Product].[uspDeleteMealItem]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
-                var response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
             });

@@ -142,7 +142,7 @@ namespace DAL
                 SqlCommand sCommand = new SqlCommand("[dbo].[uspMarkNotificationActive]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
-                var response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
 
                 result = 1;
 
@@ -164,7 +164,7 @@ namespace DAL
                 SqlCommand sCommand = new SqlCommand("[dbo].[uspDeleteNotification]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
-                var response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
 
                 result = 1;
 
@@ -220,7 +220,7 @@ namespace DAL
                 SqlCommand sCommand = new SqlCommand("[dbo].[uspMarkNoticeReadByID]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
-                var response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
 
                 result = 1;
 

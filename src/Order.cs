@@ -266,7 +266,7 @@ namespace DAL
 
                 // The scalar result is not inspected. The method returns 1 whenever the call
                 // completes without throwing.
-                object response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
 
                 result = 1;
 
@@ -290,7 +290,7 @@ namespace DAL
 
                 // As with DeleteOrder, the returned scalar is ignored and 1 is returned on any
                 // completed call.
-                object response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
 
                 result = 1;
 
@@ -318,7 +318,7 @@ namespace DAL
 
                 // The response is not read. Success is reported as 1 whenever no exception
                 // escapes.
-                object response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
 
                 result = 1;
 

@@ -211,7 +211,7 @@ namespace DAL
                 SQLHelpers.AttachParameters(sCommand, sParams);
                 // The scalar result is never read. The method returns 1 whenever the call
                 // completes without an exception, whatever the procedure did.
-                var response=await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
 
@@ -237,7 +237,7 @@ namespace DAL
                 SQLHelpers.AttachParameters(sCommand, sParams);
                 // As with activation, the scalar result is ignored, and 1 means only that
                 // execution did not throw.
-                var response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
             });
@@ -259,7 +259,7 @@ namespace DAL
                 SQLHelpers.AttachParameters(sCommand, sParams);
                 // The scalar result is ignored, so 1 does not prove that a profile with this ID
                 // existed or was removed.
-                var response= await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
                 
@@ -387,7 +387,7 @@ namespace DAL
                 SQLHelpers.AttachParameters(sCommand, sParams);
                 // The scalar result is ignored, and the method returns 1 once execution completes
                 // without an exception.
-                var response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
             });

@@ -157,7 +157,7 @@ namespace DAL
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
                 // The scalar result is read but not used in the value returned.
-                object response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
 
                 result = 1;
 
@@ -191,7 +191,7 @@ namespace DAL
                 SqlCommand sCommand = new SqlCommand("[Product].[uspDeleteSubCategory]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
-                object response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
 
                 result = 1;
 

@@ -68,7 +68,7 @@ namespace DAL
                 SqlCommand sCommand = new SqlCommand("[Product].[uspDeleteFavourite]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
-                object response = await sCommand.ExecuteScalarAsync();
+                await sCommand.ExecuteScalarAsync();
                 result = 1;
                 return result;
             });
