@@ -148,7 +148,7 @@ namespace DAL.Helper
                 command.Parameters.Add("@address", SqlDbType.NVarChar).Value = address.address != null ? address.address : "";
                 // The affected row count is not returned. If the profile has no address row,
                 // nothing changes and no error is raised.
-                int result = command.ExecuteNonQuery();                
+                command.ExecuteNonQuery();
 
             }
         }

@@ -904,7 +904,7 @@ namespace DAL.Helper
                 command.Parameters.Add("@Weight", SqlDbType.NVarChar).Value = (Deal.Weight ?? "");
                 command.Parameters.Add("@Category", SqlDbType.NVarChar).Value = (Deal.category ?? "");
                 command.Parameters.Add("@isDealOftheDay", SqlDbType.Bit).Value = Deal.isDealOftheDay;
-                var id = command.ExecuteNonQuery();
+                command.ExecuteNonQuery();
 
             }
         }
@@ -922,8 +922,7 @@ namespace DAL.Helper
                 SqlCommand command = new SqlCommand(query, conn);
                 conn.Open();
 
-                var id = command.ExecuteNonQuery();
-                return Convert.ToInt32(id) > 0;
+                return command.ExecuteNonQuery() > 0;
             }
         }
 
@@ -1041,7 +1040,7 @@ namespace DAL.Helper
                 SqlCommand command = new SqlCommand(query, conn);
                 conn.Open();
 
-                var id = command.ExecuteNonQuery();
+                command.ExecuteNonQuery();
                 
             }
         }

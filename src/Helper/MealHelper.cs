@@ -384,7 +384,7 @@ namespace DAL.Helper
                 oCmd.Parameters.Add("@TimeTo", System.Data.SqlDbType.DateTime).Value = Convert.ToDateTime(DateTime.Now.ToShortDateString() + " " + Meal.TimeToString);
                 oCmd.Parameters.Add("@Weight", System.Data.SqlDbType.NVarChar).Value = Meal.Weight != null ? Meal.Weight : "";
                 oCmd.Parameters.Add("@Category", System.Data.SqlDbType.NVarChar).Value = Meal.category != null ? Meal.category : "";
-                var id = oCmd.ExecuteNonQuery();
+                oCmd.ExecuteNonQuery();
             }
         }
 
@@ -399,8 +399,7 @@ namespace DAL.Helper
             {
                 SqlCommand oCmd = new SqlCommand(query, myConnection);
                 myConnection.Open();
-                var id = oCmd.ExecuteNonQuery();
-                return Convert.ToInt32(id) > 0;
+                return oCmd.ExecuteNonQuery() > 0;
             }
         }
 
@@ -436,8 +435,7 @@ namespace DAL.Helper
             {
                 SqlCommand oCmd = new SqlCommand(query, myConnection);
                 myConnection.Open();
-                var id = oCmd.ExecuteNonQuery();
-                return Convert.ToInt32(id) > 0;
+                return oCmd.ExecuteNonQuery() > 0;
             }
         }
         /// <summary>

@@ -283,8 +283,7 @@ namespace DAL.Helper
                 cmd.Parameters.Add("@NotificationID", System.Data.SqlDbType.Int).Value = NotificationID;
                 cmd.Parameters.Add("@isRead", System.Data.SqlDbType.Bit).Value = isRead;
                 
-                var result = cmd.ExecuteNonQuery();
-                return Convert.ToInt32(result)>0 ? true : false;
+                return cmd.ExecuteNonQuery() > 0;
             }
         }
     }

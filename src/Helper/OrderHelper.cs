@@ -726,7 +726,7 @@ namespace DAL.Helper
                 cmd.Parameters.Add("@paymentDone", SqlDbType.Bit).Value = order.paymentDone == null ? false : order.paymentDone;
                 cmd.Parameters.Add("@PaymentMethodID", SqlDbType.Int).Value = order.PaymentMethodID == null ? 0 : order.PaymentMethodID;
                 cmd.Parameters.Add("@PaymentTypeID", SqlDbType.Int).Value = order.PaymentTypeID == null ? 0 : order.PaymentTypeID;
-                int Id = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
 
             }
         }
@@ -743,7 +743,7 @@ namespace DAL.Helper
                 SqlCommand cmd = new SqlCommand(query, con);
                 con.Open();
                 cmd.Parameters.Add("@buyerProfileID", SqlDbType.Int).Value = BuyerID;
-                int Id = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
 
             }
         }
@@ -760,7 +760,7 @@ namespace DAL.Helper
                 SqlCommand cmd = new SqlCommand(query, con);
                 con.Open();
                 cmd.Parameters.Add("@Address", SqlDbType.NVarChar).Value = Address == null ? "" : Address;
-                int Id = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
 
             }
         }
@@ -824,7 +824,7 @@ namespace DAL.Helper
                 cmd.Parameters.Add("@price", SqlDbType.NVarChar).Value = OrderItem.price == null ? "" : OrderItem.price;
                 cmd.Parameters.Add("@Weight", SqlDbType.NVarChar).Value = OrderItem.Weight == null ? "" : OrderItem.Weight;
                 
-                int Id = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
 
             }
         }
@@ -841,7 +841,7 @@ namespace DAL.Helper
                 SqlCommand cmd = new SqlCommand(query, con);
                 con.Open();
 
-                int Id = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
 
             }
         }
@@ -1040,9 +1040,8 @@ namespace DAL.Helper
                 con.Open();
                 cmd.Parameters.Add("@StatusID", SqlDbType.Int).Value = StatusID;
 
-                int Id = cmd.ExecuteNonQuery();
 
-                return Convert.ToInt32(Id) > 0 ? true : false; ;
+                return cmd.ExecuteNonQuery() > 0;
             }
         }
 
@@ -1082,9 +1081,8 @@ namespace DAL.Helper
                 cmd.Parameters.Add("@OrderStausID", SqlDbType.Int).Value = OrderStausID;
                 cmd.Parameters.Add("@statusID", SqlDbType.Int).Value = StatusID;
                 cmd.Parameters.Add("@ModifiedBy", SqlDbType.Int).Value = ModifiedBy;
-                object Id = cmd.ExecuteNonQuery();
 
-                return Convert.ToInt32(Id) > 0 ? true : false; ;
+                return cmd.ExecuteNonQuery() > 0;
             }
         }
 
@@ -1101,9 +1099,8 @@ namespace DAL.Helper
                 con.Open();
                 cmd.Parameters.Add("@OrderNumber", SqlDbType.Int).Value = OrderNumber;
                 cmd.Parameters.Add("@isFree", SqlDbType.Bit).Value = isFree;
-                object Id = cmd.ExecuteNonQuery();
 
-                return Convert.ToInt32(Id) > 0 ? true : false; ;
+                return cmd.ExecuteNonQuery() > 0;
             }
         }
 
@@ -1121,9 +1118,8 @@ namespace DAL.Helper
                 cmd.Parameters.Add("@OrderID", SqlDbType.Int).Value = OrderID;
                 cmd.Parameters.Add("@statusID", SqlDbType.Int).Value = StatusID;
                 cmd.Parameters.Add("@ModifiedBy", SqlDbType.Int).Value = ModifiedBy;
-                object Id = cmd.ExecuteNonQuery();
 
-                return Convert.ToInt32(Id) > 0 ? true : false; ;
+                return cmd.ExecuteNonQuery() > 0;
             }
         }
 

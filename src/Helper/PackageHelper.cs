@@ -643,7 +643,7 @@ namespace DAL.Helper
                 cmd.Parameters.Add("@Image", SqlDbType.NVarChar).Value = Package.Image ?? "";
                 cmd.Parameters.Add("@PackageID", SqlDbType.Int).Value = Package.PackageID;
 
-                int result = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
             }
         }
 
@@ -662,8 +662,7 @@ namespace DAL.Helper
                 Connection.Open();
                 cmd.Parameters.Add("@PackageID", SqlDbType.Int).Value = PackageID;
 
-                int result = cmd.ExecuteNonQuery();
-                return Convert.ToInt32(result) > 0;
+                return cmd.ExecuteNonQuery() > 0;
             }
         }
 
@@ -716,7 +715,7 @@ namespace DAL.Helper
                 cmd.Parameters.Add("@Day", SqlDbType.NVarChar).Value = PackageDetail.Day ?? "";
                 cmd.Parameters.Add("@PackageDetailID", SqlDbType.Int).Value = PackageDetail.PackageDetailID;
 
-                int result = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
             }
         }
 
@@ -856,7 +855,7 @@ namespace DAL.Helper
                 cmd.Parameters.Add("@EndDate", SqlDbType.DateTime).Value = Package.EndDate;
                 cmd.Parameters.Add("@PackageSubscriptionID", SqlDbType.Int).Value = Package.PackageSubscriptionID;
 
-                int result = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
             }
         }
 
@@ -873,7 +872,7 @@ namespace DAL.Helper
                 Connection.Open();
                 cmd.Parameters.Add("@ProfileID", SqlDbType.Int).Value = ProfileID;
                 cmd.Parameters.Add("@PackageSubscriptionID", SqlDbType.Int).Value = PackageSubscriptionID;
-                int result = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
             }
         }
         #endregion

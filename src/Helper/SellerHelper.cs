@@ -145,7 +145,7 @@ namespace DAL.Helper
                 cmd.Parameters.Add("@profileID", SqlDbType.Int).Value = Seller.profileID;
                 cmd.Parameters.Add("@FoodCategory", SqlDbType.NVarChar).Value = Seller.FoodCategory != null ? Seller.FoodCategory : "";
 
-                int Result = cmd.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
             }
         }
 

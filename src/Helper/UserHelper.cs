@@ -543,7 +543,7 @@ namespace DAL.Helper
                 comm.Parameters.Add("@countryID", System.Data.SqlDbType.Int).Value = User.countryID;
                 comm.Parameters.Add("@profileID", System.Data.SqlDbType.Int).Value = User.profileID;
                 comm.Parameters.Add("@isSeller", System.Data.SqlDbType.Bit).Value = User.isSeller != null ? User.isSeller : false;
-                int result = comm.ExecuteNonQuery();
+                comm.ExecuteNonQuery();
             }
         }
         public void UpdateProfilePic(int profileID, string ProfilePic, string connectionString)
@@ -555,7 +555,7 @@ namespace DAL.Helper
                 conn.Open();
                 comm.Parameters.Add("@profilePhoto", System.Data.SqlDbType.NVarChar).Value = ProfilePic != null ? ProfilePic : "";
                 comm.Parameters.Add("@profileID", System.Data.SqlDbType.Int).Value = profileID;
-                int result = comm.ExecuteNonQuery();
+                comm.ExecuteNonQuery();
             }
         }
         public bool UpdatePassword(int profileID, string pass, string newPass, string connectionString)
@@ -611,7 +611,7 @@ namespace DAL.Helper
                 comm.Parameters.Add("@profileID", System.Data.SqlDbType.Int).Value = (object)UserRole.profileID ?? System.DBNull.Value;
                 comm.Parameters.Add("@roleID", System.Data.SqlDbType.Int).Value = (object)UserRole.roleID ?? System.DBNull.Value;
                 comm.Parameters.Add("@userRoleID", System.Data.SqlDbType.Int).Value = UserRole.userRoleID;
-                int result = comm.ExecuteNonQuery();
+                comm.ExecuteNonQuery();
             }
         }
         #endregion
