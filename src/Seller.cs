@@ -174,7 +174,7 @@ namespace DAL
                 sParams.Add(new SqlParameter("@pModificationVerified", seller.modificationVerified));
                 // The address type is fixed at 4 for every call, whatever is set on
                 // seller.address.
-                sParams.Add(new SqlParameter("@pAddressTypeID", (object)4));
+                sParams.Add(new SqlParameter("@pAddressTypeID", 4));
                 sParams.Add(new SqlParameter("@pCountryID", seller.address.countryID));
                 sParams.Add(new SqlParameter("@pCityID", seller.address.cityID));
                 // The postal code is optional and follows the same empty-to-DBNull rule.
