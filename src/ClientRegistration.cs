@@ -20,7 +20,6 @@ namespace DAL
         /// </summary>
         public static async Task<bool> CheckEmailIfExists(string email)
         {
-            bool alreadyExists = false;
             return await SQLHelpers.ExecuteCommand(async (con) =>
             {
                 DataSet ds = new DataSet();
@@ -48,12 +47,7 @@ namespace DAL
 
                 // This reads table 0, row 0 without the count check above. If the procedure
                 // returns no result set or no rows, this line throws instead of returning false.
-                if (ds.Tables[0].Rows[0][0].ToString() == "1")
-                    alreadyExists = true;
-                else
-                    alreadyExists = false;
-
-                return alreadyExists;
+                return ds.Tables[0].Rows[0][0].ToString() == "1";
             });
         }
 
