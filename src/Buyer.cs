@@ -155,14 +155,12 @@ namespace DAL
         });
         }
 
-        public static async Task<int> MarkBuyerActive(int sellerID,bool isActive,int adminProfileID)
+        public static async Task<int> MarkBuyerActive(int profileID,bool isActive,int adminProfileID)
         {
             return await SQLHelpers.ExecuteCommand<int>(async (con) => {
                 int result = 0;
                 List<SqlParameter> sParams = new List<SqlParameter>();
-                // The parameter is named sellerID, but it is sent as the profile of the buyer
-                // whose active flag changes.
-                sParams.Add(new SqlParameter("@pProfileID", sellerID));
+                sParams.Add(new SqlParameter("@pProfileID", profileID));
                 sParams.Add(new SqlParameter("@pAdminProfileID", adminProfileID));
                 sParams.Add(new SqlParameter("@pIsActive", isActive));
                 SqlCommand sCommand = new SqlCommand("[Profile].[uspMarkBuyerActive]", con);

@@ -556,11 +556,11 @@ namespace DAL
             // A null or empty address list still sends a table with columns but no rows.
             if (Buyer.addressList!=null && Buyer.addressList.Count > 0)
             {
-                foreach (Entity.UserAddress img in Buyer.addressList)
+                foreach (Entity.UserAddress row in Buyer.addressList)
                 {
                     // postalCode and address are added as they are. A null in a string column is
                     // stored as DBNull in the DataTable.
-                    dtAddress.Rows.Add(img.addressTypeID, img.countryID, img.cityID, img.postalCode, img.address);
+                    dtAddress.Rows.Add(row.addressTypeID, row.countryID, row.cityID, row.postalCode, row.address);
                 }
             }
             return await SQLHelpers.ExecuteCommand(async (con) =>

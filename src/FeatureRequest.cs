@@ -18,26 +18,26 @@ namespace DAL
         /// Lists every feature request, one page at a time; empty search text or sort column is
         /// sent as DBNull.
         /// </summary>
-        public static async Task<DataSet> GetAllFeatureUsers(SellerSearchModel buyerModel)
+        public static async Task<DataSet> GetAllFeatureUsers(SellerSearchModel sellerModel)
         {
             return await SQLHelpers.ExecuteCommand<DataSet>(async (con) =>
             {
                 DataSet ds = new DataSet();
                 var sParams = new List<SqlParameter>();
 
-                if (string.IsNullOrEmpty(buyerModel.SearchedFilterText))
+                if (string.IsNullOrEmpty(sellerModel.SearchedFilterText))
                     sParams.Add(new SqlParameter("@pSearchText", DBNull.Value));
                 else
-                    sParams.Add(new SqlParameter("@pSearchText", buyerModel.SearchedFilterText));
+                    sParams.Add(new SqlParameter("@pSearchText", sellerModel.SearchedFilterText));
 
-                if (string.IsNullOrEmpty(buyerModel.SortColumn))
+                if (string.IsNullOrEmpty(sellerModel.SortColumn))
                     sParams.Add(new SqlParameter("@pSortColumn", DBNull.Value));
                 else
-                    sParams.Add(new SqlParameter("@pSortColumn", buyerModel.SortColumn));
+                    sParams.Add(new SqlParameter("@pSortColumn", sellerModel.SortColumn));
 
-                sParams.Add(new SqlParameter("@pSortColumnIndex", buyerModel.SortDirection));
-                sParams.Add(new SqlParameter("@pPageNumber", buyerModel.PageNumber));
-                sParams.Add(new SqlParameter("@pPageSize", buyerModel.PageSize));
+                sParams.Add(new SqlParameter("@pSortColumnIndex", sellerModel.SortDirection));
+                sParams.Add(new SqlParameter("@pPageNumber", sellerModel.PageNumber));
+                sParams.Add(new SqlParameter("@pPageSize", sellerModel.PageSize));
 
                 SqlCommand sCommand = new SqlCommand("[Profile].[uspGetFeatureRequest]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
@@ -80,10 +80,10 @@ namespace DAL
         /// <summary>
         /// get all featured for seller
         /// </summary>
-        /// <param name="buyerModel"></param>
+        /// <param name="sellerModel"></param>
         /// <param name="profileID"></param>
         /// <returns></returns>
-        public static async Task<DataSet> GetSellerFeature(SellerSearchModel buyerModel, int profileID)
+        public static async Task<DataSet> GetSellerFeature(SellerSearchModel sellerModel, int profileID)
         {
             // Same paging and DBNull rules as GetAllFeatureUsers, limited to the requests of one
             // seller profile.
@@ -92,19 +92,19 @@ namespace DAL
                 DataSet ds = new DataSet();
                 var sParams = new List<SqlParameter>();
 
-                if (string.IsNullOrEmpty(buyerModel.SearchedFilterText))
+                if (string.IsNullOrEmpty(sellerModel.SearchedFilterText))
                     sParams.Add(new SqlParameter("@pSearchText", DBNull.Value));
                 else
-                    sParams.Add(new SqlParameter("@pSearchText", buyerModel.SearchedFilterText));
+                    sParams.Add(new SqlParameter("@pSearchText", sellerModel.SearchedFilterText));
 
-                if (string.IsNullOrEmpty(buyerModel.SortColumn))
+                if (string.IsNullOrEmpty(sellerModel.SortColumn))
                     sParams.Add(new SqlParameter("@pSortColumn", DBNull.Value));
                 else
-                    sParams.Add(new SqlParameter("@pSortColumn", buyerModel.SortColumn));
+                    sParams.Add(new SqlParameter("@pSortColumn", sellerModel.SortColumn));
 
-                sParams.Add(new SqlParameter("@pPageSize", buyerModel.PageSize));
-                sParams.Add(new SqlParameter("@pSortColumnIndex", buyerModel.SortDirection));
-                sParams.Add(new SqlParameter("@pPageNumber", buyerModel.PageNumber));
+                sParams.Add(new SqlParameter("@pPageSize", sellerModel.PageSize));
+                sParams.Add(new SqlParameter("@pSortColumnIndex", sellerModel.SortDirection));
+                sParams.Add(new SqlParameter("@pPageNumber", sellerModel.PageNumber));
                 sParams.Add(new SqlParameter("@pProfileID", profileID));
 
                 SqlCommand sCommand = new SqlCommand("[Profile].[uspGetSellerFeatureRequest]", con);

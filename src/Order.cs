@@ -274,7 +274,7 @@ namespace DAL
             });
         }
 
-        public static async Task<int> DeleteOrderItem(int buyerID, int orderID)
+        public static async Task<int> DeleteOrderItem(int buyerID, int orderItemID)
         {
             return await SQLHelpers.ExecuteCommand<int>(async (con) =>
             {
@@ -282,7 +282,7 @@ namespace DAL
 
                 List<SqlParameter> sParams = new List<SqlParameter>();
                 sParams.Add(new SqlParameter("@pProfileID", buyerID));
-                sParams.Add(new SqlParameter("@pOrderItemID", orderID));
+                sParams.Add(new SqlParameter("@pOrderItemID", orderItemID));
 
                 SqlCommand sCommand = new SqlCommand("[Product].[uspDeleteOrderItem]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
@@ -447,7 +447,7 @@ namespace DAL
         /// <summary>
         /// Stores a delivery address for a buyer profile.
         /// </summary>
-        public static async Task<int> AddBuyerDeliveryAddress(Entity.UserAddress add)
+        public static async Task<int> AddBuyerDeliveryAddress(Entity.UserAddress address)
         {
             return await SQLHelpers.ExecuteCommand<int>(async (con) =>
             {
@@ -458,11 +458,11 @@ namespace DAL
                 List<SqlParameter> sParams = new List<SqlParameter>();
                 // The address belongs to the profile given by profileID, which is sent as
                 // @pBuyerID.
-                sParams.Add(new SqlParameter("@pBuyerID", add.profileID));
-                sParams.Add(new SqlParameter("@pCountryID", add.countryID));
-                sParams.Add(new SqlParameter("@pCityID", add.cityID));
-                sParams.Add(new SqlParameter("@pAddress", add.address));
-                sParams.Add(new SqlParameter("@pPostCode", add.postalCode));
+                sParams.Add(new SqlParameter("@pBuyerID", address.profileID));
+                sParams.Add(new SqlParameter("@pCountryID", address.countryID));
+                sParams.Add(new SqlParameter("@pCityID", address.cityID));
+                sParams.Add(new SqlParameter("@pAddress", address.address));
+                sParams.Add(new SqlParameter("@pPostCode", address.postalCode));
                 SqlCommand sCommand = new SqlCommand("[Profile].[uspInsertDeliveryAddress]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
                 SQLHelpers.AttachParameters(sCommand, sParams);
@@ -545,11 +545,11 @@ namespace DAL
         /// </summary>
         public static async Task<int> AddOrderDeliveryAddress(List<OrderDeliveryAddress> ord, string address, string comment, string price)
         {
-            DataTable dtOrderItems = new DataTable();
+            DataTable dtOrderAddress = new DataTable();
 
             // This table is sent as @pOrderAddress and must match that table type column for
             // column. Price travels as a string, not a number.
-            dtOrderItems.Columns.AddRange(
+            dtOrderAddress.Columns.AddRange(
                                     new DataColumn[3]
                                            {new DataColumn("orderID", typeof(int)),
                                            new DataColumn("price", typeof(string)),
@@ -561,7 +561,7 @@ namespace DAL
             {
                 foreach (OrderDeliveryAddress row in ord)
                 {
-                    dtOrderItems.Rows.Add(row.orderID, row.price, row.comment);
+                    dtOrderAddress.Rows.Add(row.orderID, row.price, row.comment);
                 }
             }
 
@@ -575,7 +575,7 @@ namespace DAL
                 sParams.Add(new SqlParameter("@pDeliveryAddress", address));
                 sParams.Add(new SqlParameter("@pComment", comment));
                 sParams.Add(new SqlParameter("@pPrice", price));
-                sParams.Add(new SqlParameter("@pOrderAddress", dtOrderItems));
+                sParams.Add(new SqlParameter("@pOrderAddress", dtOrderAddress));
 
                 SqlCommand sCommand = new SqlCommand("[Product].[uspAddDeliveryAddress]", con);
                 sCommand.CommandType = CommandType.StoredProcedure;
