@@ -84,79 +84,79 @@ namespace DAL.Helper
                 SqlDataReader reader = command.ExecuteReader();
                 while (reader.Read())
                 {
-                    Entity.Deal deall = new Entity.Deal();
+                    Entity.Deal Deal = new Entity.Deal();
 
                     if (reader["dealID"] != DBNull.Value)
                     {
-                        deall.dealID = Convert.ToInt32(reader["dealID"]);
+                        Deal.dealID = Convert.ToInt32(reader["dealID"]);
                         // Each row runs its own gallery query on a separate connection. Only the
                         // first gallery entry is kept. When a deal has no gallery, an empty
                         // Gallery is used, so the gallery is never null after this block.
-                        deall.gallery = this.ListGalleryByDealID(deall.dealID.Value, con).FirstOrDefault();
-                        if (deall.gallery == null)
-                            deall.gallery = new Entity.Gallery();
+                        Deal.gallery = this.ListGalleryByDealID(Deal.dealID.Value, con).FirstOrDefault();
+                        if (Deal.gallery == null)
+                            Deal.gallery = new Entity.Gallery();
                     }
 
                     if (reader["profileID"] != DBNull.Value)
                     {
-                        deall.profileID = Convert.ToInt32(reader["profileID"]);
+                        Deal.profileID = Convert.ToInt32(reader["profileID"]);
                     }
 
 
 
                     if (reader["displayTitle"] != DBNull.Value)
                     {
-                        deall.displayTitle = Convert.ToString(reader["displayTitle"]);
+                        Deal.displayTitle = Convert.ToString(reader["displayTitle"]);
                     }
 
                     if (reader["title"] != DBNull.Value)
                     {
-                        deall.title = Convert.ToString(reader["title"]);
+                        Deal.title = Convert.ToString(reader["title"]);
                     }
 
                     if (reader["description"] != DBNull.Value)
                     {
-                        deall.description = Convert.ToString(reader["description"]);
+                        Deal.description = Convert.ToString(reader["description"]);
                     }
 
                     if (reader["photo"] != DBNull.Value)
                     {
-                        deall.photo = Convert.ToString(reader["photo"]);
+                        Deal.photo = Convert.ToString(reader["photo"]);
                     }
 
                     if (reader["IngredientOne"] != DBNull.Value)
                     {
-                        deall.IngredientOne = Convert.ToString(reader["IngredientOne"]);
+                        Deal.IngredientOne = Convert.ToString(reader["IngredientOne"]);
                     }
 
                     if (reader["serving"] != DBNull.Value)
                     {
-                        deall.serving = Convert.ToInt32(reader["serving"]);
+                        Deal.serving = Convert.ToInt32(reader["serving"]);
                     }
 
                     if (reader["price"] != DBNull.Value)
                     {
-                        deall.Price = Convert.ToString(reader["price"]);
+                        Deal.Price = Convert.ToString(reader["price"]);
                     }
 
                     if (reader["FolderID"] != DBNull.Value)
                     {
-                        deall.FolderID = Convert.ToString(reader["FolderID"]);
+                        Deal.FolderID = Convert.ToString(reader["FolderID"]);
                     }
 
                     if (reader["DeliveryTime"] != DBNull.Value)
                     {
-                        deall.DeliveryTime = Convert.ToString(reader["DeliveryTime"]);
+                        Deal.DeliveryTime = Convert.ToString(reader["DeliveryTime"]);
                     }
 
                     if (reader["CookingTime"] != DBNull.Value)
                     {
-                        deall.CookingTime = Convert.ToString(reader["CookingTime"]);
+                        Deal.CookingTime = Convert.ToString(reader["CookingTime"]);
                     }
 
                     if (reader["isDealOftheDay"] != DBNull.Value)
                     {
-                        deall.isDealOftheDay = Convert.ToBoolean(reader["isDealOftheDay"]);
+                        Deal.isDealOftheDay = Convert.ToBoolean(reader["isDealOftheDay"]);
                     }
 
                     if (reader["Category"] != DBNull.Value)
@@ -164,17 +164,17 @@ namespace DAL.Helper
                         // Only the first id in the comma list is looked up for the display name,
                         // with one lookup per row. A Category that starts with a comma yields an
                         // empty name.
-                        var coup = Convert.ToString(reader["Category"]).Split(',');
-                        if (!String.IsNullOrEmpty(coup[0]))
+                        var Catarray = Convert.ToString(reader["Category"]).Split(',');
+                        if (!String.IsNullOrEmpty(Catarray[0]))
                         {
-                            Entity.Category cou = new LookupHelper().GetCategoryByID(Convert.ToInt32(coup[0]),con);
-                            deall.category = cou.name;
+                            Entity.Category cat = new LookupHelper().GetCategoryByID(Convert.ToInt32(Catarray[0]),con);
+                            Deal.category = cat.name;
                         }
                         else
-                            deall.category = "";
+                            Deal.category = "";
                     }
 
-                        temList.Add(deall);
+                        temList.Add(Deal);
                 }
                 return temList;
             }
@@ -262,9 +262,9 @@ namespace DAL.Helper
                 SqlDataReader reader = command.ExecuteReader();
                 while (reader.Read())
                 {
-                    Entity.Deal deall = new Entity.Deal();
+                    Entity.Deal Deal = new Entity.Deal();
 
-                    temList.Add(deall);
+                    temList.Add(Deal);
                 }
                 return temList.Count;
             }
@@ -460,11 +460,11 @@ namespace DAL.Helper
                     }
                     if (reader["Category"] != DBNull.Value)
                     {
-                        var coup = Convert.ToString(reader["Category"]).Split(',');
-                        if (!String.IsNullOrEmpty(coup[0]))
+                        var Catarray = Convert.ToString(reader["Category"]).Split(',');
+                        if (!String.IsNullOrEmpty(Catarray[0]))
                         {
-                            Entity.Category cou = new LookupHelper().GetCategoryByID(Convert.ToInt32(coup[0]),con);
-                            Deal.DisplayCategory = cou.name;
+                            Entity.Category cat = new LookupHelper().GetCategoryByID(Convert.ToInt32(Catarray[0]),con);
+                            Deal.DisplayCategory = cat.name;
                         }
                         else
                             Deal.DisplayCategory = "";
@@ -490,7 +490,7 @@ namespace DAL.Helper
             {
                 SqlCommand command = new SqlCommand(query, conn);
                 conn.Open();
-                Entity.Deal newList = new Entity.Deal();
+                Entity.Deal Deal = new Entity.Deal();
 
                 SqlDataReader reader = command.ExecuteReader();
                 while (reader.Read())
@@ -498,150 +498,150 @@ namespace DAL.Helper
 
                     if (reader["DealID"] != DBNull.Value)
                     {
-                        newList.dealID = Convert.ToInt32(reader["DealID"]);
+                        Deal.dealID = Convert.ToInt32(reader["DealID"]);
                     }
 
                     if (reader["profileID"] != DBNull.Value)
                     {
-                        newList.profileID = Convert.ToInt32(reader["profileID"]);
+                        Deal.profileID = Convert.ToInt32(reader["profileID"]);
                     }
 
                     if (reader["title"] != DBNull.Value)
                     {
-                        newList.title = Convert.ToString(reader["title"]);
+                        Deal.title = Convert.ToString(reader["title"]);
                     }
 
                     if (reader["description"] != DBNull.Value)
                     {
-                        newList.description = Convert.ToString(reader["description"]);
+                        Deal.description = Convert.ToString(reader["description"]);
                     }
 
                     if (reader["photo"] != DBNull.Value)
                     {
-                        newList.photo = Convert.ToString(reader["photo"]);
+                        Deal.photo = Convert.ToString(reader["photo"]);
                     }
 
                     if (reader["serving"] != DBNull.Value)
                     {
-                        newList.serving = Convert.ToInt32(reader["serving"]);
-                        if (newList.serving == 0)
-                            newList.serving = 1;
+                        Deal.serving = Convert.ToInt32(reader["serving"]);
+                        if (Deal.serving == 0)
+                            Deal.serving = 1;
                     }
                     else
-                        newList.serving = 1;
+                        Deal.serving = 1;
 
                     if (reader["price"] != DBNull.Value)
                     {
-                        newList.Price = Convert.ToString(reader["price"]);
+                        Deal.Price = Convert.ToString(reader["price"]);
                     }
 
                     if (reader["mealTypeID"] != DBNull.Value)
                     {
-                        newList.FoodTypeID = Convert.ToInt32(reader["mealTypeID"]);
+                        Deal.FoodTypeID = Convert.ToInt32(reader["mealTypeID"]);
                     }
 
                     if (reader["monday"] != DBNull.Value)
                     {
-                        newList.monday = Convert.ToBoolean(reader["monday"]);
+                        Deal.monday = Convert.ToBoolean(reader["monday"]);
                     }
 
                     if (reader["tuesday"] != DBNull.Value)
                     {
-                        newList.tuesday = Convert.ToBoolean(reader["tuesday"]);
+                        Deal.tuesday = Convert.ToBoolean(reader["tuesday"]);
                     }
 
                     if (reader["wednesday"] != DBNull.Value)
                     {
-                        newList.wednesday = Convert.ToBoolean(reader["wednesday"]);
+                        Deal.wednesday = Convert.ToBoolean(reader["wednesday"]);
                     }
 
                     if (reader["thursday"] != DBNull.Value)
                     {
-                        newList.thursday = Convert.ToBoolean(reader["thursday"]);
+                        Deal.thursday = Convert.ToBoolean(reader["thursday"]);
                     }
 
                     if (reader["friday"] != DBNull.Value)
                     {
-                        newList.friday = Convert.ToBoolean(reader["friday"]);
+                        Deal.friday = Convert.ToBoolean(reader["friday"]);
                     }
                     if (reader["saturday"] != DBNull.Value)
                     {
-                        newList.saturday = Convert.ToBoolean(reader["saturday"]);
+                        Deal.saturday = Convert.ToBoolean(reader["saturday"]);
                     }
                     if (reader["sunday"] != DBNull.Value)
                     {
-                        newList.sunday = Convert.ToBoolean(reader["sunday"]);
+                        Deal.sunday = Convert.ToBoolean(reader["sunday"]);
                     }
 
                     if (reader["IngredientOne"] != DBNull.Value)
                     {
-                        newList.IngredientOne = Convert.ToString(reader["IngredientOne"]);
+                        Deal.IngredientOne = Convert.ToString(reader["IngredientOne"]);
                     }
 
                     if (reader["IngredientTwo"] != DBNull.Value)
                     {
-                        newList.IngredientTwo = Convert.ToString(reader["IngredientTwo"]);
+                        Deal.IngredientTwo = Convert.ToString(reader["IngredientTwo"]);
                     }
 
                     if (reader["IngredientThree"] != DBNull.Value)
                     {
-                        newList.IngredientThree = Convert.ToString(reader["IngredientThree"]);
+                        Deal.IngredientThree = Convert.ToString(reader["IngredientThree"]);
                     }
 
                     if (reader["IngredientFour"] != DBNull.Value)
                     {
-                        newList.IngredientFour = Convert.ToString(reader["IngredientFour"]);
+                        Deal.IngredientFour = Convert.ToString(reader["IngredientFour"]);
                     }
                     if (reader["CookingTime"] != DBNull.Value)
                     {
-                        newList.CookingTime = Convert.ToString(reader["CookingTime"]);
+                        Deal.CookingTime = Convert.ToString(reader["CookingTime"]);
                     }
 
                     if (reader["DeliveryTime"] != DBNull.Value)
                     {
-                        newList.DeliveryTime = Convert.ToString(reader["DeliveryTime"]);
+                        Deal.DeliveryTime = Convert.ToString(reader["DeliveryTime"]);
                     }
 
                     if (reader["TimeFrom"] != DBNull.Value)
                     {
-                        newList.TimeFromString = Convert.ToDateTime(reader["TimeFrom"]).ToShortTimeString();
+                        Deal.TimeFromString = Convert.ToDateTime(reader["TimeFrom"]).ToShortTimeString();
                     }
 
                     if (reader["TimeTo"] != DBNull.Value)
                     {
-                        newList.TimeToString = Convert.ToDateTime(reader["TimeTo"]).ToShortTimeString();
+                        Deal.TimeToString = Convert.ToDateTime(reader["TimeTo"]).ToShortTimeString();
                     }
 
                     if (reader["ExpiryDate"] != DBNull.Value)
                     {
-                        newList.ExpiryDate = Convert.ToDateTime(reader["ExpiryDate"]);
+                        Deal.ExpiryDate = Convert.ToDateTime(reader["ExpiryDate"]);
                     }
                     if (reader["Weight"] != DBNull.Value)
                     {
-                        newList.Weight = Convert.ToString(reader["Weight"]);
+                        Deal.Weight = Convert.ToString(reader["Weight"]);
                     }
 
                     if (reader["Category"] != DBNull.Value)
                     {
-                        newList.category = Convert.ToString(reader["Category"]);
+                        Deal.category = Convert.ToString(reader["Category"]);
                     }
 
                     if (reader["sellertitle"] != DBNull.Value)
                     {
-                        newList.fullName = Convert.ToString(reader["sellertitle"]);
+                        Deal.fullName = Convert.ToString(reader["sellertitle"]);
                     }
 
                     if (reader["FolderID"] != DBNull.Value)
                     {
-                        newList.FolderID = Convert.ToString(reader["FolderID"]);
+                        Deal.FolderID = Convert.ToString(reader["FolderID"]);
                     }
                     if (reader["isDealOftheDay"] != DBNull.Value)
                     {
-                        newList.isDealOftheDay = Convert.ToBoolean(reader["isDealOftheDay"]);
+                        Deal.isDealOftheDay = Convert.ToBoolean(reader["isDealOftheDay"]);
                     }
                 }
 
-                return newList;
+                return Deal;
             }
         }
         /// <summary>
@@ -656,7 +656,7 @@ namespace DAL.Helper
             {
                 SqlCommand command = new SqlCommand(query, conn);
                 conn.Open();
-                Entity.Deal newList = new Entity.Deal();
+                Entity.Deal Deal = new Entity.Deal();
 
                 SqlDataReader reader = command.ExecuteReader();
                 while (reader.Read())
@@ -664,153 +664,153 @@ namespace DAL.Helper
 
                     if (reader["DealID"] != DBNull.Value)
                     {
-                        newList.dealID = Convert.ToInt32(reader["DealID"]);
-                        newList.gallery = this.ListGalleryByDealID(newList.dealID.Value, con).FirstOrDefault();
-                        if (newList.gallery == null)
-                            newList.gallery = new Entity.Gallery();
+                        Deal.dealID = Convert.ToInt32(reader["DealID"]);
+                        Deal.gallery = this.ListGalleryByDealID(Deal.dealID.Value, con).FirstOrDefault();
+                        if (Deal.gallery == null)
+                            Deal.gallery = new Entity.Gallery();
                     }
 
                     if (reader["profileID"] != DBNull.Value)
                     {
-                        newList.profileID = Convert.ToInt32(reader["profileID"]);
+                        Deal.profileID = Convert.ToInt32(reader["profileID"]);
                     }
 
                     if (reader["title"] != DBNull.Value)
                     {
-                        newList.title = Convert.ToString(reader["title"]);
+                        Deal.title = Convert.ToString(reader["title"]);
                     }
 
                     if (reader["description"] != DBNull.Value)
                     {
-                        newList.description = Convert.ToString(reader["description"]);
+                        Deal.description = Convert.ToString(reader["description"]);
                     }
 
                     if (reader["photo"] != DBNull.Value)
                     {
-                        newList.photo = Convert.ToString(reader["photo"]);
+                        Deal.photo = Convert.ToString(reader["photo"]);
                     }
 
                     if (reader["serving"] != DBNull.Value)
                     {
-                        newList.serving = Convert.ToInt32(reader["serving"]);
-                        if (newList.serving == 0)
-                            newList.serving = 1;
+                        Deal.serving = Convert.ToInt32(reader["serving"]);
+                        if (Deal.serving == 0)
+                            Deal.serving = 1;
                     }
                     else
-                        newList.serving = 1;
+                        Deal.serving = 1;
 
                     if (reader["price"] != DBNull.Value)
                     {
-                        newList.Price = Convert.ToString(reader["price"]);
+                        Deal.Price = Convert.ToString(reader["price"]);
                     }
 
                     if (reader["mealTypeID"] != DBNull.Value)
                     {
-                        newList.FoodTypeID = Convert.ToInt32(reader["mealTypeID"]);
+                        Deal.FoodTypeID = Convert.ToInt32(reader["mealTypeID"]);
                     }
 
                     if (reader["monday"] != DBNull.Value)
                     {
-                        newList.monday = Convert.ToBoolean(reader["monday"]);
+                        Deal.monday = Convert.ToBoolean(reader["monday"]);
                     }
 
                     if (reader["tuesday"] != DBNull.Value)
                     {
-                        newList.tuesday = Convert.ToBoolean(reader["tuesday"]);
+                        Deal.tuesday = Convert.ToBoolean(reader["tuesday"]);
                     }
 
                     if (reader["wednesday"] != DBNull.Value)
                     {
-                        newList.wednesday = Convert.ToBoolean(reader["wednesday"]);
+                        Deal.wednesday = Convert.ToBoolean(reader["wednesday"]);
                     }
 
                     if (reader["thursday"] != DBNull.Value)
                     {
-                        newList.thursday = Convert.ToBoolean(reader["thursday"]);
+                        Deal.thursday = Convert.ToBoolean(reader["thursday"]);
                     }
 
                     if (reader["friday"] != DBNull.Value)
                     {
-                        newList.friday = Convert.ToBoolean(reader["friday"]);
+                        Deal.friday = Convert.ToBoolean(reader["friday"]);
                     }
                     if (reader["saturday"] != DBNull.Value)
                     {
-                        newList.saturday = Convert.ToBoolean(reader["saturday"]);
+                        Deal.saturday = Convert.ToBoolean(reader["saturday"]);
                     }
                     if (reader["sunday"] != DBNull.Value)
                     {
-                        newList.sunday = Convert.ToBoolean(reader["sunday"]);
+                        Deal.sunday = Convert.ToBoolean(reader["sunday"]);
                     }
 
                     if (reader["IngredientOne"] != DBNull.Value)
                     {
-                        newList.IngredientOne = Convert.ToString(reader["IngredientOne"]);
+                        Deal.IngredientOne = Convert.ToString(reader["IngredientOne"]);
                     }
 
                     if (reader["IngredientTwo"] != DBNull.Value)
                     {
-                        newList.IngredientTwo = Convert.ToString(reader["IngredientTwo"]);
+                        Deal.IngredientTwo = Convert.ToString(reader["IngredientTwo"]);
                     }
 
                     if (reader["IngredientThree"] != DBNull.Value)
                     {
-                        newList.IngredientThree = Convert.ToString(reader["IngredientThree"]);
+                        Deal.IngredientThree = Convert.ToString(reader["IngredientThree"]);
                     }
 
                     if (reader["IngredientFour"] != DBNull.Value)
                     {
-                        newList.IngredientFour = Convert.ToString(reader["IngredientFour"]);
+                        Deal.IngredientFour = Convert.ToString(reader["IngredientFour"]);
                     }
                     if (reader["CookingTime"] != DBNull.Value)
                     {
-                        newList.CookingTime = Convert.ToString(reader["CookingTime"]);
+                        Deal.CookingTime = Convert.ToString(reader["CookingTime"]);
                     }
 
                     if (reader["DeliveryTime"] != DBNull.Value)
                     {
-                        newList.DeliveryTime = Convert.ToString(reader["DeliveryTime"]);
+                        Deal.DeliveryTime = Convert.ToString(reader["DeliveryTime"]);
                     }
 
                     if (reader["TimeFrom"] != DBNull.Value)
                     {
-                        newList.TimeFromString = Convert.ToDateTime(reader["TimeFrom"]).ToShortTimeString();
+                        Deal.TimeFromString = Convert.ToDateTime(reader["TimeFrom"]).ToShortTimeString();
                     }
 
                     if (reader["TimeTo"] != DBNull.Value)
                     {
-                        newList.TimeToString = Convert.ToDateTime(reader["TimeTo"]).ToShortTimeString();
+                        Deal.TimeToString = Convert.ToDateTime(reader["TimeTo"]).ToShortTimeString();
                     }
 
                     if (reader["ExpiryDate"] != DBNull.Value)
                     {
-                        newList.ExpiryDate = Convert.ToDateTime(reader["ExpiryDate"]);
+                        Deal.ExpiryDate = Convert.ToDateTime(reader["ExpiryDate"]);
                     }
                     if (reader["Weight"] != DBNull.Value)
                     {
-                        newList.Weight = Convert.ToString(reader["Weight"]);
+                        Deal.Weight = Convert.ToString(reader["Weight"]);
                     }
 
                     if (reader["category"] != DBNull.Value)
                     {
-                        newList.category = Convert.ToString(reader["category"]);
+                        Deal.category = Convert.ToString(reader["category"]);
                     }
 
                     if (reader["sellertitle"] != DBNull.Value)
                     {
-                        newList.fullName = Convert.ToString(reader["sellertitle"]);
+                        Deal.fullName = Convert.ToString(reader["sellertitle"]);
                     }
 
                     if (reader["FolderID"] != DBNull.Value)
                     {
-                        newList.FolderID = Convert.ToString(reader["FolderID"]);
+                        Deal.FolderID = Convert.ToString(reader["FolderID"]);
                     }
                     if (reader["isDealOftheDay"] != DBNull.Value)
                     {
-                        newList.isDealOftheDay = Convert.ToBoolean(reader["isDealOftheDay"]);
+                        Deal.isDealOftheDay = Convert.ToBoolean(reader["isDealOftheDay"]);
                     }
                 }
 
-                return newList;
+                return Deal;
             }
         }
 
