@@ -192,7 +192,7 @@ namespace DAL.Helper
 
                 cnn.Open();
 
-                List<Entity.Order> orderlistServiceReport = new List<Entity.Order>();
+                List<Entity.Order> listOrders = new List<Entity.Order>();
 
                 cmd.Parameters.Add("@buyerID", SqlDbType.Int).Value = buyerID;
 
@@ -347,11 +347,11 @@ namespace DAL.Helper
                     }
 
 
-                    orderlistServiceReport.Add(order);
+                    listOrders.Add(order);
                 }
 
 
-                return orderlistServiceReport;
+                return listOrders;
             }
         }
 
@@ -404,7 +404,7 @@ namespace DAL.Helper
 
                 cnn.Open();
 
-                List<Entity.Order> orderlistServiceReport = new List<Entity.Order>();
+                List<Entity.Order> listOrders = new List<Entity.Order>();
 
                 cmd.Parameters.Add("@SellerID", SqlDbType.Int).Value = SellerID;
 
@@ -571,11 +571,11 @@ namespace DAL.Helper
                         order.PickUpTime = Convert.ToDateTime(dr["PickUpTime"]).ToShortTimeString();
                     }
 
-                    orderlistServiceReport.Add(order);
+                    listOrders.Add(order);
                 }
 
 
-                return orderlistServiceReport;
+                return listOrders;
             }
         }
 
@@ -616,7 +616,7 @@ namespace DAL.Helper
 
                 cnn.Open();
 
-                List<Entity.Order> orderlistServiceReport = new List<Entity.Order>();
+                List<Entity.Order> listOrders = new List<Entity.Order>();
 
                 cmd.Parameters.Add("@SellerID", SqlDbType.Int).Value = SellerID;
 
@@ -634,12 +634,12 @@ namespace DAL.Helper
                 {
                     Entity.Order order = new Entity.Order();
                   
-                    orderlistServiceReport.Add(order);
+                    listOrders.Add(order);
                 }
 
 
                 // The row count, so 0 when nothing matches; the columns read are never used.
-                return orderlistServiceReport.Count();
+                return listOrders.Count();
             }
         }
 
@@ -931,9 +931,9 @@ namespace DAL.Helper
                         // A non-null isPackage, even false, makes this call, and PackageID.Value
                         // throws when PackageID is null, so any row with isPackage set needs a
                         // PackageID. Only a package line takes the package's image.
-                        var Images = packagehelper.GetPackageByID(item.PackageID.Value,con);
+                        var package = packagehelper.GetPackageByID(item.PackageID.Value,con);
                         if (item.isPackage==true)
-                            item.photo = Images.Image;
+                            item.photo = package.Image;
                     }
 
                     if (dr["quantity"] != DBNull.Value)
