@@ -43,7 +43,7 @@ namespace DAL.Helper
             selectSQL += " order by packagedate, PackageID OFFSET @Take * (@Skip - 1) ROWS FETCH NEXT @Take ROWS ONLY ";
             using (SqlConnection Connection = new SqlConnection(con))
             {
-                List<Package> listManage = new List<Package>();
+                List<Package> listPackage = new List<Package>();
                 SqlCommand cmd = new SqlCommand(selectSQL, Connection);
                 Connection.Open();
                 // The term is wrapped in % so it matches anywhere in the text. It is always bound,
@@ -129,9 +129,9 @@ namespace DAL.Helper
                             }
                         }
                     }
-                    listManage.Add(Package);
+                    listPackage.Add(Package);
                 }
-                return listManage;
+                return listPackage;
             }
         }
 
@@ -156,7 +156,7 @@ namespace DAL.Helper
             selectSQL += " order by packagedate";
             using (SqlConnection Connection = new SqlConnection(con))
             {
-                List<Package> listManage = new List<Package>();
+                List<Package> listPackage = new List<Package>();
                 SqlCommand cmd = new SqlCommand(selectSQL, Connection);
                 Connection.Open();
                 cmd.Parameters.AddWithValue("@term", "%" + (term ?? "").ToLower() + "%");
@@ -168,9 +168,9 @@ namespace DAL.Helper
                 while (dr.Read())
                 {
                     Package Package = new Package();
-                    listManage.Add(Package);
+                    listPackage.Add(Package);
                 }
-                return listManage.Count();
+                return listPackage.Count();
             }
         }
 
@@ -186,7 +186,7 @@ namespace DAL.Helper
             selectSQL += " order by packagedate, PackageID OFFSET @Take * (@Skip - 1) ROWS FETCH NEXT @Take ROWS ONLY ";
             using (SqlConnection Connection = new SqlConnection(con))
             {
-                List<Package> listManage = new List<Package>();
+                List<Package> listPackage = new List<Package>();
                 SqlCommand cmd = new SqlCommand(selectSQL, Connection);
                 Connection.Open();
                 cmd.Parameters.Add("@SellerID", SqlDbType.Int).Value = SellerID;
@@ -233,9 +233,9 @@ namespace DAL.Helper
                     {
                         Package.Image = Convert.ToString(dr["Image"]);
                     }
-                    listManage.Add(Package);
+                    listPackage.Add(Package);
                 }
-                return listManage;
+                return listPackage;
             }
         }
 
@@ -248,7 +248,7 @@ namespace DAL.Helper
             String selectSQL = "select *,seller.displaytitle as sellertitle,seller.FolderID from [Profile].[tblPackage] package join profile.tblseller seller on seller.profileID = package.SellerID where package.SellerID = @SellerID and package.isdeleted = 0";
             using (SqlConnection Connection = new SqlConnection(con))
             {
-                List<Package> listManage = new List<Package>();
+                List<Package> listPackage = new List<Package>();
                 SqlCommand cmd = new SqlCommand(selectSQL, Connection);
                 Connection.Open();
                 cmd.Parameters.Add("@SellerID", SqlDbType.Int).Value = SellerID;
@@ -256,9 +256,9 @@ namespace DAL.Helper
                 while (dr.Read())
                 {
                     Package Package = new Package();
-                    listManage.Add(Package);
+                    listPackage.Add(Package);
                 }
-                return listManage.Count();
+                return listPackage.Count();
             }
         }
 
@@ -341,7 +341,7 @@ namespace DAL.Helper
                 SqlCommand cmd = new SqlCommand(selectSQL, Connection);
                 Connection.Open();
                 cmd.Parameters.Add("@PackageID", SqlDbType.Int).Value = PackageID;
-                List<PackageDetail> listPackagePackageDetaildetail = new List<PackageDetail>();
+                List<PackageDetail> listPackageDetail = new List<PackageDetail>();
                 SqlDataReader dr = cmd.ExecuteReader();
                 while (dr.Read())
                 {
@@ -431,9 +431,9 @@ namespace DAL.Helper
                                 PackageDetail.MealTime5Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).title + ",";
                         }
                     }
-                    listPackagePackageDetaildetail.Add(PackageDetail);
+                    listPackageDetail.Add(PackageDetail);
                 }
-                return listPackagePackageDetaildetail;
+                return listPackageDetail;
             }
         }
 
@@ -450,7 +450,7 @@ namespace DAL.Helper
                 Connection.Open();
                 cmd.Parameters.Add("@PackageID", SqlDbType.Int).Value = PackageID;
                 cmd.Parameters.Add("@Week", SqlDbType.Int).Value = week;
-                List<PackageDetail> listPackagePackageDetaildetail = new List<PackageDetail>();
+                List<PackageDetail> listPackageDetail = new List<PackageDetail>();
                 SqlDataReader dr = cmd.ExecuteReader();
                 while (dr.Read())
                 {
@@ -531,9 +531,9 @@ namespace DAL.Helper
                                 PackageDetail.MealTime5Title += new MealHelper().GetMealByID(Convert.ToInt32(items), con).title + ",";
                         }
                     }
-                    listPackagePackageDetaildetail.Add(PackageDetail);
+                    listPackageDetail.Add(PackageDetail);
                 }
-                return listPackagePackageDetaildetail;
+                return listPackageDetail;
             }
         }
 
@@ -549,7 +549,7 @@ namespace DAL.Helper
                 SqlCommand cmd = new SqlCommand(selectSQL, Connection);
                 Connection.Open();
                 cmd.Parameters.Add("@SellerID", SqlDbType.Int).Value = SellerID;
-                List<Package> listPackagePackageDetaildetail = new List<Package>();
+                List<Package> listPackage = new List<Package>();
                 SqlDataReader dr = cmd.ExecuteReader();
                 while (dr.Read())
                 {
@@ -583,9 +583,9 @@ namespace DAL.Helper
                         Package.Image = Convert.ToString(dr["Image"]);
                     }
 
-                    listPackagePackageDetaildetail.Add(Package);
+                    listPackage.Add(Package);
                 }
-                return listPackagePackageDetaildetail;
+                return listPackage;
             }
         }
 
@@ -688,8 +688,8 @@ namespace DAL.Helper
                 cmd.Parameters.Add("@MealTime5", SqlDbType.NVarChar).Value = PackageDetail.MealTime5 ?? "";
                 cmd.Parameters.Add("@Day", SqlDbType.NVarChar).Value = PackageDetail.Day ?? "";
 
-                Object Package_id = cmd.ExecuteScalar();
-                return Convert.ToInt32(Package_id);
+                Object PackageDetail_id = cmd.ExecuteScalar();
+                return Convert.ToInt32(PackageDetail_id);
             }
         }
 
@@ -728,7 +728,7 @@ namespace DAL.Helper
             String selectSQL = "select * from [Profile].[packageSubscription] Where ProfileID = @ProfileID";
             using (SqlConnection Connection = new SqlConnection(con))
             {
-                List<PackageSubscription> listPackage = new List<PackageSubscription>();
+                List<PackageSubscription> listPackageSubscription = new List<PackageSubscription>();
                 SqlCommand cmd = new SqlCommand(selectSQL, Connection);
                 Connection.Open();
                 cmd.Parameters.Add("@ProfileID", SqlDbType.Int).Value = ProfileID;
@@ -761,9 +761,9 @@ namespace DAL.Helper
                     {
                         PackageSubscription.isDeleted = Convert.ToBoolean(dr["isDeleted"]);
                     }
-                    listPackage.Add(PackageSubscription);
+                    listPackageSubscription.Add(PackageSubscription);
                 }
-                return listPackage;
+                return listPackageSubscription;
             }
         }
 
@@ -817,7 +817,7 @@ namespace DAL.Helper
         /// Inserts an active subscription and also writes the new ID back onto the passed object. A
         /// null PackageID is stored as 0.
         /// </summary>
-        public int? InsertPackageSubscription(PackageSubscription Package, string connectionString)
+        public int? InsertPackageSubscription(PackageSubscription PackageSubscription, string connectionString)
         {
             String insertSQL = "INSERT INTO [Profile].[packageSubscription]([ProfileID],[PackageID],[StartDate],[EndDate],[dateCreated],[dateModified],[isActive],[isDeleted])";
             insertSQL += " VALUES(@ProfileID,@PackageID,@StartDate,@EndDate,getdate(),getdate(),1,0); Select scope_identity()";
@@ -826,14 +826,14 @@ namespace DAL.Helper
             {
                 SqlCommand cmd = new SqlCommand(insertSQL, Connection);
                 Connection.Open();
-                cmd.Parameters.Add("@ProfileID", SqlDbType.Int).Value = Package.ProfileID;
-                cmd.Parameters.Add("@PackageID", SqlDbType.Int).Value = Package.PackageID ?? 0;
-                cmd.Parameters.Add("@StartDate", SqlDbType.DateTime).Value = Package.StartDate;
-                cmd.Parameters.Add("@EndDate", SqlDbType.DateTime).Value = Package.EndDate;
+                cmd.Parameters.Add("@ProfileID", SqlDbType.Int).Value = PackageSubscription.ProfileID;
+                cmd.Parameters.Add("@PackageID", SqlDbType.Int).Value = PackageSubscription.PackageID ?? 0;
+                cmd.Parameters.Add("@StartDate", SqlDbType.DateTime).Value = PackageSubscription.StartDate;
+                cmd.Parameters.Add("@EndDate", SqlDbType.DateTime).Value = PackageSubscription.EndDate;
 
-                Object Package_id = cmd.ExecuteScalar();
-                Package.PackageSubscriptionID = Convert.ToInt32(Package_id);
-                return Convert.ToInt32(Package_id);
+                Object PackageSubscription_id = cmd.ExecuteScalar();
+                PackageSubscription.PackageSubscriptionID = Convert.ToInt32(PackageSubscription_id);
+                return Convert.ToInt32(PackageSubscription_id);
             }
         }
 
@@ -841,7 +841,7 @@ namespace DAL.Helper
         /// Rewrites the owner, package and dates of the subscription with this ID. A null PackageID
         /// becomes 0.
         /// </summary>
-        public void UpdatePackageSubscription(PackageSubscription Package, string connectionString)
+        public void UpdatePackageSubscription(PackageSubscription PackageSubscription, string connectionString)
         {
             String updateSQL = "Update [Profile].[PackageSubscription] SET [ProfileID]=@ProfileID,[PackageID]=@PackageID,StartDate = @StartDate,[EndDate]=@EndDate,[dateModified]=GetDate() Where PackageSubscriptionID = @PackageSubscriptionID";
 
@@ -849,11 +849,11 @@ namespace DAL.Helper
             {
                 SqlCommand cmd = new SqlCommand(updateSQL, Connection);
                 Connection.Open();
-                cmd.Parameters.Add("@ProfileID", SqlDbType.Int).Value = Package.ProfileID;
-                cmd.Parameters.Add("@PackageID", SqlDbType.Int).Value = Package.PackageID ?? 0;
-                cmd.Parameters.Add("@StartDate", SqlDbType.DateTime).Value = Package.StartDate;
-                cmd.Parameters.Add("@EndDate", SqlDbType.DateTime).Value = Package.EndDate;
-                cmd.Parameters.Add("@PackageSubscriptionID", SqlDbType.Int).Value = Package.PackageSubscriptionID;
+                cmd.Parameters.Add("@ProfileID", SqlDbType.Int).Value = PackageSubscription.ProfileID;
+                cmd.Parameters.Add("@PackageID", SqlDbType.Int).Value = PackageSubscription.PackageID ?? 0;
+                cmd.Parameters.Add("@StartDate", SqlDbType.DateTime).Value = PackageSubscription.StartDate;
+                cmd.Parameters.Add("@EndDate", SqlDbType.DateTime).Value = PackageSubscription.EndDate;
+                cmd.Parameters.Add("@PackageSubscriptionID", SqlDbType.Int).Value = PackageSubscription.PackageSubscriptionID;
 
                 cmd.ExecuteNonQuery();
             }
