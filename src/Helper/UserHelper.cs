@@ -11,7 +11,7 @@ namespace DAL.Helper
 
         }
 
-        #region Realestate
+        #region User
 
         #region Select
 
