@@ -27,7 +27,7 @@ namespace DAL.Helper
                 SqlCommand cmd = new SqlCommand(strquery, cnn);
 
                 cnn.Open();
-                Entity.Order item = new Entity.Order();
+                Entity.Order order = new Entity.Order();
 
                 SqlDataReader dr;
 
@@ -38,125 +38,125 @@ namespace DAL.Helper
                 {
                     if (dr["orderID"] != DBNull.Value)
                     {
-                        item.orderID = Convert.ToInt32(dr["orderID"]);
+                        order.orderID = Convert.ToInt32(dr["orderID"]);
                     }
 
                     if (dr["orderNumber"] != DBNull.Value)
                     {
-                        item.orderNumber = Convert.ToInt32(dr["orderNumber"]);
+                        order.orderNumber = Convert.ToInt32(dr["orderNumber"]);
                     }
 
                     if (dr["sellerProfileID"] != DBNull.Value)
                     {
-                        item.sellerProfileID = Convert.ToInt32(dr["sellerProfileID"]);
+                        order.sellerProfileID = Convert.ToInt32(dr["sellerProfileID"]);
                     }
 
                     if (dr["buyerProfileID"] != DBNull.Value)
                     {
-                        item.buyerProfileID = Convert.ToInt32(dr["buyerProfileID"]);
+                        order.buyerProfileID = Convert.ToInt32(dr["buyerProfileID"]);
                     }
 
                     if (dr["deliveryDate"] != DBNull.Value)
                     {
-                        item.deliveryDate = Convert.ToDateTime(dr["deliveryDate"]);
+                        order.deliveryDate = Convert.ToDateTime(dr["deliveryDate"]);
                     }
 
                     if (dr["orderDate"] != DBNull.Value)
                     {
-                        item.orderDate = Convert.ToDateTime(dr["orderDate"]);
+                        order.orderDate = Convert.ToDateTime(dr["orderDate"]);
                     }
 
                     if (dr["deliveryAddress"] != DBNull.Value)
                     {
-                        item.deliveryAddress = Convert.ToString(dr["deliveryAddress"]);
+                        order.deliveryAddress = Convert.ToString(dr["deliveryAddress"]);
                     }
 
                     if (dr["quantity"] != DBNull.Value)
                     {
-                        item.quantity = Convert.ToInt32(dr["quantity"]);
+                        order.quantity = Convert.ToInt32(dr["quantity"]);
                     }
 
                     if (dr["ratingID"] != DBNull.Value)
                     {
-                        item.ratingID = Convert.ToInt32(dr["ratingID"]);
+                        order.ratingID = Convert.ToInt32(dr["ratingID"]);
                     }
 
                     if (dr["comment"] != DBNull.Value)
                     {
-                        item.comment = Convert.ToString(dr["comment"]);
+                        order.comment = Convert.ToString(dr["comment"]);
                     }
 
                     if (dr["isActive"] != DBNull.Value)
                     {
-                        item.isActive = Convert.ToBoolean(dr["isActive"]);
+                        order.isActive = Convert.ToBoolean(dr["isActive"]);
                     }
 
                     if (dr["isDeleted"] != DBNull.Value)
                     {
-                        item.isDeleted = Convert.ToBoolean(dr["isDeleted"]);
+                        order.isDeleted = Convert.ToBoolean(dr["isDeleted"]);
                     }
 
                     if (dr["dateModified"] != DBNull.Value)
                     {
-                        item.dateModified = Convert.ToDateTime(dr["dateModified"]);
+                        order.dateModified = Convert.ToDateTime(dr["dateModified"]);
                     }
 
                     if (dr["dateCreated"] != DBNull.Value)
                     {
-                        item.dateCreated = Convert.ToDateTime(dr["dateCreated"]);
+                        order.dateCreated = Convert.ToDateTime(dr["dateCreated"]);
                     }
 
                     if (dr["orderLastStatusID"] != DBNull.Value)
                     {
-                        item.orderLastStatusID = Convert.ToInt32(dr["orderLastStatusID"]);
+                        order.orderLastStatusID = Convert.ToInt32(dr["orderLastStatusID"]);
                     }
 
                     if (dr["lastStatusDate"] != DBNull.Value)
                     {
-                        item.LastStatusDate = Convert.ToDateTime(dr["lastStatusDate"]);
+                        order.LastStatusDate = Convert.ToDateTime(dr["lastStatusDate"]);
                     }
 
 
                     if (dr["recieptNumber"] != DBNull.Value)
                     {
-                        item.recieptNumber = Convert.ToString(dr["recieptNumber"]);
+                        order.recieptNumber = Convert.ToString(dr["recieptNumber"]);
                     }
 
                     if (dr["paymentDone"] != DBNull.Value)
                     {
-                        item.paymentDone = Convert.ToBoolean(dr["paymentDone"]);
+                        order.paymentDone = Convert.ToBoolean(dr["paymentDone"]);
                     }
 
                     if (dr["price"] != DBNull.Value)
                     {
-                        item.price = Convert.ToString(dr["price"]);
+                        order.price = Convert.ToString(dr["price"]);
                     }
 
                     if (dr["PaymentMethodID"] != DBNull.Value)
                     {
-                        item.PaymentMethodID = Convert.ToInt32(dr["PaymentMethodID"]);
+                        order.PaymentMethodID = Convert.ToInt32(dr["PaymentMethodID"]);
                     }
 
                     if (dr["PaymentTypeID"] != DBNull.Value)
                     {
-                        item.PaymentTypeID = Convert.ToInt32(dr["PaymentTypeID"]);
+                        order.PaymentTypeID = Convert.ToInt32(dr["PaymentTypeID"]);
                     }
 
                     if (dr["PickUpDate"] != DBNull.Value)
                     {
-                        item.PickUpDate = Convert.ToDateTime(dr["PickUpDate"]);
+                        order.PickUpDate = Convert.ToDateTime(dr["PickUpDate"]);
                     }
 
                     if (dr["PickUpTime"] != DBNull.Value)
                     {
                         // ToShortTimeString formats by the current thread culture, so the stored
                         // time comes back as culture-dependent text such as "2:30 PM" or "14:30".
-                        item.PickUpTime = Convert.ToDateTime(dr["PickUpTime"]).ToShortTimeString();
+                        order.PickUpTime = Convert.ToDateTime(dr["PickUpTime"]).ToShortTimeString();
                     }
                 }
 
 
-                return item;
+                return order;
             }
         }
 
